@@ -1,0 +1,5 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+
+public class FonctionMC : MonoBehaviour {}

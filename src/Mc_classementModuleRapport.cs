@@ -1,0 +1,169 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Mc_classementModuleRapport : MonoBehaviour
+{
+    /// <summary>
+    /// Parent whose active children are the rows being sorted; rebuilt copies are added here too.
+    /// </summary>
+    public GameObject supportAfficheurModules;
+    public GameObject afficheurModule;
+    /// <summary>
+    /// Working list of the rows read before a sort; it is emptied again once the sort is done.
+    /// </summary>
+    List<Mc_afficheurModuleRapport> listAfficheurModule = new List<Mc_afficheurModuleRapport>();
+    bool ordrCroissant=true;
+
+    //=============FILTRE=============//
+    const int filtreNomModule = 0;
+    const int filtreNbHeure = 1;
+    const int filtreNbUtilisation = 2;
+    const int filtreTauxParticipation = 3;
+    const int filtreNbCatalogue = 4;
+    const int filtreNote = 5;
+    int filtreUtilise;
+    //========FIN=========//
+
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    //Ordre par module
+    void recuperationAfficheurEtablissement()
+    {
+        // Cleared first so rows from an earlier sort are never counted twice.
+        listAfficheurModule.Clear();
+        foreach (Transform item in supportAfficheurModules.transform)
+        {
+            //On vérifie que l'afficheur n'est pas sélectionné
+            if (item.gameObject.activeSelf)
+            {
+                // Only active children are collected, so inactive ones are never sorted, copied or
+                // destroyed.
+                listAfficheurModule.Add(item.GetComponent<Mc_afficheurModuleRapport>());
+            }
+        }
+    }
+
+    public void clicOrdreNomModule()
+    {
+        recuperationAfficheurEtablissement();
+        // The filter must be set before the sort, because the comparison reads it.
+        filtreUtilise = filtreNomModule; reorganiserDansBonneOrdre();
+    }
+
+    public void clicOrdreNbHeure()
+    {
+        recuperationAfficheurEtablissement();
+        filtreUtilise = filtreNbHeure; reorganiserDansBonneOrdre();
+    }
+
+    public void clicOrdreNbUtilisation()
+    {
+        recuperationAfficheurEtablissement();
+        filtreUtilise = filtreNbUtilisation; reorganiserDansBonneOrdre();
+    }
+
+    public void clicOrdreTauxParticipation()
+    {
+        recuperationAfficheurEtablissement();
+        filtreUtilise = filtreTauxParticipation; reorganiserDansBonneOrdre();
+    }
+
+    public void clicOrdreNbCatalogue()
+    {
+        recuperationAfficheurEtablissement();
+        filtreUtilise = filtreNbCatalogue; reorganiserDansBonneOrdre();
+    }
+
+    public void clicOrdreNote()
+    {
+        recuperationAfficheurEtablissement();
+        filtreUtilise = filtreNote; reorganiserDansBonneOrdre();
+    }
+
+    /// <summary>
+    /// Insertion sort: each row moves past every sorted row whose value is smaller, so the result
+    /// is ascending. With equal numbers the later row goes first, e.g. hours 5, 3, 5 give 3, 5
+    /// (second), 5 (first). Needs at least one active row, since index 0 is read directly.
+    /// </summary>
+    void reorganiserDansBonneOrdre()
+    {
+        int i = 0;
+
+        //On met la liste de contenu dans les bonnes dates...
+        List<Mc_afficheurModuleRapport> listAfficheurTrie = new List<Mc_afficheurModuleRapport>();
+        //On ajoute le premier qui ne compte pas bien entendu puisqu'il est le premier...
+
+        listAfficheurTrie.Add(listAfficheurModule[0]);
+
+
+        // Row 0 is already in the sorted list, so the scan starts at 1.
+        for (int j = 1; j < listAfficheurModule.Count; j++)
+        {
+
+            // Each row is compared again from the start of the sorted list.
+            i = 0;
+
+            while (i < listAfficheurTrie.Count &&
+
+                 ((filtreUtilise== filtreNomModule && !FonctionGeneral.superieurAlphabetique(listAfficheurTrie[i].nomDuModule.text, listAfficheurModule[j].nomDuModule.text)) 
+                    || (filtreUtilise == filtreNbHeure && listAfficheurTrie[i].tripleStat.nbMinuteUtilisation < listAfficheurModule[j].tripleStat.nbMinuteUtilisation) 
+                    || (filtreUtilise == filtreNbUtilisation && listAfficheurTrie[i].tripleStat.nbUtilisation < listAfficheurModule[j].tripleStat.nbUtilisation)
+                    || (filtreUtilise == filtreTauxParticipation && listAfficheurTrie[i].tripleStat.nbUtilisation/ listAfficheurTrie[i].nbAnimationSortie < listAfficheurModule[j].tripleStat.nbUtilisation/ listAfficheurModule[j].nbAnimationSortie)
+                    || (filtreUtilise == filtreNbCatalogue && listAfficheurTrie[i].nbAnimationSortie < listAfficheurModule[j].nbAnimationSortie)
+                    || (filtreUtilise == filtreNote && listAfficheurTrie[i].note < listAfficheurModule[j].note )))
+            {
+                i = i + 1;
+            }
+
+            // Reaching the end means no sorted row stopped the scan, so the row is appended.
+            if (i >= listAfficheurTrie.Count)
+            {
+                //A la fin on ajoute dans le tableau final...
+                listAfficheurTrie.Add(listAfficheurModule[j]);
+            }
+            else
+            {
+                //On vient on cours de route l'ajouter..
+                listAfficheurTrie.Insert(i, listAfficheurModule[j]);
+            }
+        }
+
+
+        //A la fin on va instancier nos articles dans la bonne ordre
+        for (int k = 0; k < listAfficheurTrie.Count; k++)
+        {
+            // New copies are made instead of moving the old rows, and they go after the old rows
+            // under the same parent. They stay in sorted order once the old rows are gone.
+            GameObject poldeFinaliser = Instantiate(afficheurModule, supportAfficheurModules.transform);
+            poldeFinaliser.SetActive(true);
+            poldeFinaliser.GetComponent<Mc_afficheurModuleRapport>().init(
+                listAfficheurTrie[k].nomDuModule.text, 
+                listAfficheurTrie[k].tripleStat, 
+                listAfficheurTrie[k].nbAnimationSortie,
+                listAfficheurTrie[k].note,
+                true);
+            // Each copy is registered so the report can remove it later.
+            Mc_GenererRapportDactivite.listObjetAreset.Add(poldeFinaliser);            
+        }
+
+        //A la fin on supprime pour terminer...
+        for (int l = 0; l < listAfficheurModule.Count; l++)
+        {
+            // Destroy is deferred to the end of the frame, so the old rows can still be read by
+            // the loop above.
+            Destroy(listAfficheurModule[l].gameObject);
+        }
+
+        listAfficheurModule.Clear();
+        listAfficheurTrie.Clear();
+    }
+}
