@@ -40,7 +40,7 @@ public class BarreDeChargement : MonoBehaviour
         // percentage mode.
         tailleFichierEnKo = inTailleFichier / 1000;
 
-        if (inTailleFichier == 0)
+        if (tailleFichierEnKo == 0)
         {
             affichePourcentage.text = "0 %";
         }

@@ -55,7 +55,7 @@ public class ChargementImage : MonoBehaviour {
                     string cheminDossierAnimation = saveOnDisk.recupCheminDoubleSlash(AnimationAutomate.nomDossierAnimationEnCours);
                     string cheminFichierDonneeVideo = cheminDossierAnimation + "/DonneeVideo" + inDataBlock.idDonneeVideo.ToString();
                     if (File.Exists(cheminFichierDonneeVideo)) {
-                        donneeVideo = fonctionGeneral.lireObjetFichierTexte<DonneeVideo>(cheminFichierDonneeVideo);
+                        donneeVideo = FonctionGeneral.lireObjetFichierTexte<DonneeVideo>(cheminFichierDonneeVideo);
                     }
                 }
 
@@ -130,7 +130,7 @@ public class ChargementImage : MonoBehaviour {
                 string cheminDossierAnimation = saveOnDisk.recupCheminDoubleSlash(AnimationAutomate.nomDossierAnimationEnCours);
                 string cheminFichierDonneeImage = cheminDossierAnimation + "/DonneeImage" + inId.ToString();
                 if (File.Exists(cheminFichierDonneeImage)) {
-                    donneeImage = fonctionGeneral.lireObjetFichierTexte<DonneeImage>(cheminFichierDonneeImage);
+                    donneeImage = FonctionGeneral.lireObjetFichierTexte<DonneeImage>(cheminFichierDonneeImage);
                 }
             }
 

@@ -184,7 +184,7 @@ public class EditeurCommentaireNote : MonoBehaviour
                 localNoteCommentaire.idAnimation = localAnimation.ID;//Pas le bon car different pour animation semaine
             }
             // The creation date is reset to today on every edit, including existing comments.
-            localNoteCommentaire.dateCreation = fonctionGeneral.Clone(DateFiltre.dateAujourdhui);
+            localNoteCommentaire.dateCreation = FonctionGeneral.Clone(DateFiltre.dateAujourdhui);
 
             note.init(this, localNoteCommentaire, localNoteCommentaire.note);
 

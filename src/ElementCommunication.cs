@@ -49,7 +49,7 @@ public class ElementCommunication
             {
                 if (DateFiltre.dateAujourdhui == null || dateApparation == null || (!DateFiltre.date1StrictementPlusAncienne(DateFiltre.dateAujourdhui, dateApparation)))
                 {
-                    if (DateFiltre.dateAujourdhui == null || dateDisparition == null || (DateFiltre.date1StrictementPlusAncienne(DateFiltre.dateAujourdhui, dateDisparition)))
+                    if (DateFiltre.dateAujourdhui == null || !DateFiltre.verifDateChoisi(dateDisparition) || (DateFiltre.date1StrictementPlusAncienne(DateFiltre.dateAujourdhui, dateDisparition)))
                     {
                        return true;
                     }

@@ -44,7 +44,7 @@ public class EspaceUtilisateurHorsLigne
         {
             if (System.IO.File.Exists(inListChemin[i] + "/fichierQuestion.txt"))
             {
-                AnimationHorsLigne rechercheAnimation = fonctionGeneral.lireObjetFichierTexte<AnimationHorsLigne>(inListChemin[i] + "/fichierQuestion.txt");
+                AnimationHorsLigne rechercheAnimation = FonctionGeneral.lireObjetFichierTexte<AnimationHorsLigne>(inListChemin[i] + "/fichierQuestion.txt");
                 if (rechercheAnimation != null)
                 {
                     localListAnimation.Add(rechercheAnimation);

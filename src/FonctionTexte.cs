@@ -22,6 +22,7 @@ public class FonctionTexte :  MonoBehaviour{
 	public static string listIntToJson(List<int> inListInt)
 	{
 		string tri = "[";
+		if (inListInt.Count == 0) { return "[]"; }
 		for (int i = 0; i < inListInt.Count; i++) {
 			tri = tri + inListInt [i].ToString ();
 

@@ -282,7 +282,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
             for(int i=0; i<listEtablissementPourRapport.Count; i++)
             {
                 stringTab = new string[23];
-                stringTab[0] = fonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].raisonSocial);
+                stringTab[0] = FonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].raisonSocial);
                 stringTab[1] = listAnimationEtablissement[i].Count.ToString();
                 stringTab[2] = listQuestionEtablissement[i].Count.ToString();
                 stringTab[3] = "";
@@ -291,21 +291,21 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
                 stringTab[4] = (tripleStatParEtablissementTotal[i].nbMinuteUtilisation/60f).ToString("F1");
                 stringTab[5] = (tripleStatParEtablissementWeekend[i].nbMinuteUtilisation / 60f).ToString("F1");
                 stringTab[6] = ""; // mixite
-                stringTab[7] = fonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].secteur);
+                stringTab[7] = FonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].secteur);
                 stringTab[8] = listEtablissementPourRapport[i].numeroDepartement.ToString();
-                stringTab[9] = fonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].nomDepartement);
+                stringTab[9] = FonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].nomDepartement);
                 stringTab[10] = listEtablissementPourRapport[i].numSiret.ToString();
-                stringTab[11] = fonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].raisonSocial);
+                stringTab[11] = FonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].raisonSocial);
                 // Commas are removed because the comma is the field delimiter and values are not
                 // quoted.
-                stringTab[12] = fonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].adresse.Replace(",", ""));
+                stringTab[12] = FonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].adresse.Replace(",", ""));
                 stringTab[13] = listEtablissementPourRapport[i].codePostal.ToString();
-                stringTab[14] = fonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].ville);
+                stringTab[14] = FonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].ville);
                 stringTab[15] = listEtablissementPourRapport[i].telephone;
                 stringTab[16] = listEtablissementPourRapport[i].url;
                 stringTab[17] = listEtablissementPourRapport[i].nombreLits.ToString();
                 stringTab[18] = listEtablissementPourRapport[i].nombreLitsFactures.ToString();
-                stringTab[19] = fonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].nomRegion);
+                stringTab[19] = FonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].nomRegion);
                 stringTab[20] = listEtablissementPourRapport[i].email;
                 stringTab[21] = listEtablissementPourRapport[i].prixNegocieParMois.ToString();
                 stringTab[22] = listEtablissementPourRapport[i].nbUtilisateurSupplementaire.ToString();
@@ -1738,7 +1738,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
         {
             // A copy is used so the start date is not changed. The month is then rolled over, for
             // example 11 + 3 = 14 becomes month 2 of the next year.
-            DateFiltre tempDate = fonctionGeneral.Clone(dateDebutStat);
+            DateFiltre tempDate = FonctionGeneral.Clone(dateDebutStat);
             tempDate.mois += i;
             while (tempDate.mois > 12)
             {

@@ -163,7 +163,7 @@ public class MenuGeneral : MonoBehaviour {
 
 	public void verifELancerScene(string inNomScene, bool inLancerMemeHorsLigne = false){
 		if (!inLancerMemeHorsLigne) {
-			if (InfoMC.sessionHorsLigne || !fonctionGeneral.CheckForInternetConnection ()) {
+			if (InfoMC.sessionHorsLigne || !FonctionGeneral.CheckForInternetConnection ()) {
 				if (inNomScene != "Eu_EspaceAnimation") {
 					Dialog.Open ("Impossible d'accéder à cette fonctionnalité hors-ligne. Souhaitez-vous vous connecter ?", () => {
 						SceneControllerLauncher.loadByName ("Mc_Login");

@@ -486,7 +486,7 @@ public class OM_ChoixEtablissement : MonoBehaviour
         choixNbLitsMaximum = entreeNbLitsMaximum.text;
         choixIdEtablissementBDD = entreeIdEtablissementBDD.text;
         choixSiret = entreeSiretBDD.text;
-        choixNomGroupement = fonctionGeneral.majusculeSansAccents(entreeNomGroupement.text);
+        choixNomGroupement = FonctionGeneral.majusculeSansAccents(entreeNomGroupement.text);
 
         choixEtablissementNiveauUtilisateur = choixNiveauUtilisateur.value;
         choixEtablissementTypeAbonnement = choixTypeAbonnement.value;
@@ -544,10 +544,10 @@ public class OM_ChoixEtablissement : MonoBehaviour
             listIdGroupementPossible.Clear();
             if (choixNomGroupement != "")
             {
-                string nomGroupementMaj = fonctionGeneral.majusculeSansAccents(choixNomGroupement);
+                string nomGroupementMaj = FonctionGeneral.majusculeSansAccents(choixNomGroupement);
                 for (int i = 0; i < Groupement.listPreCharge.Count; i++)
                 {
-                    if (Groupement.listPreCharge[i] != null && fonctionGeneral.majusculeSansAccents(Groupement.listPreCharge[i].nom).Contains(nomGroupementMaj))
+                    if (Groupement.listPreCharge[i] != null && FonctionGeneral.majusculeSansAccents(Groupement.listPreCharge[i].nom).Contains(nomGroupementMaj))
                     {
                         listIdGroupementPossible.Add(Groupement.listPreCharge[i].ID);
                     }

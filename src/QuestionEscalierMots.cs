@@ -171,12 +171,12 @@ public class QuestionEscalierMots : MonoBehaviour
                 if (i == 0)
                 {
                     // The first word has no added letter and is passed as already revealed.
-                    listAfficheurMot[0].init("", fonctionGeneral.majusculeSansAccents(listMotsAtrouve[i].word), true);
+                    listAfficheurMot[0].init("", FonctionGeneral.majusculeSansAccents(listMotsAtrouve[i].word), true);
                 }
                 else
                 {
-                    string motPrecedent = fonctionGeneral.majusculeSansAccents(listMotsAtrouve[i - 1].word);
-                    string motATrouve = fonctionGeneral.majusculeSansAccents(listMotsAtrouve[i].word);
+                    string motPrecedent = FonctionGeneral.majusculeSansAccents(listMotsAtrouve[i - 1].word);
+                    string motATrouve = FonctionGeneral.majusculeSansAccents(listMotsAtrouve[i].word);
                     List<string> lettreEnCopie = new List<string>();
                     string lettreAjoute = "";
                     for (int j = 0; j < motPrecedent.Length; j++)
@@ -197,7 +197,7 @@ public class QuestionEscalierMots : MonoBehaviour
                         else
                             lettreEnCopie.RemoveAt(indexLettre);
                     }
-                    listAfficheurMot[listAfficheurMot.Count - 1].init(lettreAjoute, fonctionGeneral.majusculeSansAccents(listMotsAtrouve[i].word), false);
+                    listAfficheurMot[listAfficheurMot.Count - 1].init(lettreAjoute, FonctionGeneral.majusculeSansAccents(listMotsAtrouve[i].word), false);
                 }
             }
         }

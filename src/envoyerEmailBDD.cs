@@ -33,7 +33,7 @@ public class envoyerEmailBDD : MonoBehaviour {
         lForm.AddField("EMAIL_PELRADEX", inEmailPelradex);
         // Only the subject is converted to capitals without accents; the message is sent
         // unchanged.
-        lForm.AddField("SUJET", fonctionGeneral.majusculeSansAccents(inSujet));
+        lForm.AddField("SUJET", FonctionGeneral.majusculeSansAccents(inSujet));
         lForm.AddField("MESSAGE", inMessage);
 
         FonctionDebug.Log("envoi email sur " + inEmailClient);

@@ -13,7 +13,7 @@ using System.Linq;
 /// <summary>
 /// Static helpers shared by the game scenes; nothing here reads instance state.
 /// </summary>
-public class fonctionGeneral : MonoBehaviour
+public class FonctionGeneral : MonoBehaviour
 {
 	public static string lettresAcceptees = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
 	public static string lettresAccepteesVoyelles = "AEIOUY";
@@ -126,6 +126,7 @@ public class fonctionGeneral : MonoBehaviour
 		}
 	}
 
+#if !SANS_QUITTER_JEU
 	/// <summary>
 	/// Order matters: stats and history are saved and the scene state cleared before the next scene
 	/// loads.
@@ -191,6 +192,7 @@ public class fonctionGeneral : MonoBehaviour
 			UnityEngine.SceneManagement.SceneManager.LoadScene ("Eu_EspaceAnimation");
 		}
 	}
+#endif
 
 	/// <summary>
 	/// Only an atlas sprite (rect narrower than its texture) gets a new cropped texture; otherwise
@@ -434,6 +436,52 @@ public class fonctionGeneral : MonoBehaviour
 	{
 		// Minutes, an apostrophe, then two-digit seconds. Example: 125 gives "2'05".
 		return (inNbSeconde / 60) + "\'" + (inNbSeconde%60).ToString("#,00"); 
+	}
+
+	/// <summary>
+	/// Lit chaque objet JSON du tableau (recupTableauJson d'un lecteur BDD) avec JsonUtility.
+	/// </summary>
+	public static List<T> recupListObjetApartirJson<T>(string[] inTableauJson)
+	{
+		List<T> maListe = new List<T> ();
+		for (int i = 0; i < inTableauJson.Length; i++) {
+			maListe.Add (JsonUtility.FromJson<T> (inTableauJson [i]));
+		}
+		return maListe;
+	}
+
+	/// <summary>
+	/// Ajoute a inList chaque objet JSON lu; au premier objet illisible, ferme le popup, previent
+	/// l'utilisateur et renvoie false (ce qui a deja ete ajoute reste dans la liste).
+	/// </summary>
+	public static bool tentativeEnregistrementJSONDansList<T>(string inNomDonnees, string[] inTableauJson, List<T> inList, DialogueModaleLauncher inDialog, PopupChargement inPopup)
+	{
+		for (int i = 0; i < inTableauJson.Length; i++) {
+			try {
+				inList.Add (JsonUtility.FromJson<T> (inTableauJson [i]));
+			} catch (Exception e) {
+				FonctionDebug.Log ("ERREUR JSON " + inNomDonnees + " : " + e.Message);
+				if (inPopup != null) {
+					inPopup.ClosePanel ();
+				}
+				if (inDialog != null) {
+					inDialog.Open ("Erreur lors du chargement des données : " + inNomDonnees);
+				}
+				return false;
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Texte saisi sans les espaces autour, "" si le champ est vide ou absent.
+	/// </summary>
+	public static string obtenirSaisiText(InputField inChampSaisi)
+	{
+		if (inChampSaisi == null) {
+			return "";
+		}
+		return inChampSaisi.text.Trim ();
 	}
 
 	/// <summary>

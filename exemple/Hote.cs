@@ -1,0 +1,109 @@
+// The engine's part for a person: starts the server stand-in, runs frames, clicks, types, and prints what the screen shows.
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Hote
+{
+    static readonly string[] hotesExterieurs = { "api.openai.com", "meet.googleapis.com", "portal.example", "question-index.example" };
+
+    /// <summary>Starts the server stand-in over a data folder and points the settings at it.</summary>
+    public static string Demarrer(string dossierDonnees, string url = "http://127.0.0.1:0")
+    {
+        var app = ServeurStandIn.Demarrer(dossierDonnees, url);
+        string adresse = ServeurStandIn.Adresse(app);
+        InfoGeneral.adresseServer = adresse;
+        foreach (string hote in hotesExterieurs) Moteur.RedirectionHotes[hote] = adresse;
+        return adresse;
+    }
+
+    public static void Charger(string scene)
+    {
+        Moteur.Reinitialiser();
+        SceneManager.LoadScene(scene);
+        Moteur.TournerJusquauRepos();
+    }
+
+    /// <summary>One action of a person: "methode" or "methode#N" clicks (a public method of the scene's N-th script that has it),
+    /// "champ=texte" types into a field (a toggle takes 1 or 0, a list the option's index), "dialogue:Libellé" presses a button of the open dialog.</summary>
+    public static void Agir(string action)
+    {
+        if (action.StartsWith("dialogue:"))
+        {
+            DialogueModaleLauncher dialogue = Dialogue() ?? throw new InvalidOperationException("aucun dialogue ouvert");
+            int index = dialogue.libellesBoutons.IndexOf(action.Substring(9));
+            dialogue.clicBouton(index < 0 ? int.Parse(action.Substring(9)) : index);
+        }
+        else if (action.Contains('='))
+        {
+            string champ = action.Substring(0, action.IndexOf('=')), texte = action.Substring(action.IndexOf('=') + 1);
+            GameObject cible = Objets().FirstOrDefault(g => Chemin(g).EndsWith(champ) && Chemin(g).Length - champ.Length is var d && (d == 0 || Chemin(g)[d - 1] == '/')
+                && g.GetComponents<Selectable>().Length > 0) ?? throw new InvalidOperationException("champ introuvable: " + champ);
+            switch (cible.GetComponents<Selectable>()[0])
+            {
+                case InputField i: i.text = texte; break;
+                case TMP_InputField i: i.text = texte; break;
+                case Toggle t: t.isOn = texte == "1"; break;
+                case Dropdown d: d.value = int.Parse(texte); break;
+                case TMP_Dropdown d: d.value = int.Parse(texte); break;
+            }
+        }
+        else
+        {
+            string[] parties = action.Split('#');
+            int rang = parties.Length > 1 ? int.Parse(parties[1]) : 1;
+            var cibles = Objets().SelectMany(g => g.GetComponents<MonoBehaviour>())
+                .Select(m => (m, methode: m.GetType().GetMethod(parties[0], BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes)))
+                .Where(x => x.methode != null).ToList();
+            if (cibles.Count < rang) throw new InvalidOperationException("aucun script n'a la méthode " + action);
+            var (script, methode) = cibles[rang - 1];
+            object r = methode.Invoke(script, null);
+            if (r is System.Collections.IEnumerator e) script.StartCoroutine(e);
+        }
+        Moteur.TournerJusquauRepos();
+    }
+
+    static string Chemin(GameObject g) => g.transform.parent == null ? g.name : Chemin(g.transform.parent.gameObject) + "/" + g.name;
+
+    public static DialogueModaleLauncher Dialogue() =>
+        Objets().SelectMany(g => g.GetComponents<DialogueModaleLauncher>()).FirstOrDefault(d => d.estOuvert);
+
+    static System.Collections.Generic.IEnumerable<GameObject> Objets()
+    {
+        foreach (GameObject racine in Moteur.Racines)
+            foreach (Transform t in racine.GetComponentsInChildren<Transform>()) yield return t.gameObject;
+    }
+
+    /// <summary>What the screen shows: texts and fields of the active objects, and the open dialog.</summary>
+    public static string Ecran()
+    {
+        var sb = new StringBuilder("== " + SceneManager.GetActiveScene().name + "\n");
+        foreach (GameObject g in Objets())
+        {
+            foreach (Component c in g.GetComponents<Component>())
+            {
+                string ligne = c switch
+                {
+                    InputField i => "[" + g.name + "] " + i.text,
+                    TMP_InputField i => "[" + g.name + "] " + i.text,
+                    Toggle t => "[" + (t.isOn ? "x" : " ") + "] " + g.name,
+                    Dropdown d => "[" + g.name + " v] " + (d.value < d.options.Count ? d.options[d.value].text : ""),
+                    Text t when t.text != "" => g.name + ": " + t.text,
+                    TMP_Text t when t.text != "" => g.name + ": " + t.text,
+                    _ => null
+                };
+                if (ligne != null) sb.Append("  ").Append(ligne.Replace("\n", "\n    ")).Append('\n');
+            }
+        }
+        DialogueModaleLauncher dialogue = Dialogue();
+        if (dialogue != null)
+            sb.Append("== Dialogue: ").Append(dialogue.message).Append("  ")
+              .Append(string.Join(" ", dialogue.libellesBoutons.Select(l => "<" + l + ">"))).Append('\n');
+        return sb.ToString();
+    }
+}

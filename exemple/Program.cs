@@ -1,0 +1,24 @@
+// The start: server stand-in, then a scene, then each further argument as a person's action; prints the screen each time.
+using System;
+using System.IO;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        string donnees = Environment.GetEnvironmentVariable("DONNEES_SERVEUR") ?? Path.Combine(Path.GetTempPath(), "donnees-serveur");
+        Directory.CreateDirectory(donnees);
+        Hote.Demarrer(donnees);
+        int i = 0;
+        if (args.Length <= i) { Console.WriteLine("usage: exemple SCENE [action ...]"); return; }
+        Hote.Charger(args[i]);
+        Console.Write(Hote.Ecran());
+        foreach (string action in args[(i + 1)..])
+        {
+            Console.WriteLine("-- " + action);
+            Hote.Agir(action);
+            Console.Write(Hote.Ecran());
+        }
+        Environment.Exit(0);
+    }
+}

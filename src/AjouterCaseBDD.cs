@@ -1,0 +1,78 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.Networking;
+
+/**
+*       AjouterCaseBDD
+*   Ajoute un objet dans une table de la bdd, ou le remplace si son ID existe deja
+*/
+
+public class AjouterCaseBDD : MonoBehaviour
+{
+    public string retourPhp = "";
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+
+    /**
+    *       ecrireDansBDD(...)
+    *   retour du serveur : "Ajout reussi" pour un nouvel objet, "MAJ reussi!" pour une mise a jour
+    */
+    public IEnumerator ecrireDansBDD(string inNomTable, int inId, string inObjetJson, int inVersion, bool inActif, bool inPublic, int inNiveauUtilisateur, int inNiveauExperience)
+    {
+        retourPhp = "";
+
+        WWWForm monFormulaire = new WWWForm();
+        monFormulaire.AddField("nomTable", inNomTable);
+        monFormulaire.AddField("ID", inId.ToString());
+        monFormulaire.AddField("OBJET_UNITY", inObjetJson);
+        monFormulaire.AddField("version", inVersion.ToString());
+        monFormulaire.AddField("actif", inActif ? "1" : "0");
+        monFormulaire.AddField("public", inPublic ? "1" : "0");
+        monFormulaire.AddField("niveauUtilisateur", inNiveauUtilisateur.ToString());
+        monFormulaire.AddField("niveauExperience", inNiveauExperience.ToString());
+        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
+        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
+        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
+        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
+
+        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + "scriptCommun/ajouterCaseBDD.php", monFormulaire))
+        {
+            yield return www.SendWebRequest();
+            yield return StartCoroutine(envoiObjetBDD(www));
+        }
+    }
+
+    IEnumerator envoiObjetBDD(UnityWebRequest w)
+    {
+        yield return w;
+        if (w.result != UnityWebRequest.Result.Success)
+        {
+            FonctionDebug.Log("ERREUR PHP: " + w.error);
+        }
+        else
+        {
+            if (w.downloadHandler.text == null)
+            {
+                FonctionDebug.Log("ERREUR PHP: pas de retour");
+            }
+            else
+            {
+                retourPhp = w.downloadHandler.text;
+                FonctionDebug.Log("retour ajout BDD : " + retourPhp);
+            }
+        }
+    }
+
+    public string recupRetourPhp()
+    {
+        return retourPhp;
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Un code promotionnel.
+/// </summary>
+[Serializable]
+public class CodePromo
+{
+}

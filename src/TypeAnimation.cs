@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Un type d'animation.
+/// </summary>
+[Serializable]
+public class TypeAnimation
+{
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Une version graphique (table nouvelle_version_graphique).
+/// </summary>
+[Serializable]
+public class VersionGraphique
+{
+    public int ID = -1;
+    public string nom = "";
+
+    public static List<VersionGraphique> listPreCharge = new List<VersionGraphique>();
+}

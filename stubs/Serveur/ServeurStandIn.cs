@@ -1,0 +1,255 @@
+// Stands in for the application's server PHP scripts over its database: tables are JSON files in a data folder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Encodings.Web;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.FileProviders;
+using Microsoft.Extensions.Logging;
+
+public static partial class ServeurStandIn
+{
+    // A script gets the posted fields and the data folder and returns its reply text; it throws RequeteInvalide for a 400.
+    public delegate string Script(IFormCollection champs, string dossier);
+
+    // Script path (relative to the server's address) -> script. Any other POST is a 404.
+    public static readonly Dictionary<string, Script> Scripts = new Dictionary<string, Script>
+    {
+        ["scriptCommun/lectureBDD.php"] = LectureBDD,
+        ["scriptCommun/lectureListBDD.php"] = LectureListBDD,
+        ["scriptCommun/lectureListVsVersionBDD.php"] = LectureListVsVersionBDD,
+        ["scriptCommun/lectureListVsIdEtablissementBDD.php"] = LectureListVsIdEtablissementBDD,
+        ["scriptCommun/ajouterCaseBDD.php"] = AjouterCaseBDD,
+        ["scriptCommun/scriptModifierNomElementBDD.php"] = ModifierNomElementBDD,
+        ["scriptCommun/uploadImage.php"] = UploadImage,
+    };
+
+    public class RequeteInvalide : Exception
+    {
+        public RequeteInvalide(string message) : base(message) { }
+    }
+
+    static readonly object verrou = new object();
+    static readonly JsonSerializerOptions optionsJson = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
+    public static WebApplication Demarrer(string dossierDonnees, string url)
+    {
+        string dossier = Path.GetFullPath(dossierDonnees);
+        Directory.CreateDirectory(dossier);
+        WebApplicationBuilder builder = WebApplication.CreateBuilder();
+        builder.WebHost.UseUrls(url);
+        builder.Logging.SetMinimumLevel(LogLevel.Warning);
+        WebApplication app = builder.Build();
+        // GET and HEAD: any file under the data folder (upload/..., assetBundle3/...), 404 if absent.
+        app.UseStaticFiles(new StaticFileOptions
+        {
+            FileProvider = new PhysicalFileProvider(dossier),
+            ServeUnknownFileTypes = true,
+            DefaultContentType = "application/octet-stream",
+        });
+        // POST: the script named by the path; anything else left (an unknown script, an absent file) is a 404.
+        app.Run(async contexte =>
+        {
+            string chemin = contexte.Request.Path.Value.TrimStart('/');
+            if (!HttpMethods.IsPost(contexte.Request.Method) || !Scripts.TryGetValue(chemin, out Script script))
+            {
+                contexte.Response.StatusCode = 404;
+                return;
+            }
+            string reponse;
+            try
+            {
+                IFormCollection champs = contexte.Request.HasFormContentType ? await contexte.Request.ReadFormAsync() : FormCollection.Empty;
+                reponse = script(champs, dossier);
+            }
+            catch (Exception e) when (e is RequeteInvalide || e is InvalidDataException || e is IOException) // also a malformed form
+            {
+                contexte.Response.StatusCode = 400;
+                reponse = e.Message;
+            }
+            contexte.Response.ContentType = "text/plain; charset=utf-8";
+            await contexte.Response.WriteAsync(reponse);
+        });
+        app.StartAsync().Wait();
+        return app;
+    }
+
+    // "http://127.0.0.1:PORT/" where the started server listens (learns the port when the url asked for port 0).
+    public static string Adresse(WebApplication app)
+    {
+        string adresse = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
+        return "http://127.0.0.1:" + new Uri(adresse).Port + "/";
+    }
+
+    // ---- the generic scripts ----
+
+    static string LectureBDD(IFormCollection champs, string dossier)
+    {
+        if (Champ(champs, "condition", "") != "") throw new RequeteInvalide("condition non geree: " + champs["condition"]);
+        return Lire(champs, dossier, ligne => true);
+    }
+
+    static string LectureListBDD(IFormCollection champs, string dossier)
+    {
+        if (Champ(champs, "condition", "") != "") throw new RequeteInvalide("condition non geree: " + champs["condition"]);
+        HashSet<int> ids = Champ(champs, "listId").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+            .Select(id => Entier(id, "listId")).ToHashSet();
+        return Lire(champs, dossier, ligne => ids.Contains((int)ligne["ID"]));
+    }
+
+    static string LectureListVsVersionBDD(IFormCollection champs, string dossier)
+    {
+        int version = Entier(Champ(champs, "version"), "version");
+        return Lire(champs, dossier, ligne => (int)ligne["version"] == version);
+    }
+
+    static string LectureListVsIdEtablissementBDD(IFormCollection champs, string dossier)
+    {
+        string idEtablissement = Champ(champs, "idEtablissement");
+        return Lire(champs, dossier, ligne => ligne["OBJET_UNITY"]["idEtablissement"]?.ToString() == idEtablissement);
+    }
+
+    static string AjouterCaseBDD(IFormCollection champs, string dossier)
+    {
+        int id = Entier(Champ(champs, "ID"), "ID");
+        JsonObject objet;
+        try { objet = JsonNode.Parse(Champ(champs, "OBJET_UNITY")) as JsonObject; }
+        catch (JsonException) { objet = null; }
+        if (objet == null) throw new RequeteInvalide("OBJET_UNITY n'est pas un objet JSON");
+        JsonObject ligne = new JsonObject
+        {
+            ["ID"] = id,
+            ["version"] = Entier(Champ(champs, "version"), "version"),
+            ["actif"] = Booleen(champs, "actif"),
+            ["public"] = Booleen(champs, "public"),
+            ["niveauUtilisateur"] = Entier(Champ(champs, "niveauUtilisateur"), "niveauUtilisateur"),
+            ["niveauExperience"] = Entier(Champ(champs, "niveauExperience"), "niveauExperience"),
+            ["OBJET_UNITY"] = objet,
+        };
+        lock (verrou)
+        {
+            List<JsonObject> lignes = LireTable(dossier, champs);
+            int index = id > 0 ? lignes.FindIndex(l => (int)l["ID"] == id) : -1;
+            if (index >= 0)
+            {
+                objet["ID"] = id;
+                lignes[index] = ligne;
+                EcrireTable(dossier, champs, lignes);
+                return "MAJ reussi!";
+            }
+            id = lignes.Count == 0 ? 1 : lignes.Max(l => (int)l["ID"]) + 1;
+            ligne["ID"] = id;
+            objet["ID"] = id;
+            lignes.Add(ligne);
+            EcrireTable(dossier, champs, lignes);
+            return "Ajout reussi";
+        }
+    }
+
+    static string ModifierNomElementBDD(IFormCollection champs, string dossier)
+    {
+        int id = Entier(Champ(champs, "IDaModifier"), "IDaModifier");
+        string nouveauNom = Champ(champs, "NouveauNom");
+        lock (verrou)
+        {
+            List<JsonObject> lignes = LireTable(dossier, champs);
+            JsonObject ligne = lignes.FirstOrDefault(l => (int)l["ID"] == id);
+            if (ligne == null) throw new RequeteInvalide("element absent: " + id);
+            ligne["OBJET_UNITY"]["nom"] = nouveauNom;
+            EcrireTable(dossier, champs, lignes);
+            return "modifie";
+        }
+    }
+
+    static string UploadImage(IFormCollection champs, string dossier)
+    {
+        string nomFichier = Champ(champs, "nomFichier");
+        IFormFile fichier = champs.Files["fichier"];
+        if (fichier == null) throw new RequeteInvalide("fichier manquant");
+        string chemin = CheminSous(dossier, Champ(champs, "dossier") + nomFichier);
+        Directory.CreateDirectory(Path.GetDirectoryName(chemin));
+        lock (verrou)
+        {
+            using (FileStream flux = File.Create(chemin)) fichier.CopyTo(flux);
+        }
+        return nomFichier;
+    }
+
+    // ---- tables: <dossier>/<nomTable>.json, a JSON array of rows {ID, version, actif, public, niveauUtilisateur, niveauExperience, OBJET_UNITY} ----
+
+    // The OBJET_UNITY of the table's rows that pass the filter, in ID order, each with "ID" set to its row's ID.
+    static string Lire(IFormCollection champs, string dossier, Func<JsonObject, bool> filtre)
+    {
+        JsonArray objets = new JsonArray();
+        lock (verrou)
+        {
+            foreach (JsonObject ligne in LireTable(dossier, champs).Where(filtre).OrderBy(l => (int)l["ID"]))
+            {
+                JsonObject objet = ligne["OBJET_UNITY"].DeepClone().AsObject();
+                objet["ID"] = (int)ligne["ID"];
+                objets.Add(objet);
+            }
+        }
+        return objets.ToJsonString(optionsJson);
+    }
+
+    static List<JsonObject> LireTable(string dossier, IFormCollection champs)
+    {
+        string chemin = CheminTable(dossier, champs);
+        if (!File.Exists(chemin)) return new List<JsonObject>();
+        return JsonNode.Parse(File.ReadAllText(chemin)).AsArray().Select(l => l.DeepClone().AsObject()).ToList();
+    }
+
+    static void EcrireTable(string dossier, IFormCollection champs, List<JsonObject> lignes)
+    {
+        lignes.Sort((a, b) => ((int)a["ID"]).CompareTo((int)b["ID"]));
+        File.WriteAllText(CheminTable(dossier, champs), JsonSerializer.Serialize(lignes, new JsonSerializerOptions(optionsJson) { WriteIndented = true }));
+    }
+
+    static string CheminTable(string dossier, IFormCollection champs)
+    {
+        string nomTable = Champ(champs, "nomTable");
+        if (!Regex.IsMatch(nomTable, "^[A-Za-z0-9_]+$")) throw new RequeteInvalide("nomTable invalide: " + nomTable);
+        return Path.Combine(dossier, nomTable + ".json");
+    }
+
+    // ---- fields ----
+
+    static string Champ(IFormCollection champs, string nom, string parDefaut = null)
+    {
+        if (champs.TryGetValue(nom, out var valeur)) return valeur.ToString();
+        if (parDefaut != null) return parDefaut;
+        throw new RequeteInvalide("champ manquant: " + nom);
+    }
+
+    static int Entier(string texte, string nom)
+    {
+        if (int.TryParse(texte.Trim(), out int valeur)) return valeur;
+        throw new RequeteInvalide(nom + " n'est pas un entier: " + texte);
+    }
+
+    static bool Booleen(IFormCollection champs, string nom)
+    {
+        string texte = Champ(champs, nom).Trim().ToLowerInvariant();
+        if (texte == "1" || texte == "true") return true;
+        if (texte == "0" || texte == "false") return false;
+        throw new RequeteInvalide(nom + " n'est pas un booleen: " + texte);
+    }
+
+    // A path under the data folder, refused if it would leave it.
+    static string CheminSous(string dossier, string relatif)
+    {
+        string chemin = Path.GetFullPath(Path.Combine(dossier, relatif));
+        if (!chemin.StartsWith(dossier + Path.DirectorySeparatorChar)) throw new RequeteInvalide("chemin invalide: " + relatif);
+        return chemin;
+    }
+}

@@ -1,0 +1,158 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Area 1: banners, tools, game forms, through their scenes on the server stand-in.</summary>
+public class Communication
+{
+    static ElementCommunication Bandeau(string nom, bool actif, DateFiltre apparition = null, DateFiltre disparition = null) =>
+        new ElementCommunication { nom = nom, description = "d", actif = actif, dateApparation = apparition ?? Date(1, 1, 2020), dateDisparition = disparition };
+    static DateFiltre Date(int j, int m, int a) => new DateFiltre { jour = j, mois = m, annee = a };
+
+    [Fact]
+    public void ListeLesBandeauxActifsPuisInactifs()
+    {
+        Serveur.Table("element_communication", Bandeau("Loto de Noël", true, disparition: Date(1, 1, 2099)), Bandeau("Ancien quiz", false), Bandeau("Futur", true, Date(1, 1, 2099)));
+        Hote.Charger("Co_ChoixBandeauCommunication");
+        string ecran = Hote.Ecran();
+        Assert.Contains("nomElementComm: Loto de Noël", ecran);
+        Assert.Contains("Actif\n    jusqu'au 01/01/2099", ecran);
+        Assert.Contains("Sera actif\n    le 01/01/2099", ecran);
+        Assert.DoesNotContain("Ancien quiz", ecran);
+
+        Hote.Agir("choixAfficherInactif=1");
+        Hote.Agir("clicAfficherCommunicationDesative");
+        ecran = Hote.Ecran();
+        Assert.Contains("nomElementComm: Ancien quiz", ecran);
+        Assert.Contains("status: Inactif", ecran);
+        Assert.DoesNotContain("Loto de Noël", ecran);
+    }
+
+    [Fact]
+    public void CreeUnBandeauActifApresConfirmationEtVerifieSesChamps()
+    {
+        Serveur.Table("element_communication");
+        Hote.Charger("Co_ChoixBandeauCommunication");
+        Hote.Agir("clicCreationNouvelleCommunication");
+        Assert.Equal("Co_EditionElementCommunication", Moteur.SceneActive);
+        Hote.Agir("clicValiderCreationElementCommunication");
+        Assert.Equal("Veuillez entrer un nom", Hote.Dialogue().message);
+        Hote.Agir("dialogue:OK");
+        foreach (string saisie in new[] { "entreeNom=Fête", "description=Repas", "choixDateApparition/saisiJour=20",
+                                          "choixDateApparition/saisiMois=12", "choixDateApparition/saisiAnnee=2026", "choixActif=1" })
+            Hote.Agir(saisie);
+        Hote.Agir("clicValiderCreationElementCommunication");
+        Assert.StartsWith("Attention !", Hote.Dialogue().message);
+        Hote.Agir("dialogue:Valider");
+
+        Assert.Equal("Co_ChoixBandeauCommunication", Moteur.SceneActive);
+        Assert.Contains("nomElementComm: Fête", Hote.Ecran());
+        var ligne = Serveur.Lire("element_communication").Single();
+        Assert.Equal("Fête", (string)ligne["OBJET_UNITY"]["nom"]);
+        Assert.True((bool)ligne["actif"]);
+        Assert.Equal(20, (int)ligne["OBJET_UNITY"]["dateApparation"]["jour"]);
+    }
+
+    [Fact]
+    public void ModifieUnBandeauEtRetireUnSiteCible()
+    {
+        var bandeau = Bandeau("Gym douce", false);
+        bandeau.listIdEtablissementCible.AddRange(new[] { 4, 7 });
+        Serveur.Table("element_communication", bandeau);
+        Etablissement.listPreCharge = new() { new Etablissement { ID = 4, raisonSocial = "Les Tilleuls" }, new Etablissement { ID = 7, raisonSocial = "Le Parc" } };
+        Hote.Charger("Co_ChoixBandeauCommunication");
+        Hote.Agir("choixAfficherInactif=1");
+        Hote.Agir("clicAfficherCommunicationDesative");
+        Hote.Agir("clicEditionElementCommuncation");
+        string ecran = Hote.Ecran();
+        Assert.Contains("[entreeNom] Gym douce", ecran);
+        Assert.Contains("nomEtablissement: Les Tilleuls", ecran);
+        Assert.Contains("nomEtablissement: Le Parc", ecran);
+
+        Hote.Agir("clicSupprimerEtablissement#1");
+        Hote.Agir("entreeNom=Gym du mardi");
+        Hote.Agir("clicValiderCreationElementCommunication");
+        var objet = Serveur.Lire("element_communication").Single()["OBJET_UNITY"];
+        Assert.Equal("Gym du mardi", (string)objet["nom"]);
+        Assert.Equal(new[] { 7 }, objet["listIdEtablissementCible"].Select(i => (int)i));
+    }
+
+    [Fact]
+    public void UnEnregistrementEchoueProposeDeReessayer()
+    {
+        Serveur.Table("element_communication");
+        ElementCommunication.elementCommEnEdition = Bandeau("Chorale", false);
+        Hote.Charger("Co_EditionElementCommunication");
+        string adresse = InfoGeneral.adresseServer;
+        InfoGeneral.adresseServer = "http://127.0.0.1:1/";
+        try { Hote.Agir("clicValiderCreationElementCommunication"); }
+        finally { InfoGeneral.adresseServer = adresse; }
+        Assert.Equal("Echec de l'enregistrement de l'element de communication...", Hote.Dialogue().message);
+        Hote.Agir("dialogue:Réessayer");
+        Assert.Equal("Co_ChoixBandeauCommunication", Moteur.SceneActive);
+        Assert.Equal("Chorale", (string)Serveur.Lire("element_communication").Single()["OBJET_UNITY"]["nom"]);
+    }
+
+    [Fact]
+    public void AnnulerEtRetourRamenentALaListeOuALAccueil()
+    {
+        ElementCommunication.elementCommEnEdition = Bandeau("X", false);
+        Hote.Charger("Co_EditionElementCommunication");
+        Hote.Agir("clicAnnuler");
+        Hote.Agir("dialogue:Non");
+        Assert.Equal("Co_EditionElementCommunication", Moteur.SceneActive);
+        Hote.Agir("clicAnnuler");
+        Hote.Agir("dialogue:Oui");
+        Assert.Equal("Co_ChoixBandeauCommunication", Moteur.SceneActive);
+        InfoGeneral.enModeration = true;
+        try { Hote.Agir("clicRetour"); } finally { InfoGeneral.enModeration = false; }
+        Assert.Equal("AccueilAdmin", Moteur.SceneActive);
+    }
+
+    [Fact]
+    public void UnBandeauConcerneMonEtablissementSelonCiblesDatesEtVersion()
+    {
+        Etablissement.etablissementActuel = new Etablissement { ID = 3 };
+        var bandeau = Bandeau("B", true);
+        Assert.True(bandeau.concerneEtablissementActuel());
+        bandeau.listIdEtablissementCible.Add(5);
+        Assert.False(bandeau.concerneEtablissementActuel());
+        bandeau.listIdEtablissementCible.Add(3);
+        Assert.True(bandeau.concerneEtablissementActuel());
+        bandeau.dateDisparition = Date(1, 1, 2021);
+        Assert.False(bandeau.concerneEtablissementActuel());
+        bandeau.dateDisparition = null;
+        bandeau.dateApparation = Date(1, 1, 2099);
+        Assert.False(bandeau.concerneEtablissementActuel());
+        bandeau.actif = false;
+        bandeau.dateApparation = Date(1, 1, 2020);
+        Assert.False(bandeau.concerneEtablissementActuel());
+
+        Assert.True(bandeau.concerneVersionLogiciel());
+        bandeau.versionLogicielMinimumInclus = 101;
+        Assert.False(bandeau.concerneVersionLogiciel());
+        bandeau.versionLogicielMinimumInclus = -1;
+        bandeau.versionLogicielMaximumInclus = 99;
+        Assert.False(bandeau.concerneVersionLogiciel());
+    }
+
+    [Fact]
+    public void CompteUneFoisLeClicDeChaqueEtablissement()
+    {
+        Serveur.Table("utilisation_comm_pelradex");
+        var bandeau = new ElementCommunication { ID = 9 };
+        Moteur.Reinitialiser();
+        var stat = new GameObject("stat").AddComponent<EnregistrementStatCommPelradex>();
+        foreach (int id in new[] { 1, 1, 2 })
+        {
+            Etablissement.etablissementActuel = new Etablissement { ID = id };
+            stat.StartCoroutine(stat.enregistrementClicUrlCommunication(bandeau));
+            Moteur.TournerJusquauRepos();
+        }
+        var ligne = Serveur.Lire("utilisation_comm_pelradex").Single();
+        Assert.Equal(9, (int)ligne["version"]);
+        Assert.Equal(new[] { 1, 2 }, ligne["OBJET_UNITY"]["listIdEtablissementClicUrl"].Select(i => (int)i));
+    }
+}
