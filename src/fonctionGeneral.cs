@@ -105,6 +105,12 @@ public class FonctionGeneral : MonoBehaviour
 		return maListe;
 	}
 
+	// copie superficielle d'une liste (les éléments ne sont pas copiés)
+	public static List<T> copieList<T>(List<T> inList)
+	{
+		return new List<T> (inList);
+	}
+
 	/// <summary>
 	/// Reads an encrypted save and parses it with JsonUtility; any failure, including a missing
 	/// file or a bad key, is logged and returns default(T).

@@ -49,6 +49,8 @@ public static partial class ServeurStandIn
         builder.WebHost.UseUrls(url);
         builder.Logging.SetMinimumLevel(LogLevel.Warning);
         WebApplication app = builder.Build();
+        // The outside services' own paths (ServicesExterieurs.cs).
+        app.Use((contexte, suivant) => ServicesExterieurs(contexte, suivant, dossier));
         // GET and HEAD: any file under the data folder (upload/..., assetBundle3/...), 404 if absent.
         app.UseStaticFiles(new StaticFileOptions
         {
