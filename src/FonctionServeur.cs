@@ -36,7 +36,7 @@ public class FonctionServeur : MonoBehaviour {
 
             string[] pages = inCheminFichierServeur.Split('/');
 
-			if (webRequest.result == UnityWebRequest.Result.ConnectionError)
+			if (webRequest.result != UnityWebRequest.Result.Success)
 			{
 				Debug.Log(inCheminFichierServeur +"n'existe pas...");
 				testFichierExist = false;
@@ -216,7 +216,7 @@ public class FonctionServeur : MonoBehaviour {
 
         WebClient client = new WebClient();
 
-        string lienGetText = "ftp://ftp.files-host.example/www/launcher/" + inLienFtp;
+        string lienGetText = "ftp://" + (Environment.GetEnvironmentVariable("HOTE_FTP") ?? "ftp.files-host.example") + "/www/launcher/" + inLienFtp;
 
         client.Credentials = new System.Net.NetworkCredential("FTP_USER", "FTP_PASSWORD");
 

@@ -31,6 +31,7 @@ public static partial class ServeurStandIn
         ["scriptCommun/ajouterCaseBDD.php"] = AjouterCaseBDD,
         ["scriptCommun/scriptModifierNomElementBDD.php"] = ModifierNomElementBDD,
         ["scriptCommun/uploadImage.php"] = UploadImage,
+        ["scriptCreationPDF/creationGazettePdfBDD7.php"] = CreationGazettePdf,
     };
 
     public class RequeteInvalide : Exception
@@ -56,6 +57,7 @@ public static partial class ServeurStandIn
             ServeUnknownFileTypes = true,
             DefaultContentType = "application/octet-stream",
         });
+        app.Map("/v2/spaces", meet => meet.Run(contexte => CreationSalleMeet(contexte, dossier)));
         // POST: the script named by the path; anything else left (an unknown script, an absent file) is a 404.
         app.Run(async contexte =>
         {
