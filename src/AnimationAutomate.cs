@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// Une animation (table anim_automate).
@@ -7,6 +8,56 @@ using System;
 public class AnimationAutomate
 {
     public int idFormulaire = -1;
+    public int ID = -1;
+    public string nom = "";
+    public int idEditeur = -1;
+    public int idGroupement = -1;
+    public DateFiltre dateCreation = new DateFiltre();
+    public List<int> listThemes = new List<int>();
+    public int etatModeration = (int)Etat.PRIVE;
+
+    /// <summary>
+    /// Etat de moderation : les animations privees (d'un etablissement, d'un groupement, en
+    /// attente de publication) puis celles du catalogue et de culture G.
+    /// </summary>
+    public enum Etat { PRIVE = 0, PRIVE_RECUPEREE_GROUPEMENT = 1, PRIVE_PAS_PUBLIABLE = 2, PRIVE_PUBLIABLE = 3, CATALOGUE = 10, CULTURE_G = 12 }
+
+    public int recupEtat()
+    {
+        return etatModeration;
+    }
+
+    public bool isInCatalogue()
+    {
+        return etatModeration == (int)Etat.CATALOGUE;
+    }
+
+    public bool isPublic()
+    {
+        return etatModeration == (int)Etat.CATALOGUE || etatModeration == (int)Etat.CULTURE_G;
+    }
+
+    public static List<AnimationAutomate> listPreCharge = new List<AnimationAutomate>();
+
+    public static AnimationAutomate recupAnimationAutomatePrecharge(int inIdAnimation)
+    {
+        for (int i = 0; i < listPreCharge.Count; i++)
+        {
+            if (listPreCharge[i] != null && listPreCharge[i].ID == inIdAnimation)
+            {
+                return listPreCharge[i];
+            }
+        }
+        return null;
+    }
+
+    public static void ajoutNewAnimationAutomate(AnimationAutomate inAnimation)
+    {
+        if (inAnimation != null && recupAnimationAutomatePrecharge(inAnimation.ID) == null)
+        {
+            listPreCharge.Add(inAnimation);
+        }
+    }
 
     /// <summary>
     /// Animation en cours de jeu, null hors partie.

@@ -65,4 +65,52 @@ public class DateFiltre
         }
         return jour.ToString("00") + "/" + mois.ToString("00") + "/" + annee.ToString();
     }
+
+    public void mettreAaujourdhui()
+    {
+        jour = DateTime.Today.Day;
+        mois = DateTime.Today.Month;
+        annee = DateTime.Today.Year;
+    }
+
+    /// <summary>
+    /// Jour de la semaine, de 0 (lundi) a 6 (dimanche); 0 si la date n'est pas choisie.
+    /// </summary>
+    public int recupJourSemaine()
+    {
+        if (!verifDateChoisi(this))
+        {
+            return 0;
+        }
+        return ((int)new DateTime(annee, mois, jour).DayOfWeek + 6) % 7;
+    }
+
+    /// <summary>
+    /// "mm/aaaa", ou "-" si la date n'est pas choisie.
+    /// </summary>
+    public string recupDateTexteMoisAnnee()
+    {
+        if (!verifDateChoisi(this))
+        {
+            return "-";
+        }
+        return mois.ToString("00") + "/" + annee.ToString();
+    }
+
+    public static bool verifDateEgale(DateFiltre inDate1, DateFiltre inDate2)
+    {
+        return verifDateChoisi(inDate1) && verifDateChoisi(inDate2) && inDate1.jour == inDate2.jour && inDate1.mois == inDate2.mois && inDate1.annee == inDate2.annee;
+    }
+
+    /// <summary>
+    /// Nombre de jours de inDate2 a inDate1 (negatif si inDate1 est avant); 0 si l'une n'est pas choisie.
+    /// </summary>
+    public static int jourDate1MoinDate2(DateFiltre inDate1, DateFiltre inDate2)
+    {
+        if (!verifDateChoisi(inDate1) || !verifDateChoisi(inDate2))
+        {
+            return 0;
+        }
+        return (int)(new DateTime(inDate1.annee, inDate1.mois, inDate1.jour) - new DateTime(inDate2.annee, inDate2.mois, inDate2.jour)).TotalDays;
+    }
 }

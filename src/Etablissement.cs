@@ -10,6 +10,25 @@ public class Etablissement
     public int ID = -1;
     public string raisonSocial = "";
     public FacturationEtablissement facturation = new FacturationEtablissement();
+    public List<int> listIdUtilisateur = new List<int>();
+    public string secteur = "";
+    /// <summary>0 EHPAD, 1 residence services.</summary>
+    public int typeEtablissement = 0;
+    public int idGroupementJuridique = -1;
+    public int numeroDepartement;
+    public string nomDepartement = "";
+    public string nomRegion = "";
+    public long numSiret;
+    public string adresse = "";
+    public int codePostal;
+    public string ville = "";
+    public string telephone = "";
+    public string url = "";
+    public string email = "";
+    public int nombreLits;
+    public int nombreLitsFactures;
+    public float prixNegocieParMois;
+    public int nbUtilisateurSupplementaire;
 
     /// <summary>
     /// Niveau d'acces donne par la facturation (1000 client, 1500 partenaire, 10001 et plus equipe

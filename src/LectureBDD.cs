@@ -47,6 +47,33 @@ public class LectureBDD : MonoBehaviour
         }
     }
 
+    /**
+    *       lancerLecture(string)
+    *   lit toute la table, sans condition
+    */
+    public IEnumerator lancerLecture(string inNomTable)
+    {
+        yield return StartCoroutine(lancerLecture(inNomTable, true, ""));
+    }
+
+    /**
+    *       lectureToutesQuestionsBDDpourModeration(PopupChargement)
+    *   lit toutes les questions de la bdd dans QuestionEnLigne.listToutesLesQuestionsBDD
+    */
+    public IEnumerator lectureToutesQuestionsBDDpourModeration(PopupChargement inPopup)
+    {
+        if (inPopup != null)
+        {
+            inPopup.Open("Lecture des questions");
+        }
+        yield return StartCoroutine(lancerLecture("questions", true, ""));
+        QuestionEnLigne.listToutesLesQuestionsBDD.Clear();
+        if (!FonctionGeneral.tentativeEnregistrementJSONDansList<QuestionEnLigne>("Questions", recupTableauJson(), QuestionEnLigne.listToutesLesQuestionsBDD, null, inPopup))
+        {
+            QuestionEnLigne.listToutesLesQuestionsBDD.Clear();
+        }
+    }
+
     IEnumerator lectureObjetBDD(UnityWebRequest w)
     {
         yield return w;

@@ -279,8 +279,10 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
 
             arrayData.Add(stringTab);
 
-            for(int i=0; i<listEtablissementPourRapport.Count; i++)
+            // One row per establishment shown: the usage totals follow listIndexEtablissementAafficher.
+            for(int k=0; k<listIndexEtablissementAafficher.Count; k++)
             {
+                int i = listIndexEtablissementAafficher[k];
                 stringTab = new string[23];
                 stringTab[0] = FonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].raisonSocial);
                 stringTab[1] = listAnimationEtablissement[i].Count.ToString();
@@ -288,8 +290,8 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
                 stringTab[3] = "";
                 // Minutes are converted to hours with one decimal. For example, 135 minutes is
                 // written as 2.3.
-                stringTab[4] = (tripleStatParEtablissementTotal[i].nbMinuteUtilisation/60f).ToString("F1");
-                stringTab[5] = (tripleStatParEtablissementWeekend[i].nbMinuteUtilisation / 60f).ToString("F1");
+                stringTab[4] = (tripleStatParEtablissementTotal[k].nbMinuteUtilisation/60f).ToString("F1");
+                stringTab[5] = (tripleStatParEtablissementWeekend[k].nbMinuteUtilisation / 60f).ToString("F1");
                 stringTab[6] = ""; // mixite
                 stringTab[7] = FonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].secteur);
                 stringTab[8] = listEtablissementPourRapport[i].numeroDepartement.ToString();
@@ -900,6 +902,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
         popupChargement.Open();
         yield return 0;
         yield return StartCoroutine(lireEnsembleAnimation.lancerLecture("anim_automate"));
+        AnimationAutomate.listPreCharge.Clear(); // read again in full: appending would count every animation twice in a later report
         if (!FonctionGeneral.tentativeEnregistrementJSONDansList<AnimationAutomate>("Animation", lireEnsembleAnimation.recupTableauJson(), AnimationAutomate.listPreCharge, dialog, popupChargement))
         {
             FonctionDebug.Log("erreur chargement des animations");
@@ -1565,7 +1568,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
 
 
         //calcul stat par secteur
-        if (tripleStatParSecteurTotal.Count == 0)
+        // rebuilt at each generation, over the establishments that pass the filters
         {
             tripleStatParSecteurTotal.Clear();
             tripleStatParSecteurWE.Clear();
@@ -1576,27 +1579,28 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
                 tripleStatParSecteurWE.Add(new TripleStatRapport());
                 for (int j=0; j< listEtablissementPourRapport.Count; j++)
                 {
-                    // The establishment index j here refers to listEtablissementPourRapport, and
-                    // "-" matches establishments with an empty sector.
-                    if (listEtablissementPourRapport[j].secteur == listSecteurDansRapport[i] || (listEtablissementPourRapport[j].secteur == "" && listSecteurDansRapport[i] == "-" ) )
+                    // The establishment index j here refers to listEtablissementPourRapport, k to its
+                    // usage totals; "-" matches establishments with an empty sector.
+                    int k = listIndexEtablissementAafficher.IndexOf(j);
+                    if (k >= 0 && (listEtablissementPourRapport[j].secteur == listSecteurDansRapport[i] || (listEtablissementPourRapport[j].secteur == "" && listSecteurDansRapport[i] == "-" ) ))
                     {
                         tripleStatParSecteurTotal[i].listToutEtablissement.Add(j);
                         tripleStatParSecteurWE[i].listToutEtablissement.Add(j);
 
-                        tripleStatParSecteurTotal[i].nbMinuteUtilisation += tripleStatParEtablissementTotal[j].nbMinuteUtilisation;
-                        tripleStatParSecteurTotal[i].nbUtilisation += tripleStatParEtablissementTotal[j].nbUtilisation;
+                        tripleStatParSecteurTotal[i].nbMinuteUtilisation += tripleStatParEtablissementTotal[k].nbMinuteUtilisation;
+                        tripleStatParSecteurTotal[i].nbUtilisation += tripleStatParEtablissementTotal[k].nbUtilisation;
 
-                        tripleStatParSecteurWE[i].nbMinuteUtilisation += tripleStatParEtablissementWeekend[j].nbMinuteUtilisation;
-                        tripleStatParSecteurWE[i].nbUtilisation += tripleStatParEtablissementWeekend[j].nbUtilisation;
+                        tripleStatParSecteurWE[i].nbMinuteUtilisation += tripleStatParEtablissementWeekend[k].nbMinuteUtilisation;
+                        tripleStatParSecteurWE[i].nbUtilisation += tripleStatParEtablissementWeekend[k].nbUtilisation;
 
                         // An establishment counts as participating in its sector when it had at
                         // least one session longer than 5 minutes.
-                        if (tripleStatParEtablissementTotal[j].nbUtilisation > 0)
+                        if (tripleStatParEtablissementTotal[k].nbUtilisation > 0)
                         {
                             tripleStatParSecteurTotal[i].listEtablissementAyantUtilise.Add(j);
                         }
 
-                        if (tripleStatParEtablissementWeekend[j].nbUtilisation > 0)
+                        if (tripleStatParEtablissementWeekend[k].nbUtilisation > 0)
                         {
                             tripleStatParSecteurWE[i].listEtablissementAyantUtilise.Add(j);
                         }
@@ -1999,8 +2003,8 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
             boutonAfficherStatEtablissement.SetActive(false);
             boutonAfficherHistoriqueUtilisation.SetActive(true);
 
-            // The history always comes from the first establishment in the report.
-            List<UtilisationAnimation> tempListUtiAni = LectureToutesUtilisations.recupToutesDerniereUtilisation(listEtablissementPourRapport[0].ID);
+            // The history comes from the establishment that passed the filters, if any.
+            List<UtilisationAnimation> tempListUtiAni = listIndexEtablissementAafficher.Count == 0 ? null : LectureToutesUtilisations.recupToutesDerniereUtilisation(listEtablissementPourRapport[listIndexEtablissementAafficher[0]].ID);
             popupChargement.Open("affichage donnees etablissements");
             if (tempListUtiAni != null)
             {
@@ -2046,6 +2050,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
         // The group image is taken from the first establishment's legal group and kept in static
         // fields for use by other components.
         groupementPrincipal = Groupement.recupGroupementPrecharge(listEtablissementPourRapport[0].idGroupementJuridique);
+#if !SANS_CHARGEMENT_IMAGE
         if (groupementPrincipal != null && groupementPrincipal.lienImage != "")
         {
             ChargementImage chargeImage = gameObject.AddComponent<ChargementImage>();
@@ -2055,6 +2060,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
             imageGroupement = chargeImage.spriteRecuperee;
         }
         else
+#endif
         {
             imageGroupement = null;
         }

@@ -89,6 +89,12 @@ public class Mc_classementModuleRapport : MonoBehaviour
         filtreUtilise = filtreNote; reorganiserDansBonneOrdre();
     }
 
+    // The participation column as shown: uses per activity run out, "-" (ranked lowest) without any.
+    int utilisationParAnimationSortie(Mc_afficheurModuleRapport inAfficheur)
+    {
+        return inAfficheur.nbAnimationSortie > 0 ? inAfficheur.tripleStat.nbUtilisation / inAfficheur.nbAnimationSortie : -1;
+    }
+
     /// <summary>
     /// Insertion sort: each row moves past every sorted row whose value is smaller, so the result
     /// is ascending. With equal numbers the later row goes first, e.g. hours 5, 3, 5 give 3, 5
@@ -117,7 +123,7 @@ public class Mc_classementModuleRapport : MonoBehaviour
                  ((filtreUtilise== filtreNomModule && !FonctionGeneral.superieurAlphabetique(listAfficheurTrie[i].nomDuModule.text, listAfficheurModule[j].nomDuModule.text)) 
                     || (filtreUtilise == filtreNbHeure && listAfficheurTrie[i].tripleStat.nbMinuteUtilisation < listAfficheurModule[j].tripleStat.nbMinuteUtilisation) 
                     || (filtreUtilise == filtreNbUtilisation && listAfficheurTrie[i].tripleStat.nbUtilisation < listAfficheurModule[j].tripleStat.nbUtilisation)
-                    || (filtreUtilise == filtreTauxParticipation && listAfficheurTrie[i].tripleStat.nbUtilisation/ listAfficheurTrie[i].nbAnimationSortie < listAfficheurModule[j].tripleStat.nbUtilisation/ listAfficheurModule[j].nbAnimationSortie)
+                    || (filtreUtilise == filtreTauxParticipation && utilisationParAnimationSortie(listAfficheurTrie[i]) < utilisationParAnimationSortie(listAfficheurModule[j]))
                     || (filtreUtilise == filtreNbCatalogue && listAfficheurTrie[i].nbAnimationSortie < listAfficheurModule[j].nbAnimationSortie)
                     || (filtreUtilise == filtreNote && listAfficheurTrie[i].note < listAfficheurModule[j].note )))
             {

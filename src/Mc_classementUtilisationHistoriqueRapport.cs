@@ -58,10 +58,15 @@ public class Mc_classementUtilisationHistoriqueRapport : MonoBehaviour
     public void clicOrdreHeureFin()             {   recuperationAfficheurUtilisation(); filtreUtilise = filtreHeureFin; reorganiserDansBonneOrdre(); }
     public void clicOrdreDuree()                {   recuperationAfficheurUtilisation(); filtreUtilise = filtreDuree; reorganiserDansBonneOrdre(); }
 
+    int duree(Mc_afficheurUtilisationHistorique inAfficheur)
+    {
+        return HeureFiltre.nbMinutesEntreHeures(inAfficheur.localUtilisationAnimation.heureDebutAnimation, inAfficheur.localUtilisationAnimation.heureFinAnimation);
+    }
+
     /// <summary>
-    /// Ascending insertion sort. Start time, end time and duration are compared as text through the
-    /// same alphabetical test as the name, not as numbers. Needs at least one active row, because
-    /// index 0 is read without a check.
+    /// Ascending insertion sort. Start and end times are compared as text ("hh:mm") through the
+    /// same alphabetical test as the name, the duration in minutes. Needs at least one active row,
+    /// because index 0 is read without a check.
     /// </summary>
     void reorganiserDansBonneOrdre()
     {
@@ -88,7 +93,7 @@ public class Mc_classementUtilisationHistoriqueRapport : MonoBehaviour
                     listAfficheurUtilisation[j].localUtilisationAnimation.dateAnimation))
                     || (filtreUtilise == filtreHeureDebut && !FonctionGeneral.superieurAlphabetique(listAfficheurTrie[i].heureDebut.text, listAfficheurUtilisation[j].heureDebut.text))
                     || (filtreUtilise == filtreHeureFin && !FonctionGeneral.superieurAlphabetique(listAfficheurTrie[i].heureFin.text, listAfficheurUtilisation[j].heureFin.text))
-                    || (filtreUtilise == filtreDuree && !FonctionGeneral.superieurAlphabetique(listAfficheurTrie[i].duree.text, listAfficheurUtilisation[j].duree.text))
+                    || (filtreUtilise == filtreDuree && duree(listAfficheurTrie[i]) <= duree(listAfficheurUtilisation[j]))
                     ))
             {
                 i = i + 1;

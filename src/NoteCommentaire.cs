@@ -48,7 +48,7 @@ public class NoteCommentaire{
 		for (int i = 0; i < listPreCharge.Count; i++) {
 			if(listPreCharge[i] != null && listPreCharge[i].actif && listPreCharge[i].note>0 
 				&& inListIdAnimation.Contains(listPreCharge[i].idAnimation)
-				&& (DateFiltre.date1StrictementPlusAncienne( listPreCharge[i].dateCreation , inDateDebut )
+				&& !(DateFiltre.date1StrictementPlusAncienne( listPreCharge[i].dateCreation , inDateDebut )
 					|| DateFiltre.date1StrictementPlusAncienne( inDateFin , listPreCharge[i].dateCreation ) )
 				){
 				noteTotale += listPreCharge[i].note;
@@ -120,7 +120,7 @@ public class NoteCommentaire{
 		int noteTotale = 0;
 		for (int i = 0; i < listPreCharge.Count; i++) {
 			if(listPreCharge[i] != null && listPreCharge[i].actif && listPreCharge[i].note>0 
-				&& (DateFiltre.date1StrictementPlusAncienne( listPreCharge[i].dateCreation , inDateDebut )
+				&& !(DateFiltre.date1StrictementPlusAncienne( listPreCharge[i].dateCreation , inDateDebut )
 					|| DateFiltre.date1StrictementPlusAncienne( inDateFin , listPreCharge[i].dateCreation ) )
 				){
 				noteTotale += listPreCharge[i].note;

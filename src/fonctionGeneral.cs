@@ -474,6 +474,14 @@ public class FonctionGeneral : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Vrai si inTexte1 vient apres inTexte2 dans l'ordre alphabetique (sans casse ni accents).
+	/// </summary>
+	public static bool superieurAlphabetique(string inTexte1, string inTexte2)
+	{
+		return string.CompareOrdinal(majusculeSansAccents(inTexte1), majusculeSansAccents(inTexte2)) > 0;
+	}
+
+	/// <summary>
 	/// Texte saisi sans les espaces autour, "" si le champ est vide ou absent.
 	/// </summary>
 	public static string obtenirSaisiText(InputField inChampSaisi)

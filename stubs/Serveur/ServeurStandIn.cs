@@ -31,6 +31,10 @@ public static partial class ServeurStandIn
         ["scriptCommun/ajouterCaseBDD.php"] = AjouterCaseBDD,
         ["scriptCommun/scriptModifierNomElementBDD.php"] = ModifierNomElementBDD,
         ["scriptCommun/uploadImage.php"] = UploadImage,
+        ["scriptCommun/lectureGrosseTableBDD.php"] = LectureGrosseTableBDD,
+        ["scriptCommun/supprimerElementBDD.php"] = SupprimerElementBDD,
+        ["scriptUtilisationAnimation/AjoutModifListAnciennesUtilisations.php"] = AjoutModifListAnciennesUtilisations,
+        ["scriptUtilisationAnimation/archivageUtilisationBDD.php"] = ArchivageUtilisationBDD,
     };
 
     public class RequeteInvalide : Exception

@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Une seance d'animation jouee par un etablissement (table utilisations).
+/// idUtilisateur negatif pour les contenus Pelradex : -2 remue meninge, -3 gazette, -4 culture G,
+/// -5 gazette editable.
+/// </summary>
+[Serializable]
+public class UtilisationAnimation
+{
+    public int ID = -1;
+    public int idEtablissement = -1;
+    public int idUtilisateur = -1;
+    public int idAnimation = -1;
+    public string nomAnimation = "";
+    public DateFiltre dateAnimation = new DateFiltre();
+    public HeureFiltre heureDebutAnimation = new HeureFiltre();
+    public HeureFiltre heureFinAnimation = new HeureFiltre();
+    public List<int> listScoreDefi = new List<int>();
+    public string autresInformations = "";
+
+    public int recuperationDuScoreTotalDefi()
+    {
+        int total = 0;
+        for (int i = 0; i < listScoreDefi.Count; i++)
+        {
+            total += listScoreDefi[i];
+        }
+        return total;
+    }
+
+    /// <summary>
+    /// Une vraie seance dure plus de Mc_GenererRapportDactivite.nbMinuteMinPourAnimation minutes.
+    /// </summary>
+    public bool vraiUtilisation()
+    {
+        return HeureFiltre.nbMinutesEntreHeures(heureDebutAnimation, heureFinAnimation) > Mc_GenererRapportDactivite.nbMinuteMinPourAnimation;
+    }
+}
