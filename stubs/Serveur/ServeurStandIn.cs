@@ -32,6 +32,10 @@ public static partial class ServeurStandIn
         ["scriptCommun/scriptModifierNomElementBDD.php"] = ModifierNomElementBDD,
         ["scriptCommun/uploadImage.php"] = UploadImage,
         ["scriptCreationPDF/creationGazettePdfBDD7.php"] = CreationGazettePdf,
+        ["scriptCommun/lectureGrosseTableBDD.php"] = LectureGrosseTableBDD,
+        ["scriptCommun/supprimerElementBDD.php"] = SupprimerElementBDD,
+        ["scriptUtilisationAnimation/AjoutModifListAnciennesUtilisations.php"] = AjoutModifListAnciennesUtilisations,
+        ["scriptUtilisationAnimation/archivageUtilisationBDD.php"] = ArchivageUtilisationBDD,
     };
 
     public class RequeteInvalide : Exception
