@@ -26,7 +26,7 @@ public static class Hote
     {
         Moteur.Reinitialiser();
         SceneManager.LoadScene(scene);
-        Moteur.TournerJusquauRepos();
+        Tourner();
     }
 
     /// <summary>One action of a person: "methode" or "methode#N" clicks (a public method of the scene's N-th script that has it),
@@ -65,7 +65,39 @@ public static class Hote
             object r = methode.Invoke(script, null);
             if (r is System.Collections.IEnumerator e) script.StartCoroutine(e);
         }
+        Tourner();
+    }
+
+    /// <summary>Runs frames until nothing is pending. There is no physics: a ball dropped in the loto tube (awake, with gravity)
+    /// falls onto the detector at the tube's bottom, which gets the trigger callback.</summary>
+    static void Tourner()
+    {
         Moteur.TournerJusquauRepos();
+        foreach (BoulierLoto boulier in Objets().SelectMany(g => g.GetComponents<BoulierLoto>()).ToList())
+            foreach (Transform balle in boulier.tubeBouleSelectionne.transform)
+                if (balle.GetComponent<Rigidbody2D>() is Rigidbody2D corps && !corps.IsSleeping() && corps.gravityScale > 0)
+                {
+                    Moteur.Envoyer(boulier.tubeBouleSelectionne.GetComponent<DetectionBouleDescendue>().gameObject, "OnTriggerEnter2D", balle.GetComponent<Collider2D>());
+                    Moteur.TournerJusquauRepos();
+                    return;
+                }
+    }
+
+    /// <summary>What the catalogue and the team screen (not in this repository) do before the sequence picker: the animation
+    /// and its questions read from the server, the teams named, a new game (no usage yet).</summary>
+    public static void Jouer(int idAnimation, params string[] equipes)
+    {
+        Moteur.Reinitialiser();
+        LectureListBDD lecture = new GameObject("catalogue").AddComponent<LectureListBDD>();
+        lecture.StartCoroutine(lecture.lancerLecture("anim_automate", idAnimation.ToString()));
+        Moteur.TournerJusquauRepos();
+        AnimationAutomate animation = JsonUtility.FromJson<AnimationAutomate>(lecture.recupTableauJson().Single());
+        lecture.StartCoroutine(lecture.lancerLecture("questions", string.Join(",", animation.listSequences.SelectMany(s => s.listQuestions))));
+        Moteur.TournerJusquauRepos();
+        AnimationAutomate.animationActuellementUtilisee = animation;
+        QuestionEnLigne.listPreCharge = FonctionGeneral.recupListObjetApartirJson<QuestionEnLigne>(lecture.recupTableauJson());
+        Equipe.listEquipe = equipes.Select(nom => new Equipe { nom = nom }).ToList();
+        ChargementEnJeu.utilisationAnimation = new UtilisationAnimation();
     }
 
     static string Chemin(GameObject g) => g.transform.parent == null ? g.name : Chemin(g.transform.parent.gameObject) + "/" + g.name;

@@ -11,6 +11,10 @@ public static class Program
         Hote.Demarrer(donnees);
         int i = 0;
         if (args.Length <= i) { Console.WriteLine("usage: exemple SCENE [action ...]"); return; }
+        // ANIMATION (an id in anim_automate) and EQUIPES ("A,B"): the animation to play, as chosen in the catalogue
+        string animation = Environment.GetEnvironmentVariable("ANIMATION");
+        if (!string.IsNullOrEmpty(animation))
+            Hote.Jouer(int.Parse(animation), (Environment.GetEnvironmentVariable("EQUIPES") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries));
         Hote.Charger(args[i]);
         Console.Write(Hote.Ecran());
         foreach (string action in args[(i + 1)..])

@@ -388,9 +388,8 @@ public class AfficheurBlocImageSon : MonoBehaviour {
         forcerFinSeconde = inForcerFinSeconde;
 
         // && binds tighter than ||, so the test reads: image, or (pictos flag and sound), or
-        // video. The pictos flag here is the value from the previous call, because it is updated
-        // only at the end.
-        if ( inBloc.imageDispo() || ( afficherPictosSon && dataBlocAfficher.sonDispo() || dataBlocAfficher.idDonneeVideo != -1))
+        // video.
+        if ( inBloc.imageDispo() || ( inAffichePictoSon && dataBlocAfficher.sonDispo() || dataBlocAfficher.idDonneeVideo != -1))
         { 
 
 
@@ -484,7 +483,6 @@ public class AfficheurBlocImageSon : MonoBehaviour {
             
         }
 
-        // Set last, so the layout test above used the previous value.
         afficherPictosSon = inAffichePictoSon;
     }
 

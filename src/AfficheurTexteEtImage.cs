@@ -41,7 +41,7 @@ public class AfficheurTexteEtImage : MonoBehaviour
             textSansImage.gameObject.SetActive(false);
             popupChargementImage.SetActive(true);
             affichageImageBoutArrondi.gameObject.SetActive(true);
-            StartCoroutine(affichageImage(inIdDonneeImage));
+            StartCoroutine(affichageImage(inIdDonneeImage, inNomImage, inRepertoireImage));
         }
         else
         {
@@ -51,13 +51,10 @@ public class AfficheurTexteEtImage : MonoBehaviour
             affichageImageBoutArrondi.gameObject.SetActive(false);
         }
     }
-    IEnumerator affichageImage(int inIdDonneeImage)
+    IEnumerator affichageImage(int inIdDonneeImage, string inNomImage, string inRepertoireImage)
     {
         ChargementImage chargement = gameObject.AddComponent<ChargementImage>();
-        if(inIdDonneeImage != -1)
-        {
-            yield return StartCoroutine(chargement.chargementImageBiblio(inIdDonneeImage, image));
-        }
+        yield return StartCoroutine(chargement.chargementImage(inIdDonneeImage, inNomImage, inRepertoireImage, image));
         if (affichageImageBoutArrondi != null&&image.sprite!=null)
         {
             affichageImageBoutArrondi.scaleMaskToSprite();

@@ -391,8 +391,10 @@ public class ChargementImage : MonoBehaviour {
         spriteRecuperee = PieceJointeLocal.recupImageAvecNom(inNomImage);
         if (spriteRecuperee != null) {
             FonctionDebug.Log("Chargement de l'image dans le cache : " + inNomImage);
-            // A cache hit is not assigned to the Image, no size is shown, and chargementTermine is
-            // left unchanged.
+            if (inAfficheurImage != null) {
+                inAfficheurImage.sprite = spriteRecuperee;
+            }
+            chargementTermine = true;
             return;
         }
 

@@ -65,4 +65,12 @@ public class DateFiltre
         }
         return jour.ToString("00") + "/" + mois.ToString("00") + "/" + annee.ToString();
     }
+
+    /// <summary>
+    /// Vrai si les deux dates n'ont pas le meme jour, mois et annee.
+    /// </summary>
+    public static bool differenceDate(DateFiltre inDate1, DateFiltre inDate2)
+    {
+        return inDate1.jour != inDate2.jour || inDate1.mois != inDate2.mois || inDate1.annee != inDate2.annee;
+    }
 }

@@ -101,4 +101,13 @@ public class LectureBDD : MonoBehaviour
             return new string[0];
         }
     }
+
+    /// <summary>
+    /// Lit toutes les questions de la base dans QuestionEnLigne.listToutesLesQuestionsBDD.
+    /// </summary>
+    public IEnumerator lectureToutesQuestionsBDDpourModeration()
+    {
+        yield return StartCoroutine(lancerLecture("questions", true, ""));
+        QuestionEnLigne.listToutesLesQuestionsBDD = FonctionGeneral.recupListObjetApartirJson<QuestionEnLigne>(recupTableauJson());
+    }
 }

@@ -41,4 +41,13 @@ public class SceneControllerLauncher : MonoBehaviour
     {
         return SceneManager.GetActiveScene().name == inNomScene;
     }
+
+    /// <summary>
+    /// Ferme la scene jouee par-dessus la precedente (jeu d'une seule question) : retour a la
+    /// precedente.
+    /// </summary>
+    public static void fermerDeuxiemeScene()
+    {
+        loadPrevScene();
+    }
 }

@@ -126,7 +126,6 @@ public class FonctionGeneral : MonoBehaviour
 		}
 	}
 
-#if !SANS_QUITTER_JEU
 	/// <summary>
 	/// Order matters: stats and history are saved and the scene state cleared before the next scene
 	/// loads.
@@ -192,7 +191,6 @@ public class FonctionGeneral : MonoBehaviour
 			UnityEngine.SceneManagement.SceneManager.LoadScene ("Eu_EspaceAnimation");
 		}
 	}
-#endif
 
 	/// <summary>
 	/// Only an atlas sprite (rect narrower than its texture) gets a new cropped texture; otherwise

@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Une question (table questions) : ses blocs de question, de reponses, d'astuce et d'indices.
+/// </summary>
+[Serializable]
+public class QuestionEnLigne
+{
+    public int ID = -1;
+    public List<DataBlock> question = new List<DataBlock>();
+    public List<DataBlock> reponses = new List<DataBlock>();
+    public List<DataBlock> astuce = new List<DataBlock>();
+    public List<DataBlock> indices = new List<DataBlock>();
+    /// <summary>
+    /// ID des types d'usage de la question.
+    /// </summary>
+    public List<int> listTypeUsage = new List<int>();
+
+    // statut de la question pour la culture generale (moderation)
+    public const int STATUS_CG_PAS_ENCORE_VU = 0;
+    public const int STATUS_CG_OK = 1;
+    public const int STATUS_CG_A_MODERER = 2;
+    public const int STATUS_CG_CHIANTE = 3;
+    public int statusCG = STATUS_CG_PAS_ENCORE_VU;
+
+    /// <summary>
+    /// Question jouee, null hors question.
+    /// </summary>
+    public static QuestionEnLigne questionActuel = null;
+
+    /// <summary>
+    /// Questions de l'animation en cours, chargees avant de jouer.
+    /// </summary>
+    public static List<QuestionEnLigne> listPreCharge = new List<QuestionEnLigne>();
+
+    /// <summary>
+    /// Toutes les questions de la base, chargees pour la moderation.
+    /// </summary>
+    public static List<QuestionEnLigne> listToutesLesQuestionsBDD = new List<QuestionEnLigne>();
+
+    public static QuestionEnLigne recupQuestionPreCharge(int inIdQuestion)
+    {
+        for (int i = 0; i < listPreCharge.Count; i++)
+        {
+            if (listPreCharge[i] != null && listPreCharge[i].ID == inIdQuestion)
+            {
+                return listPreCharge[i];
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Vrai quand la question a ce type d'usage.
+    /// </summary>
+    public bool estCeQueDansTypeUsageEtCultureG(int inIdTypeUsage)
+    {
+        return listTypeUsage.Contains(inIdTypeUsage);
+    }
+}

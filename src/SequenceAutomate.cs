@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Une sequence d'une animation : son nom, son image et ses questions (ID de la table questions).
+/// </summary>
+[Serializable]
+public class SequenceAutomate
+{
+    public string nom = "";
+    public int idImageBibli = -1;
+    public string lienImage = "";
+    public List<int> listQuestions = new List<int>();
+
+    /// <summary>
+    /// Les questions de la sequence pas encore jouees dans la partie en cours, dans l'ordre de la
+    /// sequence.
+    /// </summary>
+    public List<int> recupQuestionRestanteDeLaSequence()
+    {
+        List<int> listJouee = ChargementEnJeu.utilisationAnimation.recupListContenusReellementJouee();
+        List<int> listRestante = new List<int>();
+        for (int i = 0; i < listQuestions.Count; i++)
+        {
+            if (!listJouee.Contains(listQuestions[i]))
+            {
+                listRestante.Add(listQuestions[i]);
+            }
+        }
+        return listRestante;
+    }
+}
