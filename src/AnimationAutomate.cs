@@ -63,4 +63,34 @@ public class AnimationAutomate
     /// Animation en cours de jeu, null hors partie.
     /// </summary>
     public static AnimationAutomate animationActuellementUtilisee = null;
+
+    public bool avecScore = true;
+    public List<SequenceAutomate> listSequences = new List<SequenceAutomate>();
+
+    /// <summary>
+    /// Index dans listSequences de la sequence jouee.
+    /// </summary>
+    public static int pointerSequenceActuelle = 0;
+
+    /// <summary>
+    /// Dossier local de l'animation telechargee, "" quand elle se joue en ligne.
+    /// </summary>
+    public static string nomDossierAnimationEnCours = "";
+
+    /// <summary>
+    /// Tirage du loto de la sequence en cours (remis a zero a chaque choix de sequence).
+    /// </summary>
+    public static InfoLotoLotoClas infoLotoLotoClas = new InfoLotoLotoClas();
+
+    public bool estCeQueQuestionPresente(int inIdQuestion)
+    {
+        for (int i = 0; i < listSequences.Count; i++)
+        {
+            if (listSequences[i] != null && listSequences[i].listQuestions.Contains(inIdQuestion))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
 }

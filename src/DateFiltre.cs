@@ -113,4 +113,12 @@ public class DateFiltre
         }
         return (int)(new DateTime(inDate1.annee, inDate1.mois, inDate1.jour) - new DateTime(inDate2.annee, inDate2.mois, inDate2.jour)).TotalDays;
     }
+
+    /// <summary>
+    /// Vrai si les deux dates n'ont pas le meme jour, mois et annee.
+    /// </summary>
+    public static bool differenceDate(DateFiltre inDate1, DateFiltre inDate2)
+    {
+        return inDate1.jour != inDate2.jour || inDate1.mois != inDate2.mois || inDate1.annee != inDate2.annee;
+    }
 }

@@ -37,4 +37,18 @@ public class HeureFiltre
         }
         return nbMinute;
     }
+
+    /// <summary>
+    /// L'heure actuelle, recalculee a chaque lecture.
+    /// </summary>
+    public static HeureFiltre heureActuelle
+    {
+        get
+        {
+            HeureFiltre maintenant = new HeureFiltre();
+            maintenant.heure = DateTime.Now.Hour;
+            maintenant.minute = DateTime.Now.Minute;
+            return maintenant;
+        }
+    }
 }

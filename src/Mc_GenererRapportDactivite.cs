@@ -2050,7 +2050,6 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
         // The group image is taken from the first establishment's legal group and kept in static
         // fields for use by other components.
         groupementPrincipal = Groupement.recupGroupementPrecharge(listEtablissementPourRapport[0].idGroupementJuridique);
-#if !SANS_CHARGEMENT_IMAGE
         if (groupementPrincipal != null && groupementPrincipal.lienImage != "")
         {
             ChargementImage chargeImage = gameObject.AddComponent<ChargementImage>();
@@ -2060,7 +2059,6 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
             imageGroupement = chargeImage.spriteRecuperee;
         }
         else
-#endif
         {
             imageGroupement = null;
         }

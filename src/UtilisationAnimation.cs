@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Une seance d'animation jouee par un etablissement (table utilisations).
+/// Une seance de jeu d'une animation par un etablissement (table utilisations) : quand, les
+/// contenus joues et les reponses donnees.
 /// idUtilisateur negatif pour les contenus Pelradex : -2 remue meninge, -3 gazette, -4 culture G,
 /// -5 gazette editable.
 /// </summary>
@@ -19,6 +20,11 @@ public class UtilisationAnimation
     public HeureFiltre heureFinAnimation = new HeureFiltre();
     public List<int> listScoreDefi = new List<int>();
     public string autresInformations = "";
+    /// <summary>
+    /// ID des questions jouees, dans l'ordre du jeu.
+    /// </summary>
+    public List<int> listContenusJoues = new List<int>();
+    public List<ReponseDonnee> listReponseDonnee = new List<ReponseDonnee>();
 
     public int recuperationDuScoreTotalDefi()
     {
@@ -36,5 +42,13 @@ public class UtilisationAnimation
     public bool vraiUtilisation()
     {
         return HeureFiltre.nbMinutesEntreHeures(heureDebutAnimation, heureFinAnimation) > Mc_GenererRapportDactivite.nbMinuteMinPourAnimation;
+    }
+
+    /// <summary>
+    /// Copie des ID des questions jouees, dans l'ordre du jeu.
+    /// </summary>
+    public List<int> recupListContenusReellementJouee()
+    {
+        return new List<int>(listContenusJoues);
     }
 }
