@@ -22,6 +22,30 @@ public static class Hote
         return adresse;
     }
 
+    /// <summary>Signs in the user of that e-mail: he and his establishment are read through the project's own readers and kept as
+    /// the signed-in ones, with the rights copied from the establishment's billing; moderation follows from them.</summary>
+    public static void Connecter(string email)
+    {
+        Moteur.Reinitialiser();
+        var connexion = new GameObject("connexion");
+        var recupUtilisateur = connexion.AddComponent<Mc_RecupUtilisateurVsEmail>();
+        recupUtilisateur.StartCoroutine(recupUtilisateur.envoyerEmailUtilisateur(email, "utilisateur"));
+        Moteur.TournerJusquauRepos();
+        Utilisateur utilisateur;
+        try { utilisateur = JsonUtility.FromJson<Utilisateur>(recupUtilisateur.retourServer); }
+        catch (Exception) { throw new InvalidOperationException("utilisateur inconnu: " + email); }
+        var lectureEtablissement = connexion.AddComponent<LectureListBDD>();
+        lectureEtablissement.StartCoroutine(lectureEtablissement.lancerLecture("etablissement", utilisateur.idEtablissement.ToString()));
+        Moteur.TournerJusquauRepos();
+        Etablissement etablissement = FonctionGeneral.recupListObjetApartirJson<Etablissement>(lectureEtablissement.recupTableauJson()).FirstOrDefault() ?? new Etablissement();
+        Utilisateur.utilisateurActuel = utilisateur;
+        Etablissement.etablissementActuel = etablissement;
+        InfoEU.espaceUtilisateur = new EspaceUtilisateurHorsLigne { utilisateurActuel = utilisateur, etablissementActuel = etablissement };
+        InfoEU.espaceUtilisateur.majEspaceUtilisateurAvecEtablissement(etablissement);
+        InfoGeneral.enModeration = AccesAppli.membreEquipePelradex();
+        Moteur.Reinitialiser();
+    }
+
     public static void Charger(string scene)
     {
         Moteur.Reinitialiser();
@@ -29,7 +53,7 @@ public static class Hote
         Moteur.TournerJusquauRepos();
     }
 
-    /// <summary>One action of a person: "methode" or "methode#N" clicks (a public method of the scene's N-th script that has it),
+    /// <summary>One action of a person: "methode" or "methode#N" clicks (a public method of the scene's N-th script that has it; "methode(2)" passes 2),
     /// "champ=texte" types into a field (a toggle takes 1 or 0, a list the option's index), "dialogue:Libellé" presses a button of the open dialog.</summary>
     public static void Agir(string action)
     {
@@ -57,12 +81,15 @@ public static class Hote
         {
             string[] parties = action.Split('#');
             int rang = parties.Length > 1 ? int.Parse(parties[1]) : 1;
+            string nom = parties[0];
+            object[] arguments = null; // "methode(N)": a button that passes the number N
+            if (nom.EndsWith(")")) { arguments = new object[] { int.Parse(nom[(nom.IndexOf('(') + 1)..^1]) }; nom = nom[..nom.IndexOf('(')]; }
             var cibles = Objets().SelectMany(g => g.GetComponents<MonoBehaviour>())
-                .Select(m => (m, methode: m.GetType().GetMethod(parties[0], BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes)))
+                .Select(m => (m, methode: m.GetType().GetMethod(nom, BindingFlags.Public | BindingFlags.Instance, arguments == null ? Type.EmptyTypes : new[] { typeof(int) })))
                 .Where(x => x.methode != null).ToList();
             if (cibles.Count < rang) throw new InvalidOperationException("aucun script n'a la méthode " + action);
             var (script, methode) = cibles[rang - 1];
-            object r = methode.Invoke(script, null);
+            object r = methode.Invoke(script, arguments);
             if (r is System.Collections.IEnumerator e) script.StartCoroutine(e);
         }
         Moteur.TournerJusquauRepos();

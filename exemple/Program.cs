@@ -10,7 +10,13 @@ public static class Program
         Directory.CreateDirectory(donnees);
         Hote.Demarrer(donnees);
         int i = 0;
-        if (args.Length <= i) { Console.WriteLine("usage: exemple SCENE [action ...]"); return; }
+        if (args.Length > 1 && args[0] == "--utilisateur")
+        {
+            Hote.Connecter(args[1]);
+            Console.WriteLine("-- connecté : " + args[1] + (InfoGeneral.enModeration ? " (moderation)" : ""));
+            i = 2;
+        }
+        if (args.Length <= i) { Console.WriteLine("usage: exemple [--utilisateur EMAIL] SCENE [action ...]"); return; }
         Hote.Charger(args[i]);
         Console.Write(Hote.Ecran());
         foreach (string action in args[(i + 1)..])

@@ -10,6 +10,20 @@ public class AccesAppli : MonoBehaviour
     /// </summary>
     public const int NIVEAU_EQUIPE_PELRADEX = 10001;
 
+    /// <summary>
+    /// Niveau des developpeurs de l'equipe, seuls a pouvoir modifier les etablissements de
+    /// l'equipe.
+    /// </summary>
+    public const int NIVEAU_DEV_PELRADEX = 10002;
+
+    /// <summary>
+    /// Lu dans les droits de l'utilisateur connecte, copies de la facturation de son etablissement.
+    /// </summary>
+    public static bool estDevPelradex()
+    {
+        return InfoEU.espaceUtilisateur.niveauUtilisateur >= NIVEAU_DEV_PELRADEX;
+    }
+
     public static bool membreEquipePelradex()
     {
         return Etablissement.etablissementActuel != null && Etablissement.etablissementActuel.niveauUtilisateur() >= NIVEAU_EQUIPE_PELRADEX;

@@ -27,6 +27,17 @@ public class DateFiltre
     }
 
     /// <summary>
+    /// Met la date a aujourd'hui, plus inNbJours jours.
+    /// </summary>
+    public void mettreAaujourdhui(int inNbJours = 0)
+    {
+        DateTime date = DateTime.Today.AddDays(inNbJours);
+        jour = date.Day;
+        mois = date.Month;
+        annee = date.Year;
+    }
+
+    /// <summary>
     /// Vrai si la date existe et a un jour, un mois et une annee choisis.
     /// </summary>
     public static bool verifDateChoisi(DateFiltre inDate)

@@ -61,6 +61,14 @@ public class DialogueModaleLauncher : MonoBehaviour
     }
 
     /// <summary>
+    /// Previent qu'une page vient de s'ouvrir dans le navigateur.
+    /// </summary>
+    public void OpenMessageOuvertureNavigateur()
+    {
+        Open("La page s'ouvre dans votre navigateur internet.");
+    }
+
+    /// <summary>
     /// Clic sur le bouton numero inIndex (0 pour le premier) : la fenetre se ferme, puis l'action
     /// du bouton est lancee (elle peut rouvrir la fenetre).
     /// </summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// Un groupement d'etablissements (table groupement).
@@ -6,4 +7,30 @@ using System;
 [Serializable]
 public class Groupement
 {
+    public int ID = -1;
+    public string nom = "";
+    public FacturationEtablissement facturation = new FacturationEtablissement();
+    public List<int> listIdEtablissement = new List<int>();
+    /// <summary>
+    /// Vrai si l'administrateur du groupement peut creer des comptes utilisateur.
+    /// </summary>
+    public bool creationComptePossible = false;
+
+    /// <summary>
+    /// Groupement administre par l'utilisateur connecte.
+    /// </summary>
+    public static Groupement groupementActuel = null;
+    public static List<Groupement> listPreCharge = new List<Groupement>();
+
+    public static Groupement recupGroupementPrecharge(int inIdGroupement)
+    {
+        for (int i = 0; i < listPreCharge.Count; i++)
+        {
+            if (listPreCharge[i] != null && listPreCharge[i].ID == inIdGroupement)
+            {
+                return listPreCharge[i];
+            }
+        }
+        return null;
+    }
 }

@@ -27,7 +27,7 @@ public class LectureBDD : MonoBehaviour
     *       lancerLecture(string, bool, string)
     *   lit la table; la reponse est un tableau json des objets de la table
     */
-    public IEnumerator lancerLecture(string inNomTable, bool inLectureComplete, string inCondition)
+    public IEnumerator lancerLecture(string inNomTable, bool inLectureComplete = true, string inCondition = "")
     {
         retourPhp = "";
 

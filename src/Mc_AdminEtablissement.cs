@@ -148,7 +148,9 @@ public class Mc_AdminEtablissement : MonoBehaviour
 
     public void clicRapportActivite()
     {
+#if !SANS_RAPPORT_ACTIVITE
         Mc_GenererRapportDactivite.listEtablissementPourRapport.Clear();
+#endif
         // The report is built for the establishment under moderation, so it replaces the current
         // one before the scene changes.
         Etablissement.etablissementActuel = InfoOM.etablissementEnModeration;

@@ -57,8 +57,24 @@ public class Mc_SignerCGS : MonoBehaviour
 			// With no active terms, nothing is displayed and validating later shows an error.
 			StartCoroutine(afficherCGSactif());
 		}
+		else
+		{
+			StartCoroutine(lireCGSactif());
+		}
 	
 		rectViewPort.sizeDelta = new Vector2(1, 1);
+	}
+
+	// Nothing has read the terms yet: the active ones of highest version are read here.
+	IEnumerator lireCGSactif()
+	{
+		LectureBDD lectureCGS = gameObject.AddComponent<LectureBDD>();
+		yield return StartCoroutine(lectureCGS.lancerLecture("cgs_pelradex", true));
+		CGS.dernierActif = CGS.recupDernierActif(FonctionGeneral.recupListObjetApartirJson<CGS>(lectureCGS.recupTableauJson()));
+		if (CGS.dernierActif != null)
+		{
+			yield return StartCoroutine(afficherCGSactif());
+		}
 	}
 
 	IEnumerator afficherCGSactif()

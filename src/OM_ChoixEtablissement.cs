@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
 using System.Text;
+using SimpleFileBrowser;
 
 /// <summary>
 /// Filter screen for establishments. Filter choices live in static fields so they survive scene
@@ -175,6 +176,10 @@ public class OM_ChoixEtablissement : MonoBehaviour
             FonctionDebug.Log("en moderation ! ");
             if (listEtablissementActuellementAffiche.Count > 0)
             {
+                // The rows shown again are the list that the report and the add-to-edit buttons use.
+                listEtablissementFiltre = new List<Etablissement>(listEtablissementActuellementAffiche);
+                afficheNbretablissementFiltre.text = listEtablissementFiltre.Count.ToString();
+                initTermine = true;
                 yield return StartCoroutine(afficherEtablissementFiltre());
             }else
             {
@@ -217,6 +222,20 @@ public class OM_ChoixEtablissement : MonoBehaviour
                 yield return null;
                 lectureGroupement = gameObject.AddComponent<LectureBDD>();
                 yield return StartCoroutine(obtenirToutLesGroupements());
+            }
+
+            // Users (e-mail export, referent list) and tickets (ticket filter) are read here too.
+            if (Utilisateur.listPreCharge.Count == 0)
+            {
+                LectureBDD lectureUtilisateur = gameObject.AddComponent<LectureBDD>();
+                yield return StartCoroutine(lectureUtilisateur.lancerLecture("utilisateur", true));
+                Utilisateur.listPreCharge = FonctionGeneral.recupListObjetApartirJson<Utilisateur>(lectureUtilisateur.recupTableauJson());
+            }
+            if (Ticket.listPreCharge.Count == 0)
+            {
+                LectureBDD lectureTicket = gameObject.AddComponent<LectureBDD>();
+                yield return StartCoroutine(lectureTicket.lancerLecture(InfoOM.nomTableTicket, true));
+                Ticket.listPreCharge = FonctionGeneral.recupListObjetApartirJson<Ticket>(lectureTicket.recupTableauJson());
             }
         }
     }
@@ -271,9 +290,11 @@ public class OM_ChoixEtablissement : MonoBehaviour
     {
         if (listEtablissementFiltre.Count > 0)
         {
+#if !SANS_RAPPORT_ACTIVITE
             Mc_GenererRapportDactivite.listEtablissementPourRapport.Clear();
             for (int i = 0; i < listEtablissementFiltre.Count; i++)
                 Mc_GenererRapportDactivite.listEtablissementPourRapport.Add(listEtablissementFiltre[i]);
+#endif
             SceneControllerLauncher.loadByName("Mc_GenererRapportDactivite");
         } else
         {

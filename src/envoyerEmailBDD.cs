@@ -12,6 +12,7 @@ public class envoyerEmailBDD : MonoBehaviour {
     const string scriptEnvoyerEmailReponseCommentairePelradex = "ModuleDeConnexion/scriptPhp/reponsePelradexCommentaireParMailBDD.php";
     const string scriptEnvoyerEmailParrainagePelradex = "scriptEnvoiMail/EnvoiDemandeParrainageParMailBDD.php";
     const string scriptEnvoyerEmailParrainageDefiPelradex = "scriptEnvoiMail/EnvoiDemandeParrainageDefiParMailBDD.php";
+    const string scriptEnvoyerEmailStandard = "scriptEnvoiMail/EnvoiEmailStandardBDD.php";
 
 
     // Start is called before the first frame update
@@ -110,10 +111,6 @@ public class envoyerEmailBDD : MonoBehaviour {
         FonctionDebug.Log(w.text);
     }
 
-    /// <summary>
-    /// Posts to the same script as envoyerEmailParrainageClassique, though with different field
-    /// names.
-    /// </summary>
     public IEnumerator envoyerEmailStandard(string inEmailDestinataire, string inListeEmailCopie, string inEmailPelradex,
         string inSujetEmail, string inCorpEmail) {
         WWWForm lForm = new WWWForm();
@@ -128,7 +125,7 @@ public class envoyerEmailBDD : MonoBehaviour {
 
         // The reply is logged but not checked, so a rejected request is not reported to the
         // caller.
-        WWW w = new WWW(InfoGeneral.adresseServer + scriptEnvoyerEmailParrainagePelradex, lForm);
+        WWW w = new WWW(InfoGeneral.adresseServer + scriptEnvoyerEmailStandard, lForm);
         yield return w;
 
         FonctionDebug.Log(w.text);

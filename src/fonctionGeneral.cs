@@ -261,6 +261,14 @@ public class FonctionGeneral : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Comme majusculeSansAccents, en minuscules : "Saint-Étienne" donne "saint-etienne".
+	/// </summary>
+	public static string minusculeSansAccents(string text)
+	{
+		return majusculeSansAccents(text).ToLower();
+	}
+
+	/// <summary>
 	/// Plain UTF-8 JSON read with no catch: a missing file or bad JSON throws to the caller.
 	/// </summary>
 	public static T lireObjetFichierTexteSansCryptage<T>(string inCheminFichier)

@@ -31,6 +31,18 @@ public static partial class ServeurStandIn
         ["scriptCommun/ajouterCaseBDD.php"] = AjouterCaseBDD,
         ["scriptCommun/scriptModifierNomElementBDD.php"] = ModifierNomElementBDD,
         ["scriptCommun/uploadImage.php"] = UploadImage,
+        ["ModuleDeConnexion/scriptPhp/recupUtilisateurVsEmailBDD.php"] = RecupUtilisateurVsEmail,
+        ["ModuleDeConnexion/scriptPhp/modifierUtilisateurBDD.php"] = ModifierUtilisateur,
+        ["ModuleDeConnexion/scriptPhp/creerNouvelUtilisateurBDD.php"] = CreerNouvelUtilisateur,
+        ["ModuleDeConnexion/scriptPhp/ajoutModifEtablissementBDD.php"] = AjoutModifEtablissement,
+        ["ModuleDeConnexion/scriptPhp/premierMdpBienvenueBDD.php"] = PremierMdpBienvenue,
+        ["scriptOutilModeration/ajoutModifTicketBDD.php"] = AjoutModifTicket,
+        ["ModuleDeConnexion/scriptPhp/nouveauDemandeDocumentParMailBDD.php"] = (c, d) => EnvoyerMail(c, d, "demande document", "EMAIL_CLIENT"),
+        ["ModuleDeConnexion/scriptPhp/reponsePelradexCommentaireParMailBDD.php"] = (c, d) => EnvoyerMail(c, d, "reponse commentaire", "EMAIL_CLIENT"),
+        ["scriptEnvoiMail/EnvoiDemandeParrainageParMailBDD.php"] = (c, d) => EnvoyerMail(c, d, "parrainage", "EMAIL_FILLEUL"),
+        ["scriptEnvoiMail/EnvoiDemandeParrainageDefiParMailBDD.php"] = (c, d) => EnvoyerMail(c, d, "parrainage defi", "EMAIL_FILLEUL"),
+        ["scriptEnvoiMail/EnvoiEmailStandardBDD.php"] = (c, d) => EnvoyerMail(c, d, "standard", "EMAIL_DESTINATAIRE"),
+        ["scriptFamille/ajoutModifObjetUnityBDD.php"] = AjoutModifObjetFamille,
     };
 
     public class RequeteInvalide : Exception

@@ -1,0 +1,16 @@
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Enregistrements sur le disque de l'appareil.
+/// </summary>
+public class saveOnDisk : MonoBehaviour
+{
+    public static void creerDossierSiExistePas(string inChemin)
+    {
+        if (!Directory.Exists(inChemin))
+        {
+            Directory.CreateDirectory(inChemin);
+        }
+    }
+}
