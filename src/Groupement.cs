@@ -11,6 +11,17 @@ public class Groupement
     public string nom = "";
     public string lienImage = "";
 
+    public FacturationEtablissement facturation = new FacturationEtablissement();
+    public List<int> listIdEtablissement = new List<int>();
+    /// <summary>
+    /// Vrai si l'administrateur du groupement peut creer des comptes utilisateur.
+    /// </summary>
+    public bool creationComptePossible = false;
+
+    /// <summary>
+    /// Groupement administre par l'utilisateur connecte.
+    /// </summary>
+    public static Groupement groupementActuel = null;
     public static List<Groupement> listPreCharge = new List<Groupement>();
 
     public static Groupement recupGroupementPrecharge(int inIdGroupement)

@@ -45,10 +45,18 @@ public class UtilisationAnimation
     }
 
     /// <summary>
-    /// Copie des ID des questions jouees, dans l'ordre du jeu.
+    /// Les contenus joues, chacun une fois.
     /// </summary>
     public List<int> recupListContenusReellementJouee()
     {
-        return new List<int>(listContenusJoues);
+        List<int> listContenus = new List<int>();
+        for (int i = 0; i < listContenusJoues.Count; i++)
+        {
+            if (!listContenus.Contains(listContenusJoues[i]))
+            {
+                listContenus.Add(listContenusJoues[i]);
+            }
+        }
+        return listContenus;
     }
 }

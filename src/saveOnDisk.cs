@@ -1,8 +1,19 @@
+using System.IO;
+using UnityEngine;
+
 /// <summary>
-/// Fichiers locaux de l'application.
+/// Enregistrements sur le disque de l'appareil.
 /// </summary>
-public static class saveOnDisk
+public class saveOnDisk : MonoBehaviour
 {
+    public static void creerDossierSiExistePas(string inChemin)
+    {
+        if (!Directory.Exists(inChemin))
+        {
+            Directory.CreateDirectory(inChemin);
+        }
+    }
+
     /// <summary>
     /// Le chemin avec des "/" a la place des "\".
     /// </summary>
