@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using UnityEngine;
-using UglyToad.PdfPig.Content;
-using UglyToad.PdfPig.Core;
-using UglyToad.PdfPig.Fonts.Standard14Fonts;
-using UglyToad.PdfPig.Writer;
+using PdfSharp.Drawing;
+using PdfSharp.Fonts;
+using PdfSharp.Pdf;
+using PdfSharp.Snippets.Font;
 
 /// <summary>
 /// Ecrit le rapport d'activite trimestriel en PDF (moderation) a partir des statistiques laissees
@@ -92,41 +91,27 @@ public class OM_genereRapportPDFsecteurTrimestre : MonoBehaviour
         return ((mois % 12) + 1).ToString("00") + "/" + (inDateDebut.annee + mois / 12);
     }
 
-    // Une ligne par texte, en Helvetica, sur autant de pages A4 que necessaire.
+    // Une ligne par texte, en Arial (polices fournies avec PDFsharp), sur autant de pages A4 que necessaire.
     private static byte[] ecrirePdf(List<string> inLignes)
     {
-        PdfDocumentBuilder document = new PdfDocumentBuilder();
-        PdfDocumentBuilder.AddedFont police = document.AddStandard14Font(Standard14Font.Helvetica);
-        PdfPageBuilder page = null;
+        GlobalFontSettings.FontResolver ??= new FailsafeFontResolver();
+        PdfDocument document = new PdfDocument();
+        XGraphics page = null;
         double y = 0;
         for (int i = 0; i < inLignes.Count; i++)
         {
-            if (page == null || y < 40)
+            if (page == null || y > 800)
             {
-                page = document.AddPage(PageSize.A4);
-                y = 800;
+                page?.Dispose();
+                page = XGraphics.FromPdfPage(document.AddPage());
+                y = 40;
             }
-            page.AddText(texteEcrivable(inLignes[i]), i == 0 ? 14 : 9, new PdfPoint(30, y), police);
-            y -= i == 0 ? 24 : 14;
+            page.DrawString(inLignes[i], new XFont("Arial", i == 0 ? 14 : 9), XBrushes.Black, 30, y);
+            y += i == 0 ? 24 : 14;
         }
-        return document.Build();
-    }
-
-    // La police standard n'ecrit juste que l'ASCII : un autre caractere perd son accent, sinon devient '?'.
-    private static string texteEcrivable(string inTexte)
-    {
-        StringBuilder texte = new StringBuilder();
-        foreach (char c in inTexte.Normalize(NormalizationForm.FormD))
-        {
-            if (c >= ' ' && c <= '~')
-            {
-                texte.Append(c);
-            }
-            else if (System.Globalization.CharUnicodeInfo.GetUnicodeCategory(c) != System.Globalization.UnicodeCategory.NonSpacingMark)
-            {
-                texte.Append('?');
-            }
-        }
-        return texte.ToString();
+        page?.Dispose();
+        MemoryStream flux = new MemoryStream();
+        document.Save(flux);
+        return flux.ToArray();
     }
 }

@@ -12,6 +12,9 @@ public sealed class Serveur
     public static readonly string Donnees = Path.Combine(Path.GetTempPath(), "tests-serveur-" + Guid.NewGuid().ToString("N"));
     public static readonly string Adresse;
 
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void Demarrer() => System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Serveur).TypeHandle);
+
     static Serveur()
     {
         Directory.CreateDirectory(Donnees);

@@ -200,11 +200,11 @@ public class RapportActivite
         finally { Environment.SetEnvironmentVariable("FILEBROWSER_CHEMIN", null); InfoGeneral.enModeration = false; }
         using var document = UglyToad.PdfPig.PdfDocument.Open(pdf);
         string texte = string.Join("\n", document.GetPages().Select(p => p.Text));
-        Assert.Contains("Rapport d'activite trimestriel - Soleil a Paris", texte);
-        Assert.Contains("3 etablissements, depuis le 01/01/2025", texte);
-        Assert.Contains("Trimestre 1 (01/2025 - 03/2025) : 4.8 h, 5 activites, participation 66.67% ; week-end : 2.9 h, 3 activites", texte);
-        Assert.Contains("Secteur Nord : 2.8 h (week-end 2.0 h), 2 activites (week-end 1), participation 100.00% (week-end 100.00%)", texte);
-        Assert.Contains("Secteur Sud : 2.0 h (week-end 0.9 h), 3 activites (week-end 2), participation 50.00% (week-end 50.00%)", texte);
+        Assert.Contains("Rapport d'activité trimestriel - Soleil à Paris", texte);
+        Assert.Contains("3 établissements, depuis le 01/01/2025", texte);
+        Assert.Contains("Trimestre 1 (01/2025 - 03/2025) : 4.8 h, 5 activités, participation 66.67% ; week-end : 2.9 h, 3 activités", texte);
+        Assert.Contains("Secteur Nord : 2.8 h (week-end 2.0 h), 2 activités (week-end 1), participation 100.00% (week-end 100.00%)", texte);
+        Assert.Contains("Secteur Sud : 2.0 h (week-end 0.9 h), 3 activités (week-end 2), participation 50.00% (week-end 50.00%)", texte);
     }
 
     [Fact]
