@@ -91,8 +91,8 @@ public class ChargementEnJeu : MonoBehaviour
     }
 
     /// <summary>
-    /// Joue une question : la scene du formulaire en cours quand il en impose une, sinon le boulier
-    /// pour un loto.
+    /// Joue une question : seule en moderation, sinon la scene du formulaire en cours quand il en
+    /// impose une, sinon le boulier pour un loto.
     /// </summary>
     public static void lancerQuestion(QuestionEnLigne inQuestion)
     {
@@ -105,7 +105,12 @@ public class ChargementEnJeu : MonoBehaviour
         Score.resetMemoReponse();
 
         FormulaireJeu localFormulaire = FormulaireJeu.recupFormulaireActuel();
-        if (localFormulaire != null && localFormulaire.sceneAppliALancerOverride != "")
+        if (OM_RefonteQuestion.refonteQuestionEnCours || OM_RefonteQuestion.moderationTexteEnCours)
+        {
+            // question a trier ou a moderer, hors animation
+            SceneControllerLauncher.loadByName("QuestionLoto");
+        }
+        else if (localFormulaire != null && localFormulaire.sceneAppliALancerOverride != "")
         {
             SceneControllerLauncher.loadByName(localFormulaire.sceneAppliALancerOverride);
         }

@@ -13,4 +13,12 @@ public class ContactUtilisateur
     public string telephone = "";
     public string fonction = "";
     public string motDePasse = "";
+
+    /// <summary>
+    /// Prenom et nom, pour l'affichage.
+    /// </summary>
+    public string recupNomTexte()
+    {
+        return prenom + " " + nom;
+    }
 }

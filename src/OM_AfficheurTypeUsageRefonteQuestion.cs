@@ -52,7 +52,7 @@ public class OM_AfficheurTypeUsageRefonteQuestion : MonoBehaviour
             }
         }
         affichageNombreQuestionExclus.text = inTypeUsageExclus.lienQuestion.Count.ToString();
-        affichageNombreQuestionEnAttenteVerifTri.text = (nbQuestionTotale- nbQuestionCGverifier- nbQuestionCGaModerer).ToString();
+        affichageNombreQuestionEnAttenteVerifTri.text = (nbQuestionTotale- nbQuestionCGverifier- nbQuestionCGaModerer- nombreQuestionDeCoteCarChiante).ToString();
         affichageNombreQuestionEnAttenteModerationTexte.text = nbQuestionCGaModerer.ToString();
         affichageNombreQuestionDejaDansCultureG.text = nbQuestionCGverifier.ToString();
     }

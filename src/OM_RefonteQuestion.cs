@@ -136,6 +136,7 @@ public class OM_RefonteQuestion : MonoBehaviour
     }
     public void clicQuitter()
     {
+        refonteQuestionEnCours = moderationTexteEnCours = false;
         SceneControllerLauncher.loadByName("AccueilAdmin");
     }
 }

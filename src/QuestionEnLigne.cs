@@ -53,6 +53,11 @@ public class QuestionEnLigne
         return null;
     }
 
+    public static QuestionEnLigne recupQuestionDansListVsID(int inIdQuestion, List<QuestionEnLigne> inList)
+    {
+        return inList.Find(q => q != null && q.ID == inIdQuestion);
+    }
+
     /// <summary>
     /// Vrai quand la question a ce type d'usage.
     /// </summary>
