@@ -46,18 +46,25 @@ public static class Hote
         Moteur.Reinitialiser();
     }
 
+    /// <summary>"Scene+Script+...": the unshipped scene also holds those scripts (a menu bar, a panel), each on a placeholder object.</summary>
     public static void Charger(string scene)
     {
         Moteur.Reinitialiser();
-        SceneManager.LoadScene(scene);
+        string[] noms = scene.Split('+');
+        SceneManager.LoadScene(noms[0]);
+        if (noms.Length > 1) Moteur.Frame();
+        foreach (string nom in noms.Skip(1)) new GameObject(nom) { substitut = true }.AddComponent(typeof(InfoGeneral).Assembly.GetType(nom));
         Tourner();
     }
 
     /// <summary>One action of a person: "methode" or "methode#N" clicks (a public method of the scene's N-th script that has it; "methode(2)" passes 2),
-    /// "champ=texte" types into a field (a toggle takes 1 or 0, a list the option's index), "dialogue:Libellé" presses a button of the open dialog.</summary>
+    /// "champ=texte" types into a field (a toggle takes 1 or 0, a list the option's index), "dialogue:Libellé" presses a button of the open dialog,
+    /// "scene:Nom" goes to that scene as the unshipped screens would (the catalogue after a game, say).</summary>
     public static void Agir(string action)
     {
-        if (action.StartsWith("dialogue:"))
+        if (action.StartsWith("scene:"))
+            Charger(action.Substring(6));
+        else if (action.StartsWith("dialogue:"))
         {
             DialogueModaleLauncher dialogue = Dialogue() ?? throw new InvalidOperationException("aucun dialogue ouvert");
             int index = dialogue.libellesBoutons.IndexOf(action.Substring(9));
@@ -122,6 +129,8 @@ public static class Hote
         lecture.StartCoroutine(lecture.lancerLecture("questions", string.Join(",", animation.listSequences.SelectMany(s => s.listQuestions))));
         Moteur.TournerJusquauRepos();
         AnimationAutomate.animationActuellementUtilisee = animation;
+        AnimationAutomate.listPreCharge.RemoveAll(a => a.ID == animation.ID);
+        AnimationAutomate.listPreCharge.Add(animation);
         QuestionEnLigne.listPreCharge = FonctionGeneral.recupListObjetApartirJson<QuestionEnLigne>(lecture.recupTableauJson());
         Equipe.listEquipe = equipes.Select(nom => new Equipe { nom = nom }).ToList();
         ChargementEnJeu.utilisationAnimation = new UtilisationAnimation();

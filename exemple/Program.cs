@@ -9,6 +9,7 @@ public static class Program
         string donnees = Environment.GetEnvironmentVariable("DONNEES_SERVEUR") ?? Path.Combine(Path.GetTempPath(), "donnees-serveur");
         Directory.CreateDirectory(donnees);
         Hote.Demarrer(donnees);
+        if (Environment.GetEnvironmentVariable("HORS_RESEAU") == "1") UnityEngine.Application.internetReachability = UnityEngine.NetworkReachability.NotReachable;
         int i = 0;
         if (args.Length > 1 && args[0] == "--utilisateur")
         {
@@ -28,6 +29,7 @@ public static class Program
             Console.WriteLine("-- " + action);
             Hote.Agir(action);
             Console.Write(Hote.Ecran());
+            if (UnityEngine.Application.QuitDemande) { Console.WriteLine("-- l'application se ferme"); break; }
         }
         Environment.Exit(0);
     }

@@ -24,6 +24,20 @@ public class AccesAppli : MonoBehaviour
         return InfoEU.espaceUtilisateur.niveauUtilisateur >= NIVEAU_DEV_PELRADEX;
     }
 
+    /// <summary>
+    /// Client de l'espace animation (ou du jukebox) : l'acces est copie de la facturation de
+    /// l'etablissement, dont l'engagement ne doit pas etre fini.
+    /// </summary>
+    public static bool estClientAnimation()
+    {
+        return InfoEU.espaceUtilisateur.accesAnimation && InfoEU.espaceUtilisateur.etablissementActuel.estClient();
+    }
+
+    public static bool estClientJukeBox()
+    {
+        return InfoEU.espaceUtilisateur.accesJukeBox && InfoEU.espaceUtilisateur.etablissementActuel.estClient();
+    }
+
     public static bool membreEquipePelradex()
     {
         return Etablissement.etablissementActuel != null && Etablissement.etablissementActuel.niveauUtilisateur() >= NIVEAU_EQUIPE_PELRADEX;

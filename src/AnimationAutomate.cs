@@ -15,6 +15,34 @@ public class AnimationAutomate
     public DateFiltre dateCreation = new DateFiltre();
     public List<int> listThemes = new List<int>();
     public int etatModeration = (int)Etat.PRIVE;
+    public int idModerateur = -1;
+    public int idVersionGraphique = -1;
+    /// <summary>
+    /// Pour une animation de culture G tiree au hasard : l'ID de l'animation du catalogue, -1 sinon.
+    /// </summary>
+    public int idAnimationCultureGeneralAleatoire = -1;
+    /// <summary>
+    /// Moyenne des notes (1 a 5) donnees a l'animation, et leur nombre.
+    /// </summary>
+    public float noteMoyenne = 0;
+    public int nbNote = 0;
+
+    public void setEtatModeration(int inEtat)
+    {
+        etatModeration = inEtat;
+    }
+
+    public static AnimationAutomate recupAnimationDansListeAnimationVsId(int inIdAnimation, List<AnimationAutomate> inList)
+    {
+        for (int i = 0; i < inList.Count; i++)
+        {
+            if (inList[i] != null && inList[i].ID == inIdAnimation)
+            {
+                return inList[i];
+            }
+        }
+        return null;
+    }
 
     /// <summary>
     /// Etat de moderation : les animations privees (d'un etablissement, d'un groupement, en

@@ -6,4 +6,5 @@ using System;
 [Serializable]
 public class AnimationHorsLigne
 {
+    public int ID = -1;
 }

@@ -13,4 +13,12 @@ public class ContactUtilisateur
     public string telephone = "";
     public string fonction = "";
     public string motDePasse = "";
+
+    /// <summary>
+    /// "Prenom Nom".
+    /// </summary>
+    public string recupNomTexte()
+    {
+        return (prenom + " " + nom).Trim();
+    }
 }

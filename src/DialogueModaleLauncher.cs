@@ -69,6 +69,14 @@ public class DialogueModaleLauncher : MonoBehaviour
     }
 
     /// <summary>
+    /// Previent que l'abonnement ne donne pas acces a cette fonctionnalite.
+    /// </summary>
+    public void ouvrirMessageDexpiration()
+    {
+        Open("Votre abonnement a expiré ou ne comprend pas cette fonctionnalité. Contactez Pelradex pour le renouveler.");
+    }
+
+    /// <summary>
     /// Clic sur le bouton numero inIndex (0 pour le premier) : la fenetre se ferme, puis l'action
     /// du bouton est lancee (elle peut rouvrir la fenetre).
     /// </summary>

@@ -119,7 +119,7 @@ public class Eu_RechargerAssetBundle : MonoBehaviour
     {
         localWWW = new WWW(url);
         yield return localWWW;
-        if (localWWW.isDone)
+        if (localWWW.isDone && localWWW.error == null)
         {
             byte[] localDataNouvelAssetBundle = localWWW.bytes;
             try

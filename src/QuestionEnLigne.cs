@@ -54,6 +54,22 @@ public class QuestionEnLigne
     }
 
     /// <summary>
+    /// Le texte du premier bloc de la question (pour un titre du jukebox : son nom).
+    /// </summary>
+    public string recupQuestionTexte()
+    {
+        return question.Count > 0 ? question[0].texte : "";
+    }
+
+    /// <summary>
+    /// Pour un titre du jukebox : ses artistes, texte du deuxieme bloc de la question.
+    /// </summary>
+    public string recupArtisteTitre()
+    {
+        return question.Count > 1 ? question[1].texte : "";
+    }
+
+    /// <summary>
     /// Vrai quand la question a ce type d'usage.
     /// </summary>
     public bool estCeQueDansTypeUsageEtCultureG(int inIdTypeUsage)

@@ -45,6 +45,27 @@ public class UtilisationAnimation
     }
 
     /// <summary>
+    /// Part (0 a 100) des questions de l'animation deja jouees.
+    /// </summary>
+    public int recupProgressionPourcentageInteger(AnimationAutomate inAnimation)
+    {
+        int nbQuestion = 0, nbJouee = 0;
+        List<int> listJouee = recupListContenusReellementJouee();
+        for (int i = 0; i < inAnimation.listSequences.Count; i++)
+        {
+            nbQuestion += inAnimation.listSequences[i].listQuestions.Count;
+            for (int j = 0; j < inAnimation.listSequences[i].listQuestions.Count; j++)
+            {
+                if (listJouee.Contains(inAnimation.listSequences[i].listQuestions[j]))
+                {
+                    nbJouee++;
+                }
+            }
+        }
+        return nbQuestion == 0 ? 0 : nbJouee * 100 / nbQuestion;
+    }
+
+    /// <summary>
     /// Les contenus joues, chacun une fois.
     /// </summary>
     public List<int> recupListContenusReellementJouee()

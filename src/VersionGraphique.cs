@@ -9,6 +9,10 @@ public class VersionGraphique
 {
     public int ID = -1;
     public string nom = "";
+    /// <summary>
+    /// Nom du paquet graphique sur le serveur (assetBundle3/), sans le suffixe de plateforme.
+    /// </summary>
+    public string nomAssetBundleAcharge = "";
 
     public static List<VersionGraphique> listPreCharge = new List<VersionGraphique>();
 }

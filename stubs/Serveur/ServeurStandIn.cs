@@ -48,6 +48,10 @@ public static partial class ServeurStandIn
         ["scriptEnvoiMail/EnvoiDemandeParrainageDefiParMailBDD.php"] = (c, d) => EnvoyerMail(c, d, "parrainage defi", "EMAIL_FILLEUL"),
         ["scriptEnvoiMail/EnvoiEmailStandardBDD.php"] = (c, d) => EnvoyerMail(c, d, "standard", "EMAIL_DESTINATAIRE"),
         ["scriptFamille/ajoutModifObjetUnityBDD.php"] = AjoutModifObjetFamille,
+        ["scriptOutilModeration/lireCommentaireVsListIdUserBDD.php"] = LireCommentaireVsListIdUser,
+        ["scriptCommentaire/ajoutModifierCommentaireNoteBDD.php"] = AjoutModifierCommentaireNote,
+        ["scriptCommentaire/modifierNoteAnimationBDD.php"] = ModifierNoteAnimation,
+        ["scriptCatalogue/lectureAnimationCatalogueBDD.php"] = LectureAnimationCatalogue,
     };
 
     public class RequeteInvalide : Exception

@@ -22,6 +22,8 @@ namespace UnityEngine
                 return dossierPersistant;
             }
         }
+        /// <summary>The data files shipped with the scripts (StreamingAssets/ beside the program).</summary>
+        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         /// <summary>Settable by the host; reachable by default.</summary>
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         /// <summary>Set by Quit(): the host ends the run.</summary>
