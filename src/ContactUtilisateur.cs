@@ -15,10 +15,10 @@ public class ContactUtilisateur
     public string motDePasse = "";
 
     /// <summary>
-    /// Prenom et nom, pour l'affichage.
+    /// "Prenom Nom".
     /// </summary>
     public string recupNomTexte()
     {
-        return prenom + " " + nom;
+        return (prenom + " " + nom).Trim();
     }
 }

@@ -10,7 +10,16 @@ public static class InfoPCA
     /// </summary>
     public static bool editionInGameEnCours = false;
 
-    public static AnimationAutomate animationEnCoursDeCreation = new AnimationAutomate();
+    /// <summary>
+    /// L'animation en creation, null hors creation.
+    /// </summary>
+    public static AnimationAutomate animationEnCoursDeCreation = null;
+
+    /// <summary>
+    /// Vrai pendant l'enregistrement du projet en cours (sortie de la creation par le menu).
+    /// </summary>
+    public static bool enregistrementProjet = false;
+
     public static FormulaireJeu formulaireChoisi = null;
     // sequences du formulaire choisi, lues par PCA_InitPostCreationAnimation
     public static List<Sequence> listSequenceFormChoisi = new List<Sequence>();
