@@ -127,6 +127,19 @@ public static class Hote
         ChargementEnJeu.utilisationAnimation = new UtilisationAnimation();
     }
 
+    /// <summary>What the module picker (not in this repository) does before the activity editor: the form read from the server,
+    /// its tile (locked when not accessible), then the user's click on the tile.</summary>
+    public static void ChoisirFormulaire(int idFormulaire, bool accessible = true)
+    {
+        Moteur.Reinitialiser();
+        LectureListBDD lecture = new GameObject("choixModule").AddComponent<LectureListBDD>();
+        lecture.StartCoroutine(lecture.lancerLecture("formulaire_jeu", idFormulaire.ToString()));
+        Moteur.TournerJusquauRepos();
+        FormulaireJeu formulaire = JsonUtility.FromJson<FormulaireJeu>(lecture.recupTableauJson().Single());
+        new GameObject("tuile") { substitut = true }.AddComponent<PCA_AfficheurFormulaireChoixModule>().init(formulaire, accessible);
+        Agir("clicSurFormulaire");
+    }
+
     static string Chemin(GameObject g) => g.transform.parent == null ? g.name : Chemin(g.transform.parent.gameObject) + "/" + g.name;
 
     public static DialogueModaleLauncher Dialogue() =>

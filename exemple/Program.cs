@@ -21,6 +21,10 @@ public static class Program
         string animation = Environment.GetEnvironmentVariable("ANIMATION");
         if (!string.IsNullOrEmpty(animation))
             Hote.Jouer(int.Parse(animation), (Environment.GetEnvironmentVariable("EQUIPES") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries));
+        // FORMULAIRE (an id in formulaire_jeu): the form whose tile is clicked in the module picker, before the activity editor (PCA_CreationAnimation)
+        string formulaire = Environment.GetEnvironmentVariable("FORMULAIRE");
+        if (!string.IsNullOrEmpty(formulaire))
+            Hote.ChoisirFormulaire(int.Parse(formulaire));
         Hote.Charger(args[i]);
         Console.Write(Hote.Ecran());
         foreach (string action in args[(i + 1)..])

@@ -10,6 +10,10 @@ using UnityEngine.Networking;
 public class AjouterCaseBDD : MonoBehaviour
 {
     public string retourPhp = "";
+    /// <summary>
+    /// Le script appele (AjouterCaseBDDretourObjet en appelle un autre).
+    /// </summary>
+    protected string nomScript = "scriptCommun/ajouterCaseBDD.php";
 
     void Start()
     {
@@ -43,7 +47,7 @@ public class AjouterCaseBDD : MonoBehaviour
         monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
         monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
 
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + "scriptCommun/ajouterCaseBDD.php", monFormulaire))
+        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + nomScript, monFormulaire))
         {
             yield return www.SendWebRequest();
             yield return StartCoroutine(envoiObjetBDD(www));

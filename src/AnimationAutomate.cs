@@ -12,6 +12,9 @@ public class AnimationAutomate
     public string nom = "";
     public int idEditeur = -1;
     public int idGroupement = -1;
+    public int dureeMin = 60;
+    public int dureeMax = 60;
+    public int difficulte = 0;
     public DateFiltre dateCreation = new DateFiltre();
     public List<int> listThemes = new List<int>();
     public int etatModeration = (int)Etat.PRIVE;

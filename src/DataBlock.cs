@@ -15,6 +15,10 @@ public class DataBlock
     public int idDonneeImage = -1;
     public int idDonneeSon = -1;
     public int idDonneeVideo = -1;
+    /// <summary>
+    /// Extrait joue de la video (index dans DonneeVideo.listExtrait).
+    /// </summary>
+    public int pointeurExtraitVideo = 0;
 
     public bool imageDispo()
     {

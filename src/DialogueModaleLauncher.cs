@@ -87,6 +87,14 @@ public class DialogueModaleLauncher : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Ferme l'application (bouton "Fermer Pelradex").
+    /// </summary>
+    public void fermetureAppli()
+    {
+        Application.Quit();
+    }
+
     public void ClosePanel()
     {
         estOuvert = false;

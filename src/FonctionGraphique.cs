@@ -66,7 +66,7 @@ public class FonctionGraphique : MonoBehaviour
     /// Taille des cellules pour inNbElement elements dans la vue : autant de colonnes que la
     /// grille en permet (constraintCount) et assez de lignes; des cellules carrees si inCarre.
     /// </summary>
-    public static Vector2 recupRedimensionnementCelluleDansScrollViewVsNbElement(RectTransform inScroll, GridLayoutGroup inGrille, int inNbElement, bool inCarre)
+    public static Vector2 recupRedimensionnementCelluleDansScrollViewVsNbElement(RectTransform inScroll, GridLayoutGroup inGrille, int inNbElement, bool inCarre = false)
     {
         int nbColonne = System.Math.Max(1, System.Math.Min(inNbElement, inGrille.constraintCount));
         int nbLigne = System.Math.Max(1, (inNbElement + nbColonne - 1) / nbColonne);

@@ -17,6 +17,10 @@ public class Groupement
     /// Vrai si l'administrateur du groupement peut creer des comptes utilisateur.
     /// </summary>
     public bool creationComptePossible = false;
+    /// <summary>
+    /// Vrai quand les contenus crees par ses etablissements restent dans le groupement.
+    /// </summary>
+    public bool exclusiviteContenus = false;
 
     /// <summary>
     /// Groupement administre par l'utilisateur connecte.

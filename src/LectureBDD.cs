@@ -57,18 +57,14 @@ public class LectureBDD : MonoBehaviour
     }
 
     /**
-    *       lectureToutesQuestionsBDDpourModeration(PopupChargement)
+    *       lectureToutesQuestionsBDDpourModeration(DialogueModaleLauncher)
     *   lit toutes les questions de la bdd dans QuestionEnLigne.listToutesLesQuestionsBDD
     */
-    public IEnumerator lectureToutesQuestionsBDDpourModeration(PopupChargement inPopup)
+    public IEnumerator lectureToutesQuestionsBDDpourModeration(DialogueModaleLauncher inDialog)
     {
-        if (inPopup != null)
-        {
-            inPopup.Open("Lecture des questions");
-        }
         yield return StartCoroutine(lancerLecture("questions", true, ""));
         QuestionEnLigne.listToutesLesQuestionsBDD.Clear();
-        if (!FonctionGeneral.tentativeEnregistrementJSONDansList<QuestionEnLigne>("Questions", recupTableauJson(), QuestionEnLigne.listToutesLesQuestionsBDD, null, inPopup))
+        if (!FonctionGeneral.tentativeEnregistrementJSONDansList<QuestionEnLigne>("Questions", recupTableauJson(), QuestionEnLigne.listToutesLesQuestionsBDD, inDialog, null))
         {
             QuestionEnLigne.listToutesLesQuestionsBDD.Clear();
         }

@@ -42,6 +42,14 @@ public class LectureListBDD : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Lit les lignes dont l'ID est dans la liste.
+    /// </summary>
+    public IEnumerator lancerLecture(string inNomTable, System.Collections.Generic.List<string> inListId, bool inLectureComplete = false, string inCondition = "")
+    {
+        yield return StartCoroutine(lancerLecture(inNomTable, string.Join(",", inListId), inLectureComplete, inCondition));
+    }
+
     IEnumerator lectureObjetBDD(UnityWebRequest w)
     {
         yield return w;

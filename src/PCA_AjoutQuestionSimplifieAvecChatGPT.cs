@@ -245,6 +245,7 @@ public class PCA_AjoutQuestionSimplifieAvecChatGPT : MonoBehaviour
             Destroy(inListAfficheur[i].gameObject);
         }
         inListAfficheur.Clear();
+        listQuestionSimplifieEnAttenteDeSelection.Clear();
     }
 
     public void clicRejeterQuestion(QuestionSimplifiePourChatGPT inQuestionAsupprimer)

@@ -73,11 +73,11 @@ public class PCA_CorrecteurOrthographique : MonoBehaviour
 		affichageTexteErreur.text = "Erreur ";
 
 		
-		if(inErreur.listBlocConcerne > 20) 
+		if(inErreur.listBlocConcerne >= 20) 
 		{
 			affichageTexteErreur.text += "legende video ";
 		}
-		else if(inErreur.listBlocConcerne > 10) 
+		else if(inErreur.listBlocConcerne >= 10) 
 		{
 			affichageTexteErreur.text += "legende image ";
 		}
@@ -257,7 +257,7 @@ public class PCA_CorrecteurOrthographique : MonoBehaviour
 
 		for(int i = 0 ; i < listDataBlockConcerne.Count ; i ++) 
 		{
-			if(listErreurQuestionActuelle[0].listBlocConcerne > 20) 
+			if(listErreurQuestionActuelle[0].listBlocConcerne >= 20) 
 			{
 				if(listDataBlockConcerne[i].idDonneeVideo != -1) 
 				{
@@ -277,7 +277,7 @@ public class PCA_CorrecteurOrthographique : MonoBehaviour
 					}
 				}
 			}
-			else if(listErreurQuestionActuelle[0].listBlocConcerne > 10) 
+			else if(listErreurQuestionActuelle[0].listBlocConcerne >= 10) 
 			{
 				if(listDataBlockConcerne[i].idDonneeImage != -1) 
 				{

@@ -60,4 +60,81 @@ public class QuestionEnLigne
     {
         return listTypeUsage.Contains(inIdTypeUsage);
     }
+
+    /// <summary>
+    /// Etat de moderation, comme pour les animations : 10 pour une question moderee et publique.
+    /// </summary>
+    public const int ETAT_MODERATION_PUBLIC = 10;
+    public int etatModeration = 0;
+
+    public bool estModererPublic()
+    {
+        return etatModeration == ETAT_MODERATION_PUBLIC;
+    }
+
+    public static QuestionEnLigne recupQuestionDansListVsID(int inIdQuestion, List<QuestionEnLigne> inList)
+    {
+        for (int i = 0; i < inList.Count; i++)
+        {
+            if (inList[i] != null && inList[i].ID == inIdQuestion)
+            {
+                return inList[i];
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Les questions de ces ID prises dans inList (toutes les questions de la bdd si null), dans
+    /// l'ordre des ID; un ID absent est saute.
+    /// </summary>
+    public static List<QuestionEnLigne> recupListQuestionsApartirDeListId(List<int> inListId, List<QuestionEnLigne> inList)
+    {
+        List<QuestionEnLigne> retour = new List<QuestionEnLigne>();
+        for (int i = 0; i < inListId.Count; i++)
+        {
+            QuestionEnLigne localQuestion = recupQuestionDansListVsID(inListId[i], inList ?? listToutesLesQuestionsBDD);
+            if (localQuestion != null)
+            {
+                retour.Add(localQuestion);
+            }
+        }
+        return retour;
+    }
+
+    public bool contientUnIndiceTexte()
+    {
+        return indices.Count > 0 && indices[0] != null && indices[0].texte != "";
+    }
+
+    /// <summary>
+    /// Vrai quand chaque reponse est un texte sans image, son ni video.
+    /// </summary>
+    public bool reponsesSontPurementTexte()
+    {
+        for (int i = 0; i < reponses.Count; i++)
+        {
+            if (reponses[i] == null || reponses[i].texte == "" || reponses[i].imageDispo() || reponses[i].sonDispo() || reponses[i].idDonneeVideo != -1)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Les textes des reponses, separes par " / ".
+    /// </summary>
+    public string recupPossibiliteReponse()
+    {
+        return string.Join(" / ", reponses.ConvertAll(r => r.texte));
+    }
+
+    /// <summary>
+    /// La bonne reponse est la premiere ("" sans reponse).
+    /// </summary>
+    public string retourneBonneReponseTexte()
+    {
+        return reponses.Count > 0 ? reponses[0].texte : "";
+    }
 }

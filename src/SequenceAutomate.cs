@@ -11,6 +11,27 @@ public class SequenceAutomate
     public int idImageBibli = -1;
     public string lienImage = "";
     public List<int> listQuestions = new List<int>();
+    /// <summary>
+    /// ID de la sequence du formulaire dont elle est faite.
+    /// </summary>
+    public int idSequence = -1;
+    public List<string> listSceneAzapper = new List<string>();
+    /// <summary>
+    /// Nombre de questions attendu (le minimum de la sequence du formulaire).
+    /// </summary>
+    public int tempsHestime = 0;
+
+    public SequenceAutomate()
+    {
+    }
+
+    public SequenceAutomate(Sequence inSequence)
+    {
+        nom = inSequence.nom;
+        idSequence = inSequence.ID;
+        listSceneAzapper = new List<string>(inSequence.listSceneAzapper);
+        tempsHestime = inSequence.proportionTempsJeu;
+    }
 
     /// <summary>
     /// Les questions de la sequence pas encore jouees dans la partie en cours, dans l'ordre de la

@@ -33,4 +33,9 @@ public class TypeUsage
         }
         return null;
     }
+
+    public BlocUsage blocQuestion = new BlocUsage();
+    public BlocUsage blocReponse = new BlocUsage();
+    public BlocUsage blocIndice = new BlocUsage();
+    public BlocUsage blocAstuce = new BlocUsage();
 }

@@ -105,6 +105,12 @@ public class FonctionGeneral : MonoBehaviour
 		return maListe;
 	}
 
+	// les entiers en texte, dans le même ordre
+	public static List<string> convertirListIntEnListString(List<int> inList)
+	{
+		return inList.ConvertAll (i => i.ToString ());
+	}
+
 	// copie superficielle d'une liste (les éléments ne sont pas copiés)
 	public static List<T> copieList<T>(List<T> inList)
 	{

@@ -15,7 +15,7 @@ public class Jeu
     static T[] Tous<T>() => Moteur.Racines.SelectMany(r => r.GetComponentsInChildren<T>()).ToArray();
 
     /// <summary>A PNG header of that size (the engine stand-in reads no more) under the server's data folder.</summary>
-    static void Png(string chemin, int largeur, int hauteur)
+    internal static void Png(string chemin, int largeur, int hauteur)
     {
         var octets = new byte[24];
         new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }.CopyTo(octets, 0);

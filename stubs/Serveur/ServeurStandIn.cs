@@ -48,6 +48,7 @@ public static partial class ServeurStandIn
         ["scriptEnvoiMail/EnvoiDemandeParrainageDefiParMailBDD.php"] = (c, d) => EnvoyerMail(c, d, "parrainage defi", "EMAIL_FILLEUL"),
         ["scriptEnvoiMail/EnvoiEmailStandardBDD.php"] = (c, d) => EnvoyerMail(c, d, "standard", "EMAIL_DESTINATAIRE"),
         ["scriptFamille/ajoutModifObjetUnityBDD.php"] = AjoutModifObjetFamille,
+        ["scriptCommun/ajouterCaseBDDretourObjet.php"] = AjouterCaseBDDretourObjet,
     };
 
     public class RequeteInvalide : Exception
