@@ -52,6 +52,7 @@ public static partial class ServeurStandIn
         ["scriptCommentaire/ajoutModifierCommentaireNoteBDD.php"] = AjoutModifierCommentaireNote,
         ["scriptCommentaire/modifierNoteAnimationBDD.php"] = ModifierNoteAnimation,
         ["scriptCatalogue/lectureAnimationCatalogueBDD.php"] = LectureAnimationCatalogue,
+        ["scriptCommun/ajouterCaseBDDretourObjet.php"] = AjouterCaseBDDretourObjet,
     };
 
     public class RequeteInvalide : Exception
