@@ -60,7 +60,7 @@ public class LectureBDD : MonoBehaviour
     *       lectureToutesQuestionsBDDpourModeration(DialogueModaleLauncher)
     *   lit toutes les questions de la bdd dans QuestionEnLigne.listToutesLesQuestionsBDD
     */
-    public IEnumerator lectureToutesQuestionsBDDpourModeration(DialogueModaleLauncher inDialog)
+    public IEnumerator lectureToutesQuestionsBDDpourModeration(DialogueModaleLauncher inDialog = null)
     {
         yield return StartCoroutine(lancerLecture("questions", true, ""));
         QuestionEnLigne.listToutesLesQuestionsBDD.Clear();
@@ -123,14 +123,5 @@ public class LectureBDD : MonoBehaviour
             FonctionDebug.Log("ERREUR PHP: retour incoherent: " + inRetourPhp + " (" + e.Message + ")");
             return new string[0];
         }
-    }
-
-    /// <summary>
-    /// Lit toutes les questions de la base dans QuestionEnLigne.listToutesLesQuestionsBDD.
-    /// </summary>
-    public IEnumerator lectureToutesQuestionsBDDpourModeration()
-    {
-        yield return StartCoroutine(lancerLecture("questions", true, ""));
-        QuestionEnLigne.listToutesLesQuestionsBDD = FonctionGeneral.recupListObjetApartirJson<QuestionEnLigne>(recupTableauJson());
     }
 }
