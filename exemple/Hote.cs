@@ -137,15 +137,15 @@ public static class Hote
     }
 
     /// <summary>What the module picker (not in this repository) does before the activity editor: the form read from the server,
-    /// its tile (locked when not accessible), then the user's click on the tile.</summary>
-    public static void ChoisirFormulaire(int idFormulaire, bool accessible = true)
+    /// its tile (locked when its level is above the signed-in user's), then the user's click on the tile.</summary>
+    public static void ChoisirFormulaire(int idFormulaire)
     {
         Moteur.Reinitialiser();
         LectureListBDD lecture = new GameObject("choixModule").AddComponent<LectureListBDD>();
         lecture.StartCoroutine(lecture.lancerLecture("formulaire_jeu", idFormulaire.ToString()));
         Moteur.TournerJusquauRepos();
         FormulaireJeu formulaire = JsonUtility.FromJson<FormulaireJeu>(lecture.recupTableauJson().Single());
-        new GameObject("tuile") { substitut = true }.AddComponent<PCA_AfficheurFormulaireChoixModule>().init(formulaire, accessible);
+        new GameObject("tuile") { substitut = true }.AddComponent<PCA_AfficheurFormulaireChoixModule>().init(formulaire, formulaire.niveauUtilisateur <= InfoEU.espaceUtilisateur.niveauUtilisateur);
         Agir("clicSurFormulaire");
     }
 

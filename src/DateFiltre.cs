@@ -77,13 +77,6 @@ public class DateFiltre
         return jour.ToString("00") + "/" + mois.ToString("00") + "/" + annee.ToString();
     }
 
-    public void mettreAaujourdhui()
-    {
-        jour = DateTime.Today.Day;
-        mois = DateTime.Today.Month;
-        annee = DateTime.Today.Year;
-    }
-
     /// <summary>
     /// Jour de la semaine, de 0 (lundi) a 6 (dimanche); 0 si la date n'est pas choisie.
     /// </summary>

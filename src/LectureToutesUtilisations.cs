@@ -6,7 +6,7 @@ using UnityEngine;
 /**
 *       LectureToutesUtilisations
 *   Lit les utilisations (table utilisations) et les anciennes utilisations archivees
-*   (list_utilisations_anciennes) et les donne par etablissement
+*   (list_utilisations_anciennes_new_legere, tenues a jour par l'archivage) et les donne par etablissement
 */
 
 public class LectureToutesUtilisations : MonoBehaviour
@@ -63,7 +63,7 @@ public class LectureToutesUtilisations : MonoBehaviour
 
         inPopup.Open("Chargement des anciennes utilisations");
         LectureGrosseTableBDD lectureGrosse = gameObject.AddComponent<LectureGrosseTableBDD>();
-        yield return StartCoroutine(lectureGrosse.recupListObjetJSONDansGrosseTableBDD<ListAncienneUtilisation>("list_utilisations_anciennes", listToutesAnciennesUtilisations, 200, "Anciennes utilisations", inPopup));
+        yield return StartCoroutine(lectureGrosse.recupListObjetJSONDansGrosseTableBDD<ListAncienneUtilisation>("list_utilisations_anciennes_new_legere", listToutesAnciennesUtilisations, 200, "Anciennes utilisations", inPopup));
         if (lectureGrosse.retourPhp == "")
         {
             yield break;

@@ -89,8 +89,9 @@ public class CreationAnimation : IDisposable
     [Fact]
     public void UnFormulaireAccessibleLanceLaCreationUnFormulaireVerrouilleNon()
     {
+        Serveur.Table("formulaire_jeu", formulaire, new FormulaireJeu { nomModule = "Partenaires", niveauUtilisateur = 1500 });
         Hote.Connecter("paul@tilleuls.example");
-        Hote.ChoisirFormulaire(1, false);
+        Hote.ChoisirFormulaire(2);
         Assert.Null(InfoPCA.animationEnCoursDeCreation);
         Hote.ChoisirFormulaire(1);
         Assert.Equal("PCA_CreationAnimation", Moteur.SceneActive);

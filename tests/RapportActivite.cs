@@ -44,7 +44,7 @@ public class RapportActivite
             Usage(1, 1, Date(15, 4, 2025), Heure(9, 0), Heure(9, 30)), Usage(2, 1, Date(8, 3, 2025), Heure(10, 0), Heure(10, 25), -4, "Quiz du jour"));
         var archive = new ListAncienneUtilisation { idEtablissement = 2 };
         archive.listAncienneUtilisationAnimation.Add(new AncienneUtilisation { idAnimation = 2, nbMinuteAnimation = 30, dateAnimation = Date(15, 2, 2025) });
-        Serveur.Table("list_utilisations_anciennes", archive);
+        Serveur.Table("list_utilisations_anciennes_new_legere", archive);
     }
 
     /// <summary>Opens the report as a moderator would: the scene (its filters all checked, as the scene sets them), the period, launch.</summary>

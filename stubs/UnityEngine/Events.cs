@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
     public abstract class UnityEventBase
@@ -17,21 +16,10 @@ namespace UnityEngine.Events
         }
     }
 
-    public class UnityEvent : UnityEventBase
-    {
-        readonly List<UnityAction> ecouteurs = new List<UnityAction>();
-        public void AddListener(UnityAction a) => ecouteurs.Add(a);
-        public void RemoveListener(UnityAction a) => ecouteurs.Remove(a);
-        public void RemoveAllListeners() => ecouteurs.Clear();
-        public void Invoke() { foreach (UnityAction a in ecouteurs.ToArray()) a(); }
-    }
-
     public class UnityEvent<T0> : UnityEventBase
     {
         readonly List<UnityAction<T0>> ecouteurs = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> a) => ecouteurs.Add(a);
-        public void RemoveListener(UnityAction<T0> a) => ecouteurs.Remove(a);
-        public void RemoveAllListeners() => ecouteurs.Clear();
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in ecouteurs.ToArray()) a(arg0); }
     }
 }

@@ -55,7 +55,6 @@ namespace UnityEngine
     {
         public static bool journal = Environment.GetEnvironmentVariable("UNITY_LOG") == "1";
         public static void Log(object message) { if (journal) Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Console.Error.WriteLine(message);
         public static void LogException(Exception e) => Console.Error.WriteLine(e);
     }

@@ -41,9 +41,6 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent { }
-        ButtonClickedEvent clic;
-        public ButtonClickedEvent onClick => UnityEventBase.De(ref clic, this);
     }
 
     public class Toggle : Selectable
@@ -62,12 +59,9 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public class OnChangeEvent : UnityEvent<string> { }
-        public class SubmitEvent : UnityEvent<string> { }
         OnChangeEvent changement;
-        SubmitEvent finEdition;
         string texte = "";
         public OnChangeEvent onValueChanged => UnityEventBase.De(ref changement, this);
-        public SubmitEvent onEndEdit => UnityEventBase.De(ref finEdition, this);
         public string text
         {
             get => texte;
