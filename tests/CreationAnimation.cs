@@ -11,9 +11,6 @@ using Xunit;
 /// <summary>Area 6: creating an activity (form tile, sequences and questions, the AI tools, spell-check, semantic search, video library).</summary>
 public class CreationAnimation : IDisposable
 {
-    static readonly HttpClient client = new HttpClient();
-    static void Repondre(string assistant, string reponse) =>
-        client.PostAsync(Serveur.Adresse + "standin/assistant/" + assistant + "/reponse", new StringContent(reponse, Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
     static T[] Tous<T>() => Moteur.Racines.SelectMany(r => r.GetComponentsInChildren<T>()).ToArray();
     static QuestionEnLigne Question(string texte, params string[] reponses)
     {
@@ -78,8 +75,8 @@ public class CreationAnimation : IDisposable
         Hote.ChoisirFormulaire(1);
         Hote.Agir("clicOuvrir");
         Hote.Agir("clicClearAllSousTheme");
-        Repondre("<ASSISTANT_ID_SOUS_THEMATIQUE>", "{\"listeSujets\":[\"Les fleurs\",\"Les arbres\"]}");
-        Repondre("<ASSISTANT_ID_QUESTIONS_DEFAUT>", "{\"listeQuestions\":[{\"question\":\"Fleur du 1er mai ?\",\"bonneReponse\":\"Le muguet\"},{\"question\":\"Arbre des glands ?\",\"bonneReponse\":\"Le chêne\"}]}");
+        Serveur.Repondre("<ASSISTANT_ID_SOUS_THEMATIQUE>", "{\"listeSujets\":[\"Les fleurs\",\"Les arbres\"]}");
+        Serveur.Repondre("<ASSISTANT_ID_QUESTIONS_DEFAUT>", "{\"listeQuestions\":[{\"question\":\"Fleur du 1er mai ?\",\"bonneReponse\":\"Le muguet\"},{\"question\":\"Arbre des glands ?\",\"bonneReponse\":\"Le chêne\"}]}");
         Hote.Agir("if_thematiquePrincipale=Nature");
         Hote.Agir("choixNbSujetAchercher=2");
         Hote.Agir("clicRechercheSousThematique");
@@ -140,7 +137,7 @@ public class CreationAnimation : IDisposable
     public void UneSuggestionAccepteeEstEnregistreeCompleteeEtMontree()
     {
         GenererQuestions();
-        Repondre("<ASSISTANT_ID_MAUVAISES_REPONSES>", "{\"mauvaisesReponses\":[\"La rose\",\"Le lys\",\"La tulipe\"]}");
+        Serveur.Repondre("<ASSISTANT_ID_MAUVAISES_REPONSES>", "{\"mauvaisesReponses\":[\"La rose\",\"Le lys\",\"La tulipe\"]}");
         Hote.Agir("clicSupprimerQuestion#2");
         Hote.Agir("clicAjouterQuestion");
         var stockee = Serveur.Lire("questions")[5]["OBJET_UNITY"];
@@ -167,7 +164,7 @@ public class CreationAnimation : IDisposable
     [Fact]
     public void LeFactCheckingGardeLeLienDUneQuestionVraieEtRemplaceUneFausse()
     {
-        Repondre("ASSISTANT_ID_PLACEHOLDER", "{\"question\":\"Fleur du 1er mai ?\",\"bonneReponse\":\"Le muguet\",\"url\":\"https://fr.wikipedia.org/wiki/Muguet\"}");
+        Serveur.Repondre("ASSISTANT_ID_PLACEHOLDER", "{\"question\":\"Fleur du 1er mai ?\",\"bonneReponse\":\"Le muguet\",\"url\":\"https://fr.wikipedia.org/wiki/Muguet\"}");
         Serveur.Table("formulaire_jeu", new FormulaireJeu { listSequence = { 1 } }); // sequence 1 is fact-checked
         GenererQuestions();
         var cartes = Tous<PCA_AfficheurQuestionSimplifiee>();
@@ -212,7 +209,7 @@ public class CreationAnimation : IDisposable
     [Fact]
     public void LeCorrecteurAppliqueUneFauteEtEnIgnoreUne()
     {
-        Repondre("asst_PLACEHOLDER", "{\"texteCorrige\":\"Qui a peint la Joconde au début du seizième siècle dans son atelier de Florence ?\"}");
+        Serveur.Repondre("asst_PLACEHOLDER", "{\"texteCorrige\":\"Qui a peint la Joconde au début du seizième siècle dans son atelier de Florence ?\"}");
         EditerQuestion(Question("Qui a pint la Joconde au début du seizième siècle dans son atelier de Florance ?"));
         Hote.Agir("clicLancerCorrecteurOrthographique");
         Assert.Contains("Erreur texte  dans Question :\n    Remplacer le texte : \"Qui a <color=#ff0000><b>pint </b></color>la Joconde au\" par le texte : \"Qui a <color=#00ff00><b>peint </b></color>la Joconde au\" ?", Hote.Ecran());
@@ -232,7 +229,7 @@ public class CreationAnimation : IDisposable
         video.ID = image.ID = 1;
         DonneeVideo.listPreCharge.Add(video); // the start-up preload
         DonneeImage.listPreCharge.Add(image);
-        Repondre("asst_PLACEHOLDER", "{\"texteCorrige\":\"La tour Eiffel\"}");
+        Serveur.Repondre("asst_PLACEHOLDER", "{\"texteCorrige\":\"La tour Eiffel\"}");
         var question = Question("La tour Eiffel");
         question.question[0].idDonneeVideo = 1;
         question.question.Add(new DataBlock { texte = "La tour Eiffel", idDonneeImage = 1 });
@@ -250,11 +247,8 @@ public class CreationAnimation : IDisposable
     [Fact]
     public void LaRechercheParLeSensMontreLesQuestionsIndexeesDeLaSequence()
     {
-        File.Delete(Path.Combine(Directory.CreateDirectory(Path.Combine(Serveur.Donnees, "standin")).FullName, "pinecone.json"));
         string[] textes = { "Capitale de la France ?", "Fleuve de Paris ?", "Plus haut sommet ?", "Couleur du ciel ?", "Horizontal 1" };
-        string Poster(string chemin, JObject corps) => client.PostAsync(Serveur.Adresse + chemin, new StringContent(corps.ToString(), Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
-        var embeddings = JObject.Parse(Poster("v1/embeddings", new JObject { ["input"] = new JArray(textes) }))["data"];
-        Poster("vectors/upsert", new JObject { ["vectors"] = new JArray(textes.Select((t, i) => new JObject { ["id"] = (i + 1).ToString(), ["values"] = embeddings[i]["embedding"], ["metadata"] = new JObject { ["typeUsage"] = i < 4 ? 1 : 2 } })) });
+        Serveur.Indexer(textes.Select((t, i) => ((i + 1).ToString(), i < 4 ? 1 : 2, t)).ToArray());
         Hote.Connecter("marie@pelradex.example");
         Reprendre();
         Assert.True(Tous<PCA_RechercheQuestionAvecPinecone>()[0].boutonRechercheAvecIA.activeSelf);

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -39,5 +42,23 @@ public sealed class Serveur
     {
         string chemin = Path.Combine(Donnees, nom + ".json");
         return File.Exists(chemin) ? JArray.Parse(File.ReadAllText(chemin)) : new JArray();
+    }
+
+    static readonly HttpClient client = new HttpClient();
+
+    /// <summary>A JSON post to the server stand-in (its OpenAI, Pinecone and own paths); the reply text.</summary>
+    public static string Poster(string chemin, string corps) =>
+        client.PostAsync(Adresse + chemin, new StringContent(corps, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
+
+    /// <summary>The reply the stand-in's assistant gives to its next run.</summary>
+    public static void Repondre(string assistant, string reponse) => Poster("standin/assistant/" + assistant + "/reponse", reponse);
+
+    /// <summary>A new Pinecone index holding these texts' embeddings, with their usage type; the upsert's reply.</summary>
+    public static string Indexer(params (string id, int typeUsage, string texte)[] questions)
+    {
+        File.Delete(Path.Combine(Directory.CreateDirectory(Path.Combine(Donnees, "standin")).FullName, "pinecone.json"));
+        var embeddings = JObject.Parse(Poster("v1/embeddings", new JObject { ["input"] = new JArray(questions.Select(q => q.texte)) }.ToString()))["data"];
+        return Poster("vectors/upsert", new JObject { ["vectors"] = new JArray(questions.Select((q, i) =>
+            new JObject { ["id"] = q.id, ["values"] = embeddings[i]["embedding"], ["metadata"] = new JObject { ["typeUsage"] = q.typeUsage } })) }.ToString());
     }
 }

@@ -10,11 +10,6 @@ using Xunit;
 /// <summary>Area 6, the AI plumbing: assistant runs, embeddings and Pinecone, on the server stand-in's OpenAI and Pinecone paths.</summary>
 public class IA
 {
-    static readonly HttpClient client = new HttpClient();
-
-    static string Poster(string chemin, string corps) =>
-        client.PostAsync(Serveur.Adresse + chemin, new StringContent(corps, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
-
     // As its callers do: a component, the prompt, the assistant id; the reply is left in outMessageReponse.
     static AssistantApiOpenAI Demander(string prompt, string idAssistant)
     {
@@ -30,7 +25,7 @@ public class IA
     [Fact]
     public void LAssistantRepondAvecLaReponseDuThread()
     {
-        Poster("standin/assistant/asst_sous_themes/reponse", "{\"listeSujets\":[\"Les fleurs\",\"Les arbres\"]}");
+        Serveur.Repondre("asst_sous_themes", "{\"listeSujets\":[\"Les fleurs\",\"Les arbres\"]}");
         var assistant = Demander(JsonUtility.ToJson(new RequeteAssistantRechercheSousThematique("Nature", 2)), "asst_sous_themes");
         Assert.Equal(new[] { "Les fleurs", "Les arbres" }, JsonUtility.FromJson<ReponseAssistantRechercheSousThematique>(assistant.outMessageReponse).listeSujets);
         Assert.Equal("completed", assistant.status_run_actuel);
@@ -40,8 +35,8 @@ public class IA
     [Fact]
     public void UneLimiteDeDebitFaitAttendrePuisRelancer()
     {
-        Poster("standin/assistant/asst_correcteur/reponse", "{\"texteCorrige\":\"Bonjour\"}");
-        Poster("standin/assistant/asst_correcteur/saturation", "2.5");
+        Serveur.Repondre("asst_correcteur", "{\"texteCorrige\":\"Bonjour\"}");
+        Serveur.Poster("standin/assistant/asst_correcteur/saturation", "2.5");
         var assistant = Demander("Bonjourr", "asst_correcteur");
         Assert.Equal("{\"texteCorrige\":\"Bonjour\"}", assistant.outMessageReponse);
         Assert.True(AssistantApiOpenAI.saturationTPM);
@@ -77,16 +72,8 @@ public class IA
     [Fact]
     public void LaRechercheParLeSensRendLesQuestionsIndexeesDuTypeDUsage()
     {
-        Directory.CreateDirectory(Path.Combine(Serveur.Donnees, "standin"));
-        File.Delete(Path.Combine(Serveur.Donnees, "standin", "pinecone.json"));
-        var questions = new (int id, int typeUsage, string texte)[]
-        {
-            (11, 1, "Quelle est la capitale de la France ?"), (12, 1, "Quel fleuve traverse Paris ?"),
-            (13, 2, "Quelle est la capitale de la France en 1900 ?"), (14, 1, "Combien de pattes a une araignée ?"),
-        };
-        var embeddings = JObject.Parse(Poster("v1/embeddings", new JObject { ["model"] = "m", ["input"] = new JArray(questions.Select(q => q.texte)) }.ToString()))["data"];
-        var vecteurs = questions.Select((q, i) => new JObject { ["id"] = q.id.ToString(), ["values"] = embeddings[i]["embedding"], ["metadata"] = new JObject { ["typeUsage"] = q.typeUsage } });
-        Assert.Contains("\"upsertedCount\":4", Poster("vectors/upsert", new JObject { ["vectors"] = new JArray(vecteurs) }.ToString()));
+        Serveur.Indexer(("11", 1, "Quelle est la capitale de la France ?"), ("12", 1, "Quel fleuve traverse Paris ?"),
+            ("13", 2, "Quelle est la capitale de la France en 1900 ?"), ("14", 1, "Combien de pattes a une araignée ?"));
 
         Moteur.Reinitialiser();
         var pinecone = new GameObject("recherche").AddComponent<PineconeOperations>();
