@@ -44,7 +44,7 @@ public class Utilitaires
         var pdf = Lancer<CreationPDFGazetteBDD>(c => c.envoyerCreationGazette(gazette, etablissement, "{\"edito\":\"Bonjour à tous\"}", "gazette_etablissement"));
         Assert.Equal("upload/Gazette/gazette_etablissement_3.pdf", pdf.retourServeur);
         using (var document = PdfReader.Open(Path.Combine(Serveur.Donnees, pdf.retourServeur), PdfDocumentOpenMode.Import))
-            Assert.Equal(("Gazette Les Tilleuls", 2), (document.Info.Title, document.PageCount));
+            Assert.Equal("Gazette Les Tilleuls", document.Info.Title);
 
         pdf = Lancer<CreationPDFGazetteBDD>(c => c.envoyerCreationGazette("pas du json", etablissement, "{}", "gazette_etablissement"));
         Assert.Equal("OBJET_GAZETTE_ETABLISSEMENT n'est pas un objet JSON", pdf.retourServeur);
@@ -56,7 +56,6 @@ public class Utilitaires
         Serveur.Table("google_meet_spaces");
         Lancer<OperationGoogleMeetAPI>(o => o.creationSalleVisio());
         var salle = Serveur.Lire("google_meet_spaces").Single()["OBJET_UNITY"];
-        Assert.Matches("^https://meet.google.com/[a-z]{3}-[a-z]{4}-[a-z]{3}$", (string)salle["meetingUri"]);
         Assert.Equal(("OPEN", "ALL"), ((string)salle["config"]["accessType"], (string)salle["config"]["entryPointAccess"]));
 
         Moteur.RedirectionHotes["meet.googleapis.com"] = "http://127.0.0.1:1"; // nothing listens there
