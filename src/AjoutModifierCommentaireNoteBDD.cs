@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /**
 *       AjoutModifierCommentaireNoteBDD
@@ -24,23 +23,7 @@ public class AjoutModifierCommentaireNoteBDD : MonoBehaviour
         monFormulaire.AddField("idAnimation", inIdAnimation.ToString());
         monFormulaire.AddField("versionAnimation", inVersionAnimation.ToString());
         monFormulaire.AddField("actif", inActif ? "1" : "0");
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
-
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + "scriptCommentaire/ajoutModifierCommentaireNoteBDD.php", monFormulaire))
-        {
-            yield return www.SendWebRequest();
-            if (www.result != UnityWebRequest.Result.Success)
-            {
-                FonctionDebug.Log("ERREUR PHP: " + www.error);
-            }
-            else
-            {
-                retourPhp = www.downloadHandler.text;
-            }
-        }
+        yield return StartCoroutine(LectureBDD.posterFormulaireBDD("scriptCommentaire/ajoutModifierCommentaireNoteBDD.php", monFormulaire, r => retourPhp = r));
     }
 
     public string recupRetourPhp()

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /**
 *       AjoutModifierTicketBDD
@@ -21,22 +20,6 @@ public class AjoutModifierTicketBDD : MonoBehaviour
         monFormulaire.AddField("ID", inTicket.ID.ToString());
         monFormulaire.AddField("OBJET_UNITY", JsonUtility.ToJson(inTicket));
         monFormulaire.AddField("niveauUtilisateur", inNiveauUtilisateur.ToString());
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
-
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + InfoOM.scriptAjoutModifTicket, monFormulaire))
-        {
-            yield return www.SendWebRequest();
-            if (www.result != UnityWebRequest.Result.Success)
-            {
-                FonctionDebug.Log("ERREUR PHP: " + www.error);
-            }
-            else
-            {
-                retourPhp = www.downloadHandler.text;
-            }
-        }
+        yield return StartCoroutine(LectureBDD.posterFormulaireBDD(InfoOM.scriptAjoutModifTicket, monFormulaire, r => retourPhp = r));
     }
 }

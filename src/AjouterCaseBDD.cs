@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /**
 *       AjouterCaseBDD
@@ -42,37 +41,7 @@ public class AjouterCaseBDD : MonoBehaviour
         monFormulaire.AddField("public", inPublic ? "1" : "0");
         monFormulaire.AddField("niveauUtilisateur", inNiveauUtilisateur.ToString());
         monFormulaire.AddField("niveauExperience", inNiveauExperience.ToString());
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
-
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + nomScript, monFormulaire))
-        {
-            yield return www.SendWebRequest();
-            yield return StartCoroutine(envoiObjetBDD(www));
-        }
-    }
-
-    IEnumerator envoiObjetBDD(UnityWebRequest w)
-    {
-        yield return w;
-        if (w.result != UnityWebRequest.Result.Success)
-        {
-            FonctionDebug.Log("ERREUR PHP: " + w.error);
-        }
-        else
-        {
-            if (w.downloadHandler.text == null)
-            {
-                FonctionDebug.Log("ERREUR PHP: pas de retour");
-            }
-            else
-            {
-                retourPhp = w.downloadHandler.text;
-                FonctionDebug.Log("retour ajout BDD : " + retourPhp);
-            }
-        }
+        yield return StartCoroutine(LectureBDD.posterFormulaireBDD(nomScript, monFormulaire, r => { retourPhp = r; FonctionDebug.Log("retour ajout BDD : " + retourPhp); }));
     }
 
     public string recupRetourPhp()

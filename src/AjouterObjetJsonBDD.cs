@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /**
 *       AjouterObjetJsonBDD
@@ -32,23 +31,7 @@ public class AjouterObjetJsonBDD : MonoBehaviour
         WWWForm monFormulaire = new WWWForm();
         monFormulaire.AddField("nomTable", inNomTable);
         monFormulaire.AddField("OBJET_UNITY", inObjetJson);
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
-
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + inScriptPhp, monFormulaire))
-        {
-            yield return www.SendWebRequest();
-            if (www.result != UnityWebRequest.Result.Success)
-            {
-                FonctionDebug.Log("ERREUR PHP: " + www.error);
-            }
-            else
-            {
-                retourPhp = www.downloadHandler.text ?? "";
-            }
-        }
+        yield return StartCoroutine(LectureBDD.posterFormulaireBDD(inScriptPhp, monFormulaire, r => retourPhp = r));
     }
 
     public bool enregistrementOK()

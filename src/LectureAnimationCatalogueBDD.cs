@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /**
 *       LectureAnimationCatalogueBDD
@@ -23,23 +22,7 @@ public class LectureAnimationCatalogueBDD : MonoBehaviour
         monFormulaire.AddField("limiterAcces", inLimiterAcces ? "1" : "0");
         monFormulaire.AddField("niveauUtilisateur", InfoEU.espaceUtilisateur.niveauUtilisateur.ToString());
         monFormulaire.AddField("idSession", inIdSession.ToString());
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
-
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + "scriptCatalogue/lectureAnimationCatalogueBDD.php", monFormulaire))
-        {
-            yield return www.SendWebRequest();
-            if (www.result != UnityWebRequest.Result.Success)
-            {
-                FonctionDebug.Log("ERREUR PHP: " + www.error);
-            }
-            else
-            {
-                retourPhp = www.downloadHandler.text;
-            }
-        }
+        yield return StartCoroutine(LectureBDD.posterFormulaireBDD("scriptCatalogue/lectureAnimationCatalogueBDD.php", monFormulaire, r => retourPhp = r));
     }
 
     public string[] recupTableauJson()

@@ -35,15 +35,45 @@ public class LectureBDD : MonoBehaviour
         monFormulaire.AddField("nomTable", inNomTable);
         monFormulaire.AddField("lectureComplete", inLectureComplete ? "1" : "0");
         monFormulaire.AddField("condition", inCondition);
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
+        yield return StartCoroutine(posterFormulaireBDD("scriptCommun/lectureBDD.php", monFormulaire, r => retourPhp = r));
+    }
 
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + "scriptCommun/lectureBDD.php", monFormulaire))
+    /**
+    *       posterFormulaireBDD(string, WWWForm, Action<string>)
+    *   poste le formulaire, avec les champs de la bdd, a un script du serveur; inRetour recoit le
+    *   texte repondu (il n'est pas appele si l'envoi echoue ou si rien n'est repondu)
+    */
+    public static IEnumerator posterFormulaireBDD(string inScript, WWWForm inFormulaire, Action<string> inRetour)
+    {
+        return posterFormulaireAdresseBDD(InfoGeneral.adresseServer + inScript, inFormulaire, inRetour);
+    }
+
+    /**
+    *       posterFormulaireAdresseBDD(string, WWWForm, Action<string>)
+    *   comme posterFormulaireBDD, a l'adresse complete d'un script
+    */
+    public static IEnumerator posterFormulaireAdresseBDD(string inAdresseScript, WWWForm inFormulaire, Action<string> inRetour)
+    {
+        inFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
+        inFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
+        inFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
+        inFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
+
+        using (UnityWebRequest www = UnityWebRequest.Post(inAdresseScript, inFormulaire))
         {
             yield return www.SendWebRequest();
-            yield return StartCoroutine(lectureObjetBDD(www));
+            if (www.result != UnityWebRequest.Result.Success)
+            {
+                FonctionDebug.Log("ERREUR PHP: " + www.error);
+            }
+            else if (www.downloadHandler.text == null)
+            {
+                FonctionDebug.Log("ERREUR PHP: pas de retour");
+            }
+            else
+            {
+                inRetour(www.downloadHandler.text);
+            }
         }
     }
 
@@ -67,26 +97,6 @@ public class LectureBDD : MonoBehaviour
         if (!FonctionGeneral.tentativeEnregistrementJSONDansList<QuestionEnLigne>("Questions", recupTableauJson(), QuestionEnLigne.listToutesLesQuestionsBDD, inDialog, null))
         {
             QuestionEnLigne.listToutesLesQuestionsBDD.Clear();
-        }
-    }
-
-    IEnumerator lectureObjetBDD(UnityWebRequest w)
-    {
-        yield return w;
-        if (w.result != UnityWebRequest.Result.Success)
-        {
-            FonctionDebug.Log("ERREUR PHP: " + w.error);
-        }
-        else
-        {
-            if (w.downloadHandler.text == null)
-            {
-                FonctionDebug.Log("ERREUR PHP: pas de retour");
-            }
-            else
-            {
-                retourPhp = w.downloadHandler.text;
-            }
         }
     }
 

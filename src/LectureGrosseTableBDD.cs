@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Networking;
 using Newtonsoft.Json.Linq;
 
 /**
@@ -61,22 +60,6 @@ public class LectureGrosseTableBDD : MonoBehaviour
         monFormulaire.AddField("nomTable", inNomTable);
         monFormulaire.AddField("idDepart", inIdDepart.ToString());
         monFormulaire.AddField("nbLigne", inNbLigne.ToString());
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
-
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + "scriptCommun/lectureGrosseTableBDD.php", monFormulaire))
-        {
-            yield return www.SendWebRequest();
-            if (www.result != UnityWebRequest.Result.Success)
-            {
-                FonctionDebug.Log("ERREUR PHP: " + www.error);
-            }
-            else
-            {
-                retourPhp = www.downloadHandler.text ?? "";
-            }
-        }
+        yield return StartCoroutine(LectureBDD.posterFormulaireBDD("scriptCommun/lectureGrosseTableBDD.php", monFormulaire, r => retourPhp = r));
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /**
 *       LectureListBDD
@@ -30,16 +29,7 @@ public class LectureListBDD : MonoBehaviour
         monFormulaire.AddField("listId", inListId);
         monFormulaire.AddField("lectureComplete", inLectureComplete ? "1" : "0");
         monFormulaire.AddField("condition", inCondition);
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
-
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + "scriptCommun/lectureListBDD.php", monFormulaire))
-        {
-            yield return www.SendWebRequest();
-            yield return StartCoroutine(lectureObjetBDD(www));
-        }
+        yield return StartCoroutine(LectureBDD.posterFormulaireBDD("scriptCommun/lectureListBDD.php", monFormulaire, r => retourPhp = r));
     }
 
     /// <summary>
@@ -48,26 +38,6 @@ public class LectureListBDD : MonoBehaviour
     public IEnumerator lancerLecture(string inNomTable, System.Collections.Generic.List<string> inListId, bool inLectureComplete = false, string inCondition = "")
     {
         yield return StartCoroutine(lancerLecture(inNomTable, string.Join(",", inListId), inLectureComplete, inCondition));
-    }
-
-    IEnumerator lectureObjetBDD(UnityWebRequest w)
-    {
-        yield return w;
-        if (w.result != UnityWebRequest.Result.Success)
-        {
-            FonctionDebug.Log("ERREUR PHP: " + w.error);
-        }
-        else
-        {
-            if (w.downloadHandler.text == null)
-            {
-                FonctionDebug.Log("ERREUR PHP: pas de retour");
-            }
-            else
-            {
-                retourPhp = w.downloadHandler.text;
-            }
-        }
     }
 
     public string[] recupTableauJson()

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /**
 *       LectureListCommentaireVsListIdUserBDD
@@ -18,23 +17,7 @@ public class LectureListCommentaireVsListIdUserBDD : MonoBehaviour
         WWWForm monFormulaire = new WWWForm();
         monFormulaire.AddField("nomTable", inNomTable);
         monFormulaire.AddField("listIdUser", inListIdUser);
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
-
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + InfoOM.scriptLireCommentaireVsListIdUser, monFormulaire))
-        {
-            yield return www.SendWebRequest();
-            if (www.result != UnityWebRequest.Result.Success)
-            {
-                FonctionDebug.Log("ERREUR PHP: " + www.error);
-            }
-            else
-            {
-                retourPhp = www.downloadHandler.text;
-            }
-        }
+        yield return StartCoroutine(LectureBDD.posterFormulaireBDD(InfoOM.scriptLireCommentaireVsListIdUser, monFormulaire, r => retourPhp = r));
     }
 
     public string[] recupTableauJson()

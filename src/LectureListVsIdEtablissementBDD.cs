@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /**
 *       LectureListVsIdEtablissementBDD
@@ -18,36 +17,7 @@ public class LectureListVsIdEtablissementBDD : MonoBehaviour
         WWWForm monFormulaire = new WWWForm();
         monFormulaire.AddField("nomTable", inNomTable);
         monFormulaire.AddField("idEtablissement", inIdEtablissement.ToString());
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
-
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + "scriptCommun/lectureListVsIdEtablissementBDD.php", monFormulaire))
-        {
-            yield return www.SendWebRequest();
-            yield return StartCoroutine(lectureObjetBDD(www));
-        }
-    }
-
-    IEnumerator lectureObjetBDD(UnityWebRequest w)
-    {
-        yield return w;
-        if (w.result != UnityWebRequest.Result.Success)
-        {
-            FonctionDebug.Log("ERREUR PHP: " + w.error);
-        }
-        else
-        {
-            if (w.downloadHandler.text == null)
-            {
-                FonctionDebug.Log("ERREUR PHP: pas de retour");
-            }
-            else
-            {
-                retourPhp = w.downloadHandler.text;
-            }
-        }
+        yield return StartCoroutine(LectureBDD.posterFormulaireBDD("scriptCommun/lectureListVsIdEtablissementBDD.php", monFormulaire, r => retourPhp = r));
     }
 
     public string[] recupTableauJson()

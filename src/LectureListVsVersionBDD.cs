@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /**
 *       LectureListVsVersionBDD
@@ -28,36 +27,7 @@ public class LectureListVsVersionBDD : MonoBehaviour
         WWWForm monFormulaire = new WWWForm();
         monFormulaire.AddField("nomTable", inNomTable);
         monFormulaire.AddField("version", inVersion);
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
-
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + "scriptCommun/lectureListVsVersionBDD.php", monFormulaire))
-        {
-            yield return www.SendWebRequest();
-            yield return StartCoroutine(lectureObjetBDD(www));
-        }
-    }
-
-    IEnumerator lectureObjetBDD(UnityWebRequest w)
-    {
-        yield return w;
-        if (w.result != UnityWebRequest.Result.Success)
-        {
-            FonctionDebug.Log("ERREUR PHP: " + w.error);
-        }
-        else
-        {
-            if (w.downloadHandler.text == null)
-            {
-                FonctionDebug.Log("ERREUR PHP: pas de retour");
-            }
-            else
-            {
-                retourPhp = w.downloadHandler.text;
-            }
-        }
+        yield return StartCoroutine(LectureBDD.posterFormulaireBDD("scriptCommun/lectureListVsVersionBDD.php", monFormulaire, r => retourPhp = r));
     }
 
     public string[] recupTableauJson()

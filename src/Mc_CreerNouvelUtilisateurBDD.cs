@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /**
 *       Mc_CreerNouvelUtilisateurBDD
@@ -20,23 +19,6 @@ public class Mc_CreerNouvelUtilisateurBDD : MonoBehaviour
         WWWForm monFormulaire = new WWWForm();
         monFormulaire.AddField("nomTable", inNomTable);
         monFormulaire.AddField("OBJET_UNITY", JsonUtility.ToJson(inUtilisateur));
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
-
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + "ModuleDeConnexion/scriptPhp/creerNouvelUtilisateurBDD.php", monFormulaire))
-        {
-            yield return www.SendWebRequest();
-            if (www.result != UnityWebRequest.Result.Success)
-            {
-                FonctionDebug.Log("ERREUR PHP: " + www.error);
-            }
-            else
-            {
-                retourServer = www.downloadHandler.text;
-                InfoMC.retourServer = retourServer;
-            }
-        }
+        yield return StartCoroutine(LectureBDD.posterFormulaireBDD("ModuleDeConnexion/scriptPhp/creerNouvelUtilisateurBDD.php", monFormulaire, r => { retourServer = r; InfoMC.retourServer = retourServer; }));
     }
 }

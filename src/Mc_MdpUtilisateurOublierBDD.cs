@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /**
 *       Mc_MdpUtilisateurOublierBDD
@@ -18,22 +17,6 @@ public class Mc_MdpUtilisateurOublierBDD : MonoBehaviour
 
         WWWForm monFormulaire = new WWWForm();
         monFormulaire.AddField("OBJET_UNITY", JsonUtility.ToJson(inLogin));
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
-
-        using (UnityWebRequest www = UnityWebRequest.Post(inAdresseScript, monFormulaire))
-        {
-            yield return www.SendWebRequest();
-            if (www.result != UnityWebRequest.Result.Success)
-            {
-                FonctionDebug.Log("ERREUR PHP: " + www.error);
-            }
-            else
-            {
-                retourServer = www.downloadHandler.text;
-            }
-        }
+        yield return StartCoroutine(LectureBDD.posterFormulaireAdresseBDD(inAdresseScript, monFormulaire, r => retourServer = r));
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /**
 *       Mc_RecupUtilisateurVsEmail
@@ -19,22 +18,6 @@ public class Mc_RecupUtilisateurVsEmail : MonoBehaviour
         WWWForm monFormulaire = new WWWForm();
         monFormulaire.AddField("email", inEmail);
         monFormulaire.AddField("nomTable", inNomTable);
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
-
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + "ModuleDeConnexion/scriptPhp/recupUtilisateurVsEmailBDD.php", monFormulaire))
-        {
-            yield return www.SendWebRequest();
-            if (www.result != UnityWebRequest.Result.Success)
-            {
-                FonctionDebug.Log("ERREUR PHP: " + www.error);
-            }
-            else
-            {
-                retourServer = www.downloadHandler.text;
-            }
-        }
+        yield return StartCoroutine(LectureBDD.posterFormulaireBDD("ModuleDeConnexion/scriptPhp/recupUtilisateurVsEmailBDD.php", monFormulaire, r => retourServer = r));
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /**
 *       ModifierNoteAnimationBDD
@@ -21,23 +20,6 @@ public class ModifierNoteAnimationBDD : MonoBehaviour
         monFormulaire.AddField("ID", inIdAnimation.ToString());
         monFormulaire.AddField("ancienneNote", inAncienneNote.ToString());
         monFormulaire.AddField("nouvelleNote", inNouvelleNote.ToString());
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
-
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + "scriptCommentaire/modifierNoteAnimationBDD.php", monFormulaire))
-        {
-            yield return www.SendWebRequest();
-            if (www.result != UnityWebRequest.Result.Success)
-            {
-                FonctionDebug.Log("ERREUR PHP: " + www.error);
-            }
-            else
-            {
-                retourPhp = www.downloadHandler.text;
-                FonctionDebug.Log("Modification note animation : " + retourPhp);
-            }
-        }
+        yield return StartCoroutine(LectureBDD.posterFormulaireBDD("scriptCommentaire/modifierNoteAnimationBDD.php", monFormulaire, r => { retourPhp = r; FonctionDebug.Log("Modification note animation : " + retourPhp); }));
     }
 }

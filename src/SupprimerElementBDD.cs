@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /**
 *       SupprimerElementBDD
@@ -32,23 +31,7 @@ public class SupprimerElementBDD : MonoBehaviour
         WWWForm monFormulaire = new WWWForm();
         monFormulaire.AddField("nomTable", inNomTable);
         monFormulaire.AddField("ID", inId.ToString());
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
-
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + "scriptCommun/supprimerElementBDD.php", monFormulaire))
-        {
-            yield return www.SendWebRequest();
-            if (www.result != UnityWebRequest.Result.Success)
-            {
-                FonctionDebug.Log("ERREUR PHP: " + www.error);
-            }
-            else
-            {
-                retourPhp = www.downloadHandler.text ?? "";
-            }
-        }
+        yield return StartCoroutine(LectureBDD.posterFormulaireBDD("scriptCommun/supprimerElementBDD.php", monFormulaire, r => retourPhp = r));
     }
 
     public bool enregistrementOK()

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /**
 *       UploadImageToServer
@@ -59,28 +58,18 @@ public class UploadImageToServer : MonoBehaviour
         monFormulaire.AddField("dossier", inDossierServeur);
         monFormulaire.AddField("nomFichier", nomFichier);
         monFormulaire.AddBinaryData("fichier", donneesImage, nomFichier);
-        monFormulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
-        monFormulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
-        monFormulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
-        monFormulaire.AddField("nomBdd", InfoGeneral.nomBdd);
-
-        using (UnityWebRequest www = UnityWebRequest.Post(InfoGeneral.adresseServer + "scriptCommun/uploadImage.php", monFormulaire))
+        yield return StartCoroutine(LectureBDD.posterFormulaireBDD("scriptCommun/uploadImage.php", monFormulaire, r =>
         {
-            yield return www.SendWebRequest();
-            if (www.result != UnityWebRequest.Result.Success)
-            {
-                FonctionDebug.Log("ERREUR PHP: " + www.error);
-            }
-            else if (www.downloadHandler.text == nomFichier)
+            if (r == nomFichier)
             {
                 nomImageServeur = nomFichier;
                 FonctionDebug.Log("image envoyee : " + inDossierServeur + nomFichier);
             }
             else
             {
-                FonctionDebug.Log("ERREUR PHP: retour incoherent: " + www.downloadHandler.text);
+                FonctionDebug.Log("ERREUR PHP: retour incoherent: " + r);
             }
-        }
+        }));
     }
 
     public string obtenirNomImageServeur()
