@@ -1,12 +1,10 @@
 // Stands in for the Google Meet REST API (meet.googleapis.com, mapped here by the engine stand-in): POST /v2/spaces creates a meeting space, kept in the table google_meet_spaces.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http;
-using Microsoft.Extensions.Primitives;
 
 public static partial class ServeurStandIn
 {
@@ -35,14 +33,7 @@ public static partial class ServeurStandIn
             ["meetingCode"] = code,
             ["config"] = new JsonObject { ["accessType"] = acces, ["entryPointAccess"] = entree },
         };
-        var table = new FormCollection(new Dictionary<string, StringValues> { ["nomTable"] = "google_meet_spaces" });
-        lock (verrou)
-        {
-            List<JsonObject> lignes = LireTable(dossier, table);
-            int id = lignes.Count == 0 ? 1 : lignes.Max(l => (int)l["ID"]) + 1;
-            lignes.Add(new JsonObject { ["ID"] = id, ["version"] = 0, ["actif"] = true, ["public"] = false, ["niveauUtilisateur"] = 0, ["niveauExperience"] = 0, ["OBJET_UNITY"] = salle.DeepClone() });
-            EcrireTable(dossier, table, lignes);
-        }
+        lock (verrou) EnregistrerObjet(dossier, Table("google_meet_spaces"), salle.DeepClone().AsObject(), publique: false);
         contexte.Response.ContentType = "application/json; charset=utf-8";
         await contexte.Response.WriteAsync(salle.ToJsonString(optionsJson));
     }

@@ -17,8 +17,8 @@ public static partial class ServeurStandIn
     // Reply: the PDF's path under the server's address, "upload/Gazette/<nomTable>_<gazette ID>.pdf".
     static string CreationGazettePdf(IFormCollection champs, string dossier)
     {
-        JsonObject gazette = ChampObjetJson(champs, "OBJET_GAZETTE_ETABLISSEMENT"), etablissement = ChampObjetJson(champs, "OBJET_ETABLISSEMENT");
-        IEnumerable<string> textes = Textes(gazette).Concat(Textes(ChampObjetJson(champs, "OBJET_GAZETTE_PELRADEX")));
+        JsonObject gazette = ObjetJson(champs, "OBJET_GAZETTE_ETABLISSEMENT"), etablissement = ObjetJson(champs, "OBJET_ETABLISSEMENT");
+        IEnumerable<string> textes = Textes(gazette).Concat(Textes(ObjetJson(champs, "OBJET_GAZETTE_PELRADEX")));
         string relatif = "upload/Gazette/" + Path.GetFileNameWithoutExtension(CheminTable(dossier, champs)) + "_" + (gazette["ID"] ?? 0) + ".pdf";
 
         GlobalFontSettings.FontResolver ??= new FailsafeFontResolver(); // fonts shipped with PDFsharp: none needed on the machine
@@ -38,13 +38,6 @@ public static partial class ServeurStandIn
         Directory.CreateDirectory(Path.GetDirectoryName(chemin));
         lock (verrou) document.Save(chemin);
         return relatif;
-    }
-
-    static JsonObject ChampObjetJson(IFormCollection champs, string nom)
-    {
-        try { if (JsonNode.Parse(Champ(champs, nom)) is JsonObject objet) return objet; }
-        catch (JsonException) { }
-        throw new RequeteInvalide(nom + " n'est pas un objet JSON");
     }
 
     // The non-empty strings of a JSON value, in order.

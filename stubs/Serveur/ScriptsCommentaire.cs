@@ -1,5 +1,4 @@
 // Stands in for the server scripts of ratings and comments (note_commentaire, an animation's average) and of the catalogue reading.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -10,8 +9,7 @@ public static partial class ServeurStandIn
     // fields nomTable, listIdUser ("3" or "3,5") -> the comments written by those users.
     static string LireCommentaireVsListIdUser(IFormCollection champs, string dossier)
     {
-        HashSet<string> ids = Champ(champs, "listIdUser").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
-            .Select(id => Entier(id, "listIdUser").ToString()).ToHashSet();
+        HashSet<string> ids = Entiers(champs, "listIdUser").Select(id => id.ToString()).ToHashSet();
         return Lire(champs, dossier, ligne => ids.Contains(ligne["OBJET_UNITY"]["idEditeur"]?.ToString()));
     }
 
@@ -19,23 +17,13 @@ public static partial class ServeurStandIn
     static string AjoutModifierCommentaireNote(IFormCollection champs, string dossier)
     {
         JsonObject objet = ObjetJson(champs);
-        int id = Entier(Champ(champs, "ID"), "ID");
+        objet["ID"] = Entier(Champ(champs, "ID"), "ID");
         lock (verrou)
-        {
-            List<JsonObject> lignes = LireTable(dossier, champs);
-            JsonObject ligne = lignes.FirstOrDefault(l => (int)l["ID"] == id);
-            if (ligne == null)
+            return EnregistrerObjet(dossier, champs, objet, l =>
             {
-                ligne = NouvelleLigne(lignes.Count == 0 ? 1 : lignes.Max(l => (int)l["ID"]) + 1);
-                lignes.Add(ligne);
-            }
-            ligne["version"] = Entier(Champ(champs, "versionAnimation"), "versionAnimation");
-            ligne["actif"] = Booleen(champs, "actif");
-            objet["ID"] = (int)ligne["ID"];
-            ligne["OBJET_UNITY"] = objet;
-            EcrireTable(dossier, champs, lignes);
-            return ((int)ligne["ID"]).ToString();
-        }
+                l["version"] = Entier(Champ(champs, "versionAnimation"), "versionAnimation");
+                l["actif"] = Booleen(champs, "actif");
+            }, publique: false).ToString();
     }
 
     // fields nomTable, ID (the animation), ancienneNote, nouvelleNote (-1: none) -> the animation's noteMoyenne and nbNote follow, "MAJ reussi!".
@@ -46,7 +34,7 @@ public static partial class ServeurStandIn
         lock (verrou)
         {
             List<JsonObject> lignes = LireTable(dossier, champs);
-            JsonObject objet = lignes.FirstOrDefault(l => (int)l["ID"] == id)?["OBJET_UNITY"]?.AsObject() ?? throw new RequeteInvalide("element absent: " + id);
+            JsonObject objet = LigneVsId(lignes, id)["OBJET_UNITY"].AsObject();
             int nb = (int?)objet["nbNote"] ?? 0;
             double somme = ((double?)objet["noteMoyenne"] ?? 0) * nb;
             if (ancienne > 0) { somme -= ancienne; nb--; }

@@ -14,8 +14,7 @@ public static partial class ServeurStandIn
             AjouterCaseBDD(champs, dossier);
             List<JsonObject> lignes = LireTable(dossier, champs);
             int id = Entier(Champ(champs, "ID"), "ID");
-            if (!lignes.Any(l => (int)l["ID"] == id)) id = lignes.Max(l => (int)l["ID"]);
-            return JsonNode.Parse(Lire(champs, dossier, ligne => (int)ligne["ID"] == id)).AsArray()[0].ToJsonString(optionsJson);
+            return ObjetAvecId(lignes.FirstOrDefault(l => (int)l["ID"] == id) ?? lignes.MaxBy(l => (int)l["ID"])).ToJsonString(optionsJson);
         }
     }
 }

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Primitives;
@@ -27,7 +26,7 @@ public static partial class ServeurStandIn
     // Replaces an existing user (his password is not changed here).
     static string ModifierUtilisateur(IFormCollection champs, string dossier)
     {
-        JsonObject objet = ObjetUnity(champs);
+        JsonObject objet = ObjetJson(champs);
         int id = (int?)objet["ID"] ?? -1;
         lock (verrou)
         {
@@ -41,7 +40,7 @@ public static partial class ServeurStandIn
     // A new user with a provisional password; the reply is the user, "ID" first, with that password in clear.
     static string CreerNouvelUtilisateur(IFormCollection champs, string dossier)
     {
-        JsonObject objet = ObjetUnity(champs);
+        JsonObject objet = ObjetJson(champs);
         string email = objet["contact"]?["email"]?.ToString().Trim() ?? "";
         if (!email.Contains('@')) throw new RequeteInvalide("email invalide: " + email);
         lock (verrou)
@@ -61,7 +60,7 @@ public static partial class ServeurStandIn
     // Adds an establishment (ID -1: next ID) or replaces it.
     static string AjoutModifEtablissement(IFormCollection champs, string dossier)
     {
-        JsonObject objet = ObjetUnity(champs);
+        JsonObject objet = ObjetJson(champs);
         lock (verrou) EnregistrerObjet(dossier, champs, objet);
         return "modifie";
     }
@@ -69,7 +68,7 @@ public static partial class ServeurStandIn
     // A new password for the user of that login's e-mail, mailed to him with the welcome text.
     static string PremierMdpBienvenue(IFormCollection champs, string dossier)
     {
-        string email = ObjetUnity(champs)["email"]?.ToString() ?? "";
+        string email = ObjetJson(champs)["email"]?.ToString() ?? "";
         IFormCollection utilisateurs = Table("utilisateur");
         lock (verrou)
         {
@@ -92,7 +91,7 @@ public static partial class ServeurStandIn
     // Adds or replaces a ticket; the reply is its ID.
     static string AjoutModifTicket(IFormCollection champs, string dossier)
     {
-        JsonObject objet = ObjetUnity(champs);
+        JsonObject objet = ObjetJson(champs);
         objet["ID"] = Entier(Champ(champs, "ID"), "ID");
         int niveau = Entier(Champ(champs, "niveauUtilisateur"), "niveauUtilisateur");
         lock (verrou)
@@ -118,7 +117,7 @@ public static partial class ServeurStandIn
     // The family portal's own base (<data>/famille/): the object is saved under the main base's ID.
     static string AjoutModifObjetFamille(IFormCollection champs, string dossier)
     {
-        JsonObject objet = ObjetUnity(champs);
+        JsonObject objet = ObjetJson(champs);
         if (((int?)objet["ID"] ?? -1) <= 0) return "ID manquant";
         string dossierFamille = Path.Combine(dossier, "famille");
         Directory.CreateDirectory(dossierFamille);
@@ -128,16 +127,17 @@ public static partial class ServeurStandIn
 
     // ---- helpers ----
 
-    // Replaces the row of the object's ID, or adds a row (under the next ID, or under its own with garderId); returns the ID.
-    static int EnregistrerObjet(string dossier, IFormCollection table, JsonObject objet, Action<JsonObject> colonnes = null, bool garderId = false)
+    // Replaces the row of the object's ID, or adds a row (under the next ID, or under its own with garderId; publique: see NouvelleLigne),
+    // then colonnes sets the row's other columns. Returns the ID.
+    static int EnregistrerObjet(string dossier, IFormCollection table, JsonObject objet, Action<JsonObject> colonnes = null, bool garderId = false, bool publique = true)
     {
         List<JsonObject> lignes = LireTable(dossier, table);
         int id = (int?)objet["ID"] ?? -1;
         JsonObject ligne = id > 0 ? lignes.FirstOrDefault(l => (int)l["ID"] == id) : null;
         if (ligne == null)
         {
-            if (!(garderId && id > 0)) id = lignes.Count == 0 ? 1 : lignes.Max(l => (int)l["ID"]) + 1;
-            ligne = new JsonObject { ["ID"] = id, ["version"] = 0, ["actif"] = true, ["public"] = true, ["niveauUtilisateur"] = -1, ["niveauExperience"] = -1 };
+            if (!(garderId && id > 0)) id = NouvelId(lignes);
+            ligne = NouvelleLigne(id, publique);
             lignes.Add(ligne);
         }
         objet["ID"] = id;
@@ -158,13 +158,6 @@ public static partial class ServeurStandIn
         JsonObject objet = ligne["OBJET_UNITY"].DeepClone().AsObject();
         objet["ID"] = (int)ligne["ID"];
         return objet;
-    }
-
-    static JsonObject ObjetUnity(IFormCollection champs)
-    {
-        try { if (JsonNode.Parse(Champ(champs, "OBJET_UNITY")) is JsonObject objet) return objet; }
-        catch (JsonException) { }
-        throw new RequeteInvalide("OBJET_UNITY n'est pas un objet JSON");
     }
 
     static IFormCollection Table(string nom) => new FormCollection(new Dictionary<string, StringValues> { ["nomTable"] = nom });

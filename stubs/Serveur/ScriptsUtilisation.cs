@@ -1,13 +1,10 @@
 // Stands in for the server scripts of usages and big tables: chunked reading, row deletion, old-usage summaries, usage archives.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Http;
-using Microsoft.Extensions.Primitives;
 
 public static partial class ServeurStandIn
 {
@@ -40,19 +37,11 @@ public static partial class ServeurStandIn
     {
         JsonObject objet = ObjetJson(champs);
         string idEtablissement = objet["idEtablissement"]?.ToString() ?? throw new RequeteInvalide("idEtablissement manquant");
-        var table = new FormCollection(new Dictionary<string, StringValues> { ["nomTable"] = "list_utilisations_anciennes_new_legere" });
+        IFormCollection table = Table("list_utilisations_anciennes_new_legere");
         lock (verrou)
         {
-            List<JsonObject> lignes = LireTable(dossier, table);
-            JsonObject ligne = lignes.FirstOrDefault(l => l["OBJET_UNITY"]["idEtablissement"]?.ToString() == idEtablissement);
-            if (ligne == null)
-            {
-                ligne = NouvelleLigne(lignes.Count == 0 ? 1 : lignes.Max(l => (int)l["ID"]) + 1);
-                lignes.Add(ligne);
-            }
-            objet["ID"] = (int)ligne["ID"];
-            ligne["OBJET_UNITY"] = objet;
-            EcrireTable(dossier, table, lignes);
+            objet["ID"] = (int?)LireTable(dossier, table).FirstOrDefault(l => l["OBJET_UNITY"]["idEtablissement"]?.ToString() == idEtablissement)?["ID"] ?? -1;
+            EnregistrerObjet(dossier, table, objet, publique: false);
             return "ajout reussi";
         }
     }
@@ -67,24 +56,13 @@ public static partial class ServeurStandIn
         string chemin = Path.Combine(dossier, nomTable + ".json");
         lock (verrou)
         {
-            List<JsonObject> lignes = File.Exists(chemin) ? JsonNode.Parse(File.ReadAllText(chemin)).AsArray().Select(l => l.DeepClone().AsObject()).ToList() : new List<JsonObject>();
+            List<JsonObject> lignes = LireTable(chemin);
             if (id <= 0 || lignes.Any(l => (int)l["ID"] == id)) throw new RequeteInvalide("utilisation sans ID ou deja archivee: " + id);
-            JsonObject ligne = NouvelleLigne(id);
+            JsonObject ligne = NouvelleLigne(id, publique: false);
             ligne["OBJET_UNITY"] = objet;
             lignes.Add(ligne);
-            File.WriteAllText(chemin, JsonSerializer.Serialize(lignes.OrderBy(l => (int)l["ID"]), new JsonSerializerOptions(optionsJson) { WriteIndented = true }));
+            EcrireTable(chemin, lignes);
             return "ajout reussi";
         }
     }
-
-    static JsonObject ObjetJson(IFormCollection champs)
-    {
-        try { return JsonNode.Parse(Champ(champs, "OBJET_UNITY")) as JsonObject ?? throw new RequeteInvalide("OBJET_UNITY n'est pas un objet JSON"); }
-        catch (JsonException) { throw new RequeteInvalide("OBJET_UNITY n'est pas un objet JSON"); }
-    }
-
-    static JsonObject NouvelleLigne(int id) => new JsonObject
-    {
-        ["ID"] = id, ["version"] = 0, ["actif"] = true, ["public"] = false, ["niveauUtilisateur"] = 0, ["niveauExperience"] = 0,
-    };
 }

@@ -126,8 +126,7 @@ public static partial class ServeurStandIn
     static string LectureListBDD(IFormCollection champs, string dossier)
     {
         if (Champ(champs, "condition", "") != "") throw new RequeteInvalide("condition non geree: " + champs["condition"]);
-        HashSet<int> ids = Champ(champs, "listId").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
-            .Select(id => Entier(id, "listId")).ToHashSet();
+        HashSet<int> ids = Entiers(champs, "listId").ToHashSet();
         return Lire(champs, dossier, ligne => ids.Contains((int)ligne["ID"]));
     }
 
@@ -146,10 +145,7 @@ public static partial class ServeurStandIn
     static string AjouterCaseBDD(IFormCollection champs, string dossier)
     {
         int id = Entier(Champ(champs, "ID"), "ID");
-        JsonObject objet;
-        try { objet = JsonNode.Parse(Champ(champs, "OBJET_UNITY")) as JsonObject; }
-        catch (JsonException) { objet = null; }
-        if (objet == null) throw new RequeteInvalide("OBJET_UNITY n'est pas un objet JSON");
+        JsonObject objet = ObjetJson(champs);
         JsonObject ligne = new JsonObject
         {
             ["ID"] = id,
@@ -171,7 +167,7 @@ public static partial class ServeurStandIn
                 EcrireTable(dossier, champs, lignes);
                 return "MAJ reussi!";
             }
-            id = lignes.Count == 0 ? 1 : lignes.Max(l => (int)l["ID"]) + 1;
+            id = NouvelId(lignes);
             ligne["ID"] = id;
             objet["ID"] = id;
             lignes.Add(ligne);
@@ -187,9 +183,7 @@ public static partial class ServeurStandIn
         lock (verrou)
         {
             List<JsonObject> lignes = LireTable(dossier, champs);
-            JsonObject ligne = lignes.FirstOrDefault(l => (int)l["ID"] == id);
-            if (ligne == null) throw new RequeteInvalide("element absent: " + id);
-            ligne["OBJET_UNITY"]["nom"] = nouveauNom;
+            LigneVsId(lignes, id)["OBJET_UNITY"]["nom"] = nouveauNom;
             EcrireTable(dossier, champs, lignes);
             return "modifie";
         }
@@ -217,27 +211,25 @@ public static partial class ServeurStandIn
         JsonArray objets = new JsonArray();
         lock (verrou)
         {
-            foreach (JsonObject ligne in LireTable(dossier, champs).Where(filtre).OrderBy(l => (int)l["ID"]))
-            {
-                JsonObject objet = ligne["OBJET_UNITY"].DeepClone().AsObject();
-                objet["ID"] = (int)ligne["ID"];
-                objets.Add(objet);
-            }
+            foreach (JsonObject ligne in LireTable(dossier, champs).Where(filtre).OrderBy(l => (int)l["ID"])) objets.Add(ObjetAvecId(ligne));
         }
         return objets.ToJsonString(optionsJson);
     }
 
-    static List<JsonObject> LireTable(string dossier, IFormCollection champs)
+    static List<JsonObject> LireTable(string dossier, IFormCollection champs) => LireTable(CheminTable(dossier, champs));
+
+    static List<JsonObject> LireTable(string chemin)
     {
-        string chemin = CheminTable(dossier, champs);
         if (!File.Exists(chemin)) return new List<JsonObject>();
         return JsonNode.Parse(File.ReadAllText(chemin)).AsArray().Select(l => l.DeepClone().AsObject()).ToList();
     }
 
-    static void EcrireTable(string dossier, IFormCollection champs, List<JsonObject> lignes)
+    static void EcrireTable(string dossier, IFormCollection champs, List<JsonObject> lignes) => EcrireTable(CheminTable(dossier, champs), lignes);
+
+    static void EcrireTable(string chemin, List<JsonObject> lignes)
     {
         lignes.Sort((a, b) => ((int)a["ID"]).CompareTo((int)b["ID"]));
-        File.WriteAllText(CheminTable(dossier, champs), JsonSerializer.Serialize(lignes, new JsonSerializerOptions(optionsJson) { WriteIndented = true }));
+        File.WriteAllText(chemin, JsonSerializer.Serialize(lignes, new JsonSerializerOptions(optionsJson) { WriteIndented = true }));
     }
 
     static string CheminTable(string dossier, IFormCollection champs)
@@ -246,6 +238,17 @@ public static partial class ServeurStandIn
         if (!Regex.IsMatch(nomTable, "^[A-Za-z0-9_]+$")) throw new RequeteInvalide("nomTable invalide: " + nomTable);
         return Path.Combine(dossier, nomTable + ".json");
     }
+
+    // The ID a new row takes: one above the table's highest, 1 in an empty table.
+    static int NouvelId(List<JsonObject> lignes) => lignes.Count == 0 ? 1 : lignes.Max(l => (int)l["ID"]) + 1;
+
+    // A new row: version 0, active; public with levels -1 (the account and mail scripts' rows), or private with levels 0 (the others').
+    static JsonObject NouvelleLigne(int id, bool publique) => new JsonObject
+    {
+        ["ID"] = id, ["version"] = 0, ["actif"] = true, ["public"] = publique, ["niveauUtilisateur"] = publique ? -1 : 0, ["niveauExperience"] = publique ? -1 : 0,
+    };
+
+    static JsonObject LigneVsId(List<JsonObject> lignes, int id) => lignes.FirstOrDefault(l => (int)l["ID"] == id) ?? throw new RequeteInvalide("element absent: " + id);
 
     // ---- fields ----
 
@@ -268,6 +271,17 @@ public static partial class ServeurStandIn
         if (texte == "1" || texte == "true") return true;
         if (texte == "0" || texte == "false") return false;
         throw new RequeteInvalide(nom + " n'est pas un booleen: " + texte);
+    }
+
+    // A list of integers, "3" or "3,5".
+    static IEnumerable<int> Entiers(IFormCollection champs, string nom) =>
+        Champ(champs, nom).Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Select(texte => Entier(texte, nom));
+
+    static JsonObject ObjetJson(IFormCollection champs, string nom = "OBJET_UNITY")
+    {
+        try { if (JsonNode.Parse(Champ(champs, nom)) is JsonObject objet) return objet; }
+        catch (JsonException) { }
+        throw new RequeteInvalide(nom + " n'est pas un objet JSON");
     }
 
     // A path under the data folder, refused if it would leave it.
