@@ -121,17 +121,11 @@ public static class Hote
     /// and its questions read from the server, the teams named, a new game (no usage yet).</summary>
     public static void Jouer(int idAnimation, params string[] equipes)
     {
-        Moteur.Reinitialiser();
-        LectureListBDD lecture = new GameObject("catalogue").AddComponent<LectureListBDD>();
-        lecture.StartCoroutine(lecture.lancerLecture("anim_automate", idAnimation.ToString()));
-        Moteur.TournerJusquauRepos();
-        AnimationAutomate animation = JsonUtility.FromJson<AnimationAutomate>(lecture.recupTableauJson().Single());
-        lecture.StartCoroutine(lecture.lancerLecture("questions", string.Join(",", animation.listSequences.SelectMany(s => s.listQuestions))));
-        Moteur.TournerJusquauRepos();
+        AnimationAutomate animation = Lire<AnimationAutomate>("anim_automate", idAnimation.ToString()).Single();
         AnimationAutomate.animationActuellementUtilisee = animation;
         AnimationAutomate.listPreCharge.RemoveAll(a => a.ID == animation.ID);
         AnimationAutomate.listPreCharge.Add(animation);
-        QuestionEnLigne.listPreCharge = FonctionGeneral.recupListObjetApartirJson<QuestionEnLigne>(lecture.recupTableauJson());
+        QuestionEnLigne.listPreCharge = Lire<QuestionEnLigne>("questions", string.Join(",", animation.listSequences.SelectMany(s => s.listQuestions)));
         Equipe.listEquipe = equipes.Select(nom => new Equipe { nom = nom }).ToList();
         ChargementEnJeu.utilisationAnimation = new UtilisationAnimation();
     }
@@ -140,13 +134,22 @@ public static class Hote
     /// its tile (locked when its level is above the signed-in user's), then the user's click on the tile.</summary>
     public static void ChoisirFormulaire(int idFormulaire)
     {
-        Moteur.Reinitialiser();
-        LectureListBDD lecture = new GameObject("choixModule").AddComponent<LectureListBDD>();
-        lecture.StartCoroutine(lecture.lancerLecture("formulaire_jeu", idFormulaire.ToString()));
-        Moteur.TournerJusquauRepos();
-        FormulaireJeu formulaire = JsonUtility.FromJson<FormulaireJeu>(lecture.recupTableauJson().Single());
+        FormulaireJeu formulaire = Lire<FormulaireJeu>("formulaire_jeu", idFormulaire.ToString()).Single();
         new GameObject("tuile") { substitut = true }.AddComponent<PCA_AfficheurFormulaireChoixModule>().init(formulaire, formulaire.niveauUtilisateur <= InfoEU.espaceUtilisateur.niveauUtilisateur);
         Agir("clicSurFormulaire");
+    }
+
+    /// <summary>What the terms list (not in this repository) does before the terms editor: the chosen terms read from the server.</summary>
+    public static void ChoisirCGS(int idCGS) => ECGS_EditeurCGS.cgsEnCoursEdition = Lire<CGS>("cgs_pelradex", idCGS.ToString()).Single();
+
+    /// <summary>Rows of a table read by id through the project's reader, as the screens that are not shipped read them.</summary>
+    static System.Collections.Generic.List<T> Lire<T>(string table, string listId)
+    {
+        Moteur.Reinitialiser();
+        LectureListBDD lecture = new GameObject("lecture").AddComponent<LectureListBDD>();
+        lecture.StartCoroutine(lecture.lancerLecture(table, listId));
+        Moteur.TournerJusquauRepos();
+        return FonctionGeneral.recupListObjetApartirJson<T>(lecture.recupTableauJson());
     }
 
     static string Chemin(GameObject g) => g.transform.parent == null ? g.name : Chemin(g.transform.parent.gameObject) + "/" + g.name;

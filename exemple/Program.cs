@@ -26,12 +26,17 @@ public static class Program
         string formulaire = Environment.GetEnvironmentVariable("FORMULAIRE");
         if (!string.IsNullOrEmpty(formulaire))
             Hote.ChoisirFormulaire(int.Parse(formulaire));
+        // CGS (an id in cgs_pelradex): the terms chosen in the terms list, before their editor (ECGS_EditeurCGS)
+        string cgs = Environment.GetEnvironmentVariable("CGS");
+        if (!string.IsNullOrEmpty(cgs))
+            Hote.ChoisirCGS(int.Parse(cgs));
         Hote.Charger(args[i]);
         Console.Write(Hote.Ecran());
         foreach (string action in args[(i + 1)..])
         {
             Console.WriteLine("-- " + action);
-            Hote.Agir(action);
+            try { Hote.Agir(action); }
+            catch (InvalidOperationException e) { Console.WriteLine("-- " + e.Message); }
             Console.Write(Hote.Ecran());
             if (UnityEngine.Application.QuitDemande) { Console.WriteLine("-- l'application se ferme"); break; }
         }
