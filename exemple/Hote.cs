@@ -34,10 +34,7 @@ public static class Hote
         Utilisateur utilisateur;
         try { utilisateur = JsonUtility.FromJson<Utilisateur>(recupUtilisateur.retourServer); }
         catch (Exception) { throw new InvalidOperationException("utilisateur inconnu: " + email); }
-        var lectureEtablissement = connexion.AddComponent<LectureListBDD>();
-        lectureEtablissement.StartCoroutine(lectureEtablissement.lancerLecture("etablissement", utilisateur.idEtablissement.ToString()));
-        Moteur.TournerJusquauRepos();
-        Etablissement etablissement = FonctionGeneral.recupListObjetApartirJson<Etablissement>(lectureEtablissement.recupTableauJson()).FirstOrDefault() ?? new Etablissement();
+        Etablissement etablissement = Lire<Etablissement>("etablissement", utilisateur.idEtablissement.ToString()).FirstOrDefault() ?? new Etablissement();
         Utilisateur.utilisateurActuel = utilisateur;
         Etablissement.etablissementActuel = etablissement;
         InfoEU.espaceUtilisateur = new EspaceUtilisateurHorsLigne { utilisateurActuel = utilisateur, etablissementActuel = etablissement };
