@@ -396,15 +396,15 @@ public class Etablissements : IDisposable
         foreach (var envoi in new[] {
             mail.envoyerEmailReponseCommentairePelradex("Quiz", "01/02/2025", "paul@tilleuls.example", "4", "Bien", "contact@studio-mail.example", "Merci"),
             mail.envoyerEmailParrainageClassique("Léa Martin", "lea@parc.example", "paul@tilleuls.example", "P42", "Paul", "Le Parc", "Villeurbanne", "Les Tilleuls"),
-            mail.envoyerEmailParrainageDefi("Léa Martin", "", "paul@tilleuls.example", "P42", "Paul", "Le Parc", "Villeurbanne", "Les Tilleuls"),
+            mail.envoyerEmailParrainageDefi("Léa Martin", "lea@parc.example", "paul@tilleuls.example", "P42", "Paul", "Le Parc", "Villeurbanne", "Les Tilleuls"),
             mail.envoyerEmailStandard("lea@parc.example", "paul@tilleuls.example", "contact@studio-mail.example", "Sujet", "Corps") })
         {
             mail.StartCoroutine(envoi);
             Moteur.TournerJusquauRepos();
         }
         var mails = Serveur.Lire("mails_envoyes").Select(l => l["OBJET_UNITY"]).ToList();
-        Assert.Equal(new[] { "demande document", "reponse commentaire", "parrainage", "standard" }, mails.Select(m => (string)m["modele"]));
+        Assert.Equal(new[] { "demande document", "reponse commentaire", "parrainage", "parrainage defi", "standard" }, mails.Select(m => (string)m["modele"]));
         Assert.Equal(("LIVRET D'ACCUEIL", "https://portal.example/doc.pdf"), ((string)mails[0]["contenu"]["SUJET"], (string)mails[0]["contenu"]["MESSAGE"]));
-        Assert.Equal(("lea@parc.example", "Corps"), ((string)mails[3]["destinataire"], (string)mails[3]["contenu"]["CORP_EMAIL"]));
+        Assert.Equal(("lea@parc.example", "Corps"), ((string)mails[4]["destinataire"], (string)mails[4]["contenu"]["CORP_EMAIL"]));
     }
 }

@@ -30,6 +30,14 @@ public class OutilsEtFormulaires
 
         Hote.Agir("clicModifierModule#2");
         Assert.Contains("[saisiNom] Memory", Hote.Ecran());
+        Hote.Agir("saisiNom=Memory des fleurs");
+        Hote.Agir("clicEnregistrer");
+        Assert.Equal(new[] { "Quiz musical", "Memory des fleurs" }, Serveur.Lire("outils").Select(l => (string)l["OBJET_UNITY"]["nom"]));
+        Hote.Agir("clicCreer");
+        Hote.Agir("clicRetour");
+        Assert.Equal("GO_ChoixOutil", Moteur.SceneActive);
+        Hote.Agir("clicRetour");
+        Assert.Equal("AccueilAdmin", Moteur.SceneActive);
     }
 
     [Fact]
@@ -48,10 +56,19 @@ public class OutilsEtFormulaires
         Assert.Contains("[choixVersionGraphique v] 2-Été", ecran);
 
         Hote.Agir("saisiNomModule=Quiz bis");
+        Hote.Agir("choixAvecScore=0");
         Hote.Agir("choixVersionGraphique=1");
         Hote.Agir("clicPasserEtapeSuivante");
         Assert.Equal("Ef_Etape2", Moteur.SceneActive);
-        Assert.Equal(("Quiz bis", 1, -1), (InfoEF.formulaireEnEdition.nomModule, InfoEF.formulaireEnEdition.idNouvelleVersionGraphique, InfoEF.formulaireEnEdition.ID));
+        Assert.Equal(("Quiz bis", 1, -1, false), (InfoEF.formulaireEnEdition.nomModule, InfoEF.formulaireEnEdition.idNouvelleVersionGraphique, InfoEF.formulaireEnEdition.ID, InfoEF.formulaireEnEdition.avecScore));
+
+        Hote.Agir("scene:Ef_ChoixFormulaire");
+        Hote.Agir("clicEditerLeFormulaire");
+        Hote.Agir("dialogue:Modifier");
+        Assert.Contains("affichageIdFormulaire: 1", Hote.Ecran());
+        Hote.Agir("scene:Ef_ChoixFormulaire");
+        Hote.Agir("clicAnnulerChoixFormulaire");
+        Assert.Equal("AccueilAdmin", Moteur.SceneActive);
     }
 
     [Fact]

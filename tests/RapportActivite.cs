@@ -164,7 +164,7 @@ public class RapportActivite
         Ordre(Ecran(), "nomDuModule: Culture G", "nomDuModule: Quiz", "nomDuModule: Total");
         Hote.Agir("clicOrdreNbHeure#2");
         Ordre(Ecran(), "affichageNomDuSecteur: Sud", "affichageNomDuSecteur: Nord");
-        Hote.Agir("clicOrdreNote");
+        Hote.Agir("clicOrdreNomJeu"); // the game table (one game in this period)
         Assert.Contains("nomDuJeu: Quiz des fleurs(01/2025)\n  nomDuModule: Quiz", Ecran());
         Assert.Empty(Moteur.Erreurs);
     }
