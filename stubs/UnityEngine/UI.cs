@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI (UnityEngine.UI): components that store their values and call their events; no rendering.
+// Stand-in for Unity's UI (UnityEngine.UI): components that store their values (an input field calls its change listeners); no rendering.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -45,15 +45,7 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        public class ToggleEvent : UnityEvent<bool> { }
-        ToggleEvent changement;
-        bool coche;
-        public ToggleEvent onValueChanged => UnityEventBase.De(ref changement, this);
-        public bool isOn
-        {
-            get => coche;
-            set { if (coche == value) return; coche = value; onValueChanged.Invoke(value); }
-        }
+        public bool isOn;
     }
 
     public class InputField : Selectable
@@ -72,22 +64,13 @@ namespace UnityEngine.UI
     public class Dropdown : Selectable
     {
         public class OptionData { public string text; }
-        public class DropdownEvent : UnityEvent<int> { }
-        DropdownEvent changement;
         int valeur;
         public List<OptionData> options = new List<OptionData>();
-        public DropdownEvent onValueChanged => UnityEventBase.De(ref changement, this);
         /// <summary>Kept within the options when there are some (as Unity does); a blank placeholder's dropdown has none and keeps what is set.</summary>
         public int value
         {
             get => valeur;
-            set
-            {
-                if (options.Count > 0) value = Math.Clamp(value, 0, options.Count - 1);
-                if (valeur == value) return;
-                valeur = value;
-                onValueChanged.Invoke(value);
-            }
+            set => valeur = options.Count > 0 ? Math.Clamp(value, 0, options.Count - 1) : value;
         }
         public void ClearOptions() { options.Clear(); valeur = 0; }
         public void AddOptions(List<string> noms) { foreach (string n in noms) options.Add(new OptionData { text = n }); }
