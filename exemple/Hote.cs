@@ -139,6 +139,14 @@ public static class Hote
     /// <summary>What the terms list (not in this repository) does before the terms editor: the chosen terms read from the server.</summary>
     public static void ChoisirCGS(int idCGS) => ECGS_EditeurCGS.cgsEnCoursEdition = Lire<CGS>("cgs_pelradex", idCGS.ToString()).Single();
 
+    /// <summary>What the group administration home (not in this repository) does for the signed-in user: his establishment's group
+    /// read from the server and kept as the current one, and the group administration entered.</summary>
+    public static void AdministrerGroupement()
+    {
+        Groupement.groupementActuel = Lire<Groupement>("groupement", Etablissement.etablissementActuel.idGroupementJuridique.ToString()).Single();
+        AG_AccueilAdminGroupement.adminGroupementEnCours = true;
+    }
+
     /// <summary>Rows of a table read by id through the project's reader, as the screens that are not shipped read them.</summary>
     static System.Collections.Generic.List<T> Lire<T>(string table, string listId)
     {

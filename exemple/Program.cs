@@ -30,6 +30,9 @@ public static class Program
         string cgs = Environment.GetEnvironmentVariable("CGS");
         if (!string.IsNullOrEmpty(cgs))
             Hote.ChoisirCGS(int.Parse(cgs));
+        // ADMIN_GROUPEMENT=1: the signed-in user administers his establishment's group, as entered from the group administration home
+        if (Environment.GetEnvironmentVariable("ADMIN_GROUPEMENT") == "1")
+            Hote.AdministrerGroupement();
         Hote.Charger(args[i]);
         Console.Write(Hote.Ecran());
         foreach (string action in args[(i + 1)..])

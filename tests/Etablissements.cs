@@ -29,7 +29,7 @@ public class Etablissements : IDisposable
             new Etablissement { raisonSocial = "Résidence Étoile", numeroDepartement = 13, facturation = Facturation(1500, jukebox: true, engagement: "2024/02/15") });
         Serveur.Table("utilisateur", Compte(1, "Marie", "Modo", "marie@pelradex.example"), Compte(2, "Paul", "Durand", "paul@tilleuls.example"),
             Compte(3, "Léa", "Martin", "lea@parc.example"), Compte(3, "T", "Test", "test@parc.example"));
-        Serveur.Table("groupement", new Groupement { nom = "Groupe Soleil", listIdEtablissement = { 2 }, facturation = Facturation(0, true) });
+        Serveur.Table("groupement", new Groupement { nom = "Groupe Soleil", listIdEtablissement = { 2 }, facturation = Facturation(0, true), creationComptePossible = true });
         Serveur.Table("tickets", new Ticket { sujet = "Relance devis", idEtablissement = 3, datePremiereEmission = Date(3, 3, 2025) });
         Serveur.Table("utilisations", new UtilisationAnimation { idEtablissement = 3, dateAnimation = DateFiltre.dateAujourdhui }, new UtilisationAnimation { idEtablissement = 3, dateAnimation = Date(1, 1, 2020) });
         Serveur.Table("mails_envoyes");
@@ -138,8 +138,7 @@ public class Etablissements : IDisposable
 
         // A group admin creates an establishment of his group.
         Hote.Connecter("paul@tilleuls.example");
-        AG_AccueilAdminGroupement.adminGroupementEnCours = true;
-        Groupement.groupementActuel = new Groupement { ID = 1, nom = "Groupe Soleil" };
+        Hote.AdministrerGroupement();
         Hote.Charger("OM_ChoixEtablissement");
         Hote.Agir("clicCreer");
         Assert.Equal("OM_ModerationEtablissment", Moteur.SceneActive);
@@ -232,6 +231,43 @@ public class Etablissements : IDisposable
         Hote.Charger("Mc_AdminEtablissement");
         Hote.Agir("clicRetour");
         Assert.Equal("OM_ModerationEtablissment", Moteur.SceneActive);
+    }
+
+    [Fact]
+    public void AdminGroupement_ProposeLaCreationDeCompteSiSonGroupeLaPermet()
+    {
+        void Inviter()
+        {
+            Hote.AdministrerGroupement();
+            Hote.Charger("Mc_AdminEtablissement");
+            Hote.Agir("clicCommencerInvitation");
+            Hote.Agir("entrerEmail=inconnu@ailleurs.example");
+            Hote.Agir("clicInviterEmail");
+        }
+        Hote.Connecter("paul@tilleuls.example");
+        Inviter();
+        Hote.Agir("dialogue:Créer le compte");
+        Assert.Equal("Mc_frmInscription", Moteur.SceneActive);
+
+        // A group that does not allow it: the person must sign up first.
+        Serveur.Table("groupement", new Groupement { nom = "Groupe Soleil", listIdEtablissement = { 2 } });
+        Inviter();
+        Assert.StartsWith("inconnu@ailleurs.example n'utilise pas encore Pelradex.\nIl faut d'abord", Hote.Dialogue().message);
+    }
+
+    [Fact]
+    public void AdminGroupement_RevientASonAccueilDesBandeauxEtDuRapport()
+    {
+        Hote.Connecter("paul@tilleuls.example");
+        Hote.AdministrerGroupement();
+        Hote.Charger("Co_ChoixBandeauCommunication");
+        Hote.Agir("clicRetour");
+        Assert.Equal("AG_AccueilAdminGroupement", Moteur.SceneActive);
+        Hote.Charger("Mc_AdminEtablissement");
+        Hote.Agir("clicRapportActivite");
+        Hote.Agir("clicRetour");
+        Hote.Agir("dialogue:Oui");
+        Assert.Equal("AG_AccueilAdminGroupement", Moteur.SceneActive);
     }
 
     [Fact]
@@ -351,19 +387,20 @@ public class Etablissements : IDisposable
     [Fact]
     public void DefiVisibleEnCoursParticipationsScoresEtDossiers()
     {
-        Etablissement.etablissementActuel = new Etablissement { ID = 2 };
+        Hote.Connecter("paul@tilleuls.example");
         Etablissement.listPreCharge = new() { new Etablissement { ID = 2, raisonSocial = "Les Tilleuls" }, new Etablissement { ID = 3 } };
-        Groupement.groupementActuel = new Groupement { ID = 5 };
         DefiPelradex Defi(int groupe, DateFiltre apparition, DateFiltre fin, params int[] participants) => new DefiPelradex
         { idGroupe = groupe, enCoursDedition = false, dateApparition = apparition, dateFin = fin, listParticipant = participants.Select(p => new ParticipantDefi { idEtablissement = p }).ToList() };
         var ancien = Defi(-1, Date(1, 1, 2024), Date(1, 1, 2099), 2);
         var recent = Defi(-1, Date(1, 1, 2025), Date(1, 1, 2099), 2, 3);
         var autres = Defi(-1, Date(1, 1, 2024), Date(1, 1, 2099), 3);
-        var groupe = Defi(5, Date(1, 1, 2099), Date(1, 1, 2099));
-        Assert.Equal((true, false, false), (ancien.estCompatibleAvecMonStatus(), autres.estCompatibleAvecMonStatus(), groupe.estCompatibleAvecMonStatus()));
-        AG_AccueilAdminGroupement.adminGroupementEnCours = InfoGeneral.enModeration = true;
+        var groupe = Defi(1, Date(1, 1, 2099), Date(1, 1, 2099));
+        Assert.Equal((true, false), (ancien.estCompatibleAvecMonStatus(), autres.estCompatibleAvecMonStatus()));
+        Hote.AdministrerGroupement();
+        InfoGeneral.enModeration = true;
         Assert.True(groupe.estCompatibleAvecMonStatus() && autres.estCompatibleAvecMonStatus());
         AG_AccueilAdminGroupement.adminGroupementEnCours = InfoGeneral.enModeration = false;
+        Assert.False(groupe.estCompatibleAvecMonStatus());
         Assert.Same(ancien, DefiPelradex.recuperationDuDefiEnCours(new() { recent, ancien, autres }));
         ancien.dateFin = Date(1, 1, 2020);
         Assert.Same(recent, DefiPelradex.recuperationDuDefiEnCours(new() { recent, ancien }));
