@@ -30,6 +30,10 @@ public static class Program
         string cgs = Environment.GetEnvironmentVariable("CGS");
         if (!string.IsNullOrEmpty(cgs))
             Hote.ChoisirCGS(int.Parse(cgs));
+        // SON (the ID of a sound of the sound library): the sound being edited there, before its link to a jukebox title (BS_lienAvecJukebox)
+        string son = Environment.GetEnvironmentVariable("SON");
+        if (!string.IsNullOrEmpty(son))
+            BS_lienAvecJukebox.idDonneeSonEnEdition = int.Parse(son);
         Hote.Charger(args[i]);
         Console.Write(Hote.Ecran());
         foreach (string action in args[(i + 1)..])

@@ -1,16 +1,51 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Relie la donnee son en cours d'edition dans la bibliotheque des sons a un titre du jukebox.
+/// Liste les titres du jukebox (les questions des animations du jukebox) et relie la donnee son en
+/// cours d'edition dans la bibliotheque des sons au titre clique.
 /// </summary>
 public class BS_lienAvecJukebox : MonoBehaviour
 {
     /// <summary>
-    /// ID de la donnee son en cours d'edition.
+    /// ID de la donnee son en cours d'edition, donne par la bibliotheque des sons qui ouvre cet ecran.
     /// </summary>
-    public int idDonneeSonEnEdition = -1;
+    public static int idDonneeSonEnEdition = -1;
     public DialogueModaleLauncher dialog;
+    public GameObject afficheurTitre;
+    public GameObject supportAfficheurTitre;
+
+    void Start()
+    {
+        afficheurTitre.SetActive(false);
+        StartCoroutine(afficherTitresJukebox());
+    }
+
+    IEnumerator afficherTitresJukebox()
+    {
+        LectureBDD lectureAnimations = gameObject.AddComponent<LectureBDD>();
+        yield return StartCoroutine(lectureAnimations.lancerLecture("anim_automate"));
+        List<string> listIdTitre = new List<string>();
+        foreach (AnimationAutomate animation in FonctionGeneral.recupListObjetApartirJson<AnimationAutomate>(lectureAnimations.recupTableauJson()))
+        {
+            if (animation.idFormulaire == FormulaireJeu.ID_FORMULAIRE_JUKEBOX)
+            {
+                foreach (SequenceAutomate sequence in animation.listSequences)
+                {
+                    listIdTitre.AddRange(sequence.listQuestions.ConvertAll(id => id.ToString()));
+                }
+            }
+        }
+        LectureListBDD lectureTitres = gameObject.AddComponent<LectureListBDD>();
+        yield return StartCoroutine(lectureTitres.lancerLecture("questions", listIdTitre));
+        foreach (QuestionEnLigne titre in FonctionGeneral.recupListObjetApartirJson<QuestionEnLigne>(lectureTitres.recupTableauJson()))
+        {
+            GameObject afficheurTitreInstance = Instantiate(afficheurTitre, supportAfficheurTitre.transform);
+            afficheurTitreInstance.SetActive(true);
+            afficheurTitreInstance.GetComponent<BS_AfficheurTitreLienJukebox>().init(titre, dialog, this);
+        }
+    }
 
     /// <summary>
     /// Le premier bloc du titre prend le son edite, puis le titre est enregistre dans la table

@@ -80,6 +80,37 @@ public class Communication
     }
 
     [Fact]
+    public void LImageChoisieDuBandeauDevientUneImageDeLaBibliotheque()
+    {
+        Serveur.Table("element_communication");
+        Serveur.Table("bibliotheque_image", new DonneeImage { nomServeur = "accordeon.png" });
+        Jeu.Png("affiche.png", 40, 20);
+        ElementCommunication.elementCommEnEdition = Bandeau("Fête", false);
+        Hote.Charger("Co_EditionElementCommunication");
+        Hote.Agir("saisiCheminImage=" + Path.Combine(Serveur.Donnees, "affiche.png"));
+        Hote.Agir("clicValiderCreationElementCommunication");
+
+        var image = Serveur.Lire("bibliotheque_image")[1]["OBJET_UNITY"];
+        string nom = Path.GetFileName((string)image["nomServeur"]);
+        Assert.True(File.Exists(Path.Combine(Serveur.Donnees, "upload/Image/Notifications", nom)));
+        Assert.Equal(2, (int)Serveur.Lire("element_communication").Single()["OBJET_UNITY"]["idImage"]);
+        DonneeImage.listPreCharge.Clear();
+        var chargement = new GameObject("chargement").AddComponent<ChargementImage>();
+        var apercu = new GameObject("apercu").AddComponent<UnityEngine.UI.Image>();
+        chargement.StartCoroutine(chargement.chargementImage(2, "", "upload/Image/Notifications/", apercu));
+        Moteur.TournerJusquauRepos();
+        Assert.Equal(40, apercu.sprite.rect.width);
+
+        Hote.Agir("choixAfficherInactif=1");
+        Hote.Agir("clicAfficherCommunicationDesative");
+        Hote.Agir("clicEditionElementCommuncation");
+        Hote.Agir("saisiCheminImage=/absente.png");
+        Hote.Agir("clicValiderCreationElementCommunication");
+        Assert.Equal(2, (int)Serveur.Lire("element_communication").Single()["OBJET_UNITY"]["idImage"]);
+        Assert.Equal(2, Serveur.Lire("bibliotheque_image").Count);
+    }
+
+    [Fact]
     public void UnEnregistrementEchoueProposeDeReessayer()
     {
         Serveur.Table("element_communication");

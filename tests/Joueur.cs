@@ -195,23 +195,29 @@ public class Joueur : IDisposable
     }
 
     [Fact]
-    public void UnTitreDuJukeboxSeRelieAuSonEditeUneSeuleFois()
+    public void LeJukeboxListeSesTitresEtEnRelieUnAuSonEditeUneSeuleFois()
     {
-        var titre = new QuestionEnLigne { question = { new DataBlock { texte = "La Bohème" }, new DataBlock { texte = "Charles Aznavour" } } };
-        Serveur.Table("questions", titre);
-        titre.ID = 1;
+        static QuestionEnLigne Titre(string nom, string artistes, int son = -1) =>
+            new QuestionEnLigne { question = { new DataBlock { texte = nom, idDonneeSon = son }, new DataBlock { texte = artistes } } };
+        Serveur.Table("questions", Titre("La Bohème", "Charles Aznavour"), Titre("Douce France", "Charles Trenet"), Titre("Milord", "Édith Piaf", 7), Titre("Capitale ?", "Paris"));
+        Serveur.Table("anim_automate", new AnimationAutomate { listSequences = { new SequenceAutomate { listQuestions = { 4 } } } },
+            new AnimationAutomate { idFormulaire = FormulaireJeu.ID_FORMULAIRE_JUKEBOX, listSequences = { new SequenceAutomate { listQuestions = { 1, 2, 3 } } } });
+        BS_lienAvecJukebox.idDonneeSonEnEdition = 9;
         Hote.Charger("BS_lienAvecJukebox");
-        var lien = Un<BS_lienAvecJukebox>();
-        lien.idDonneeSonEnEdition = 9;
-        var ligne = new GameObject("titre") { substitut = true }.AddComponent<BS_AfficheurTitreLienJukebox>();
-        ligne.init(titre, lien.dialog, lien);
+        Assert.Equal(new[] { "La Bohème", "Douce France", "Milord" }, Tous<BS_AfficheurTitreLienJukebox>().Select(t => t.affichageNomTitre.text));
         Assert.Contains("affichageArtistes: Charles Aznavour", Hote.Ecran());
+
+        Hote.Agir("clicTitre#2");
+        Hote.Agir("dialogue:Annuler");
         Hote.Agir("clicTitre");
         Assert.Contains("\"La Bohème\" de l'artiste \"Charles Aznavour\"", Hote.Dialogue().message);
         Hote.Agir("dialogue:Enregistrer");
-        Assert.Equal(9, (int)Serveur.Lire("questions").Single()["OBJET_UNITY"]["question"][0]["idDonneeSon"]);
+        Assert.Equal(new[] { 9, -1, 7, -1 }, Serveur.Lire("questions").Select(l => (int)l["OBJET_UNITY"]["question"][0]["idDonneeSon"]));
         Hote.Agir("dialogue:OK");
         Hote.Agir("clicTitre");
+        Assert.Equal("Ce titre Jukebox est déjà relié à un son de la bibliothèque.", Hote.Dialogue().message);
+        Hote.Agir("dialogue:OK");
+        Hote.Agir("clicTitre#3");
         Assert.Equal("Ce titre Jukebox est déjà relié à un son de la bibliothèque.", Hote.Dialogue().message);
     }
 }
