@@ -33,6 +33,10 @@ public static class Program
         // ADMIN_GROUPEMENT=1: the signed-in user administers his establishment's group, as entered from the group administration home
         if (Environment.GetEnvironmentVariable("ADMIN_GROUPEMENT") == "1")
             Hote.AdministrerGroupement();
+        // SON (the ID of a sound of the sound library): the sound being edited there, before its link to a jukebox title (BS_lienAvecJukebox)
+        string son = Environment.GetEnvironmentVariable("SON");
+        if (!string.IsNullOrEmpty(son))
+            BS_lienAvecJukebox.idDonneeSonEnEdition = int.Parse(son);
         Hote.Charger(args[i]);
         Console.Write(Hote.Ecran());
         foreach (string action in args[(i + 1)..])
