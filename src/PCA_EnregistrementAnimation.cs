@@ -14,13 +14,15 @@ public class PCA_EnregistrementAnimation : MonoBehaviour
     public IEnumerator uploadAnimationAutomate(string inNomScene, DialogueModaleLauncher inDialog)
     {
         AnimationAutomate localAnimation = InfoPCA.animationEnCoursDeCreation;
-        AjouterCaseBDD localAjout = gameObject.AddComponent<AjouterCaseBDD>();
+        AjouterCaseBDDretourObjet localAjout = gameObject.AddComponent<AjouterCaseBDDretourObjet>();
         yield return StartCoroutine(localAjout.ecrireDansBDD("anim_automate", localAnimation.ID, JsonUtility.ToJson(localAnimation), 0, true, false, 0, 0));
         InfoPCA.enregistrementProjet = false;
         string retour = localAjout.recupRetourPhp();
         FonctionDebug.Log("Enregistrement animation " + localAnimation.nom + " : " + retour);
-        if (retour == "Ajout reussi" || retour == "MAJ reussi!")
+        AnimationAutomate localEnregistree = localAjout.recupObjet<AnimationAutomate>();
+        if (localEnregistree != null && localEnregistree.ID > 0)
         {
+            localAnimation.ID = localEnregistree.ID;
             inDialog.ClosePanel();
             SceneControllerLauncher.loadByName(inNomScene);
         }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Enregistre l'usage de la partie en cours (ChargementEnJeu.utilisationAnimation) dans la table
-/// utilisations du serveur, une fois par partie.
+/// utilisations du serveur; il garde l'ID de sa ligne, que chaque envoi suivant met a jour.
 /// </summary>
 public class RemonterUtilisationAnimationServeur : MonoBehaviour
 {
@@ -15,15 +15,17 @@ public class RemonterUtilisationAnimationServeur : MonoBehaviour
     public IEnumerator remonterUtilisationActuelle()
     {
         UtilisationAnimation localUtilisation = ChargementEnJeu.utilisationAnimation;
-        if (utilisationRemontee || localUtilisation.idAnimation == -1)
+        if (localUtilisation.idAnimation == -1)
         {
             yield break;
         }
         localUtilisation.heureFinAnimation = HeureFiltre.heureActuelle;
 
-        AjouterCaseBDD localAjout = gameObject.AddComponent<AjouterCaseBDD>();
+        AjouterCaseBDDretourObjet localAjout = gameObject.AddComponent<AjouterCaseBDDretourObjet>();
         yield return StartCoroutine(localAjout.ecrireDansBDD("utilisations", localUtilisation.ID, JsonUtility.ToJson(localUtilisation), 0, true, false, 0, 0));
-        utilisationRemontee = localAjout.recupRetourPhp() == "Ajout reussi";
+        UtilisationAnimation localEnregistree = localAjout.recupObjet<UtilisationAnimation>();
+        utilisationRemontee = localEnregistree != null && localEnregistree.ID > 0;
+        localUtilisation.ID = utilisationRemontee ? localEnregistree.ID : localUtilisation.ID;
         FonctionDebug.Log("Remontee utilisation animation " + localUtilisation.idAnimation.ToString() + " : " + localAjout.recupRetourPhp());
     }
 }

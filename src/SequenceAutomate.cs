@@ -43,7 +43,7 @@ public class SequenceAutomate
         List<int> listRestante = new List<int>();
         for (int i = 0; i < listQuestions.Count; i++)
         {
-            if (!listJouee.Contains(listQuestions[i]))
+            if (!listJouee.Contains(listQuestions[i]) && QuestionEnLigne.recupQuestionPreCharge(listQuestions[i]) != null)
             {
                 listRestante.Add(listQuestions[i]);
             }

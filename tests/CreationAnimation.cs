@@ -120,6 +120,25 @@ public class CreationAnimation : IDisposable
     }
 
     [Fact]
+    public void UnProjetEnregistreDeuxFoisGardeSaLigneMiseAJour()
+    {
+        Serveur.Table("anim_automate");
+        Hote.Connecter("paul@tilleuls.example");
+        Hote.ChoisirFormulaire(1);
+        foreach (string nom in new[] { "Quiz du lundi", "Quiz du mardi" })
+        {
+            Hote.Charger("PCA_CreationAnimation+MenuGeneral");
+            Hote.Agir("affichageTitreAnimation=" + nom);
+            Hote.Agir("updateNomAnimation");
+            Hote.Agir("clicChoisir");
+            Hote.Agir("dialogue:Oui");
+            Assert.Equal("Ca_Catalogue", Moteur.SceneActive);
+        }
+        var ligne = Serveur.Lire("anim_automate").Single();
+        Assert.Equal(("Quiz du mardi", 1), ((string)ligne["OBJET_UNITY"]["nom"], InfoPCA.animationEnCoursDeCreation.ID));
+    }
+
+    [Fact]
     public void LeThemePrincipalDonneDesSousThemesPuisDesQuestionsParSousTheme()
     {
         GenererQuestions();

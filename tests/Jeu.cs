@@ -96,6 +96,44 @@ public class Jeu
     }
 
     [Fact]
+    public void UnePartieQuitteePuisRepriseJusquAuBoutGardeUneLigneDUsage()
+    {
+        Partie("Les Bleus");
+        Hote.Charger("ChoixSequence");
+        Hote.Agir("clicLancerSequence");
+        Hote.Agir("clicBonneReponse");
+        Hote.Agir("clicQuitter");
+        Hote.Agir("scene:ChoixSequence");
+        Assert.Contains("texteNombreDeQuestion: Contenus : 1", Hote.Ecran());
+        Hote.Agir("clicLancerSequence");
+        Hote.Agir("clicBonneReponse");
+        Hote.Agir("clicLancerSequence#2");
+        Hote.Agir("clicBonneReponse");
+        Hote.Agir("clicBonneReponse");
+        Assert.Equal("FinDuJeu", Moteur.SceneActive);
+        var ligne = Serveur.Lire("utilisations").Single();
+        Assert.Equal(new[] { 1, 2, 3, 4 }, ligne["OBJET_UNITY"]["listContenusJoues"].Select(i => (int)i).Order());
+        Assert.Equal((1, 1), ((int)ligne["ID"], ChargementEnJeu.utilisationAnimation.ID));
+    }
+
+    [Fact]
+    public void UneQuestionAbsenteDeLaTableEstSauteeEtLaPartieVaAuBout()
+    {
+        Partie("Les Bleus");
+        var animation = new AnimationAutomate { nom = "Loto troué", idFormulaire = 12 };
+        animation.listSequences.Add(new SequenceAutomate { nom = "Chansons d'hier", listQuestions = { 1, 99, 2 } });
+        Serveur.Table("anim_automate", animation);
+        Hote.Jouer(1, "Les Bleus");
+        Hote.Charger("ChoixSequence");
+        Assert.Contains("texteNombreDeQuestion: Contenus : 2", Hote.Ecran());
+        Hote.Agir("clicLancerSequence");
+        Hote.Agir("clicBonneReponse");
+        Hote.Agir("clicBonneReponse");
+        Assert.Equal("FinDuJeu", Moteur.SceneActive);
+        Assert.Equal(2, Serveur.Lire("utilisations").Single()["OBJET_UNITY"]["listContenusJoues"].Count());
+    }
+
+    [Fact]
     public void UnBlocMontreSonImageSonSonOuSaVideoEtSOuvreAuClic()
     {
         Reinitialiser();
