@@ -23,8 +23,9 @@ public static class Hote
     }
 
     /// <summary>Signs in the user of that e-mail: he and his establishment are read through the project's own readers and kept as
-    /// the signed-in ones, with the rights copied from the establishment's billing; moderation follows from them.</summary>
-    public static void Connecter(string email)
+    /// the signed-in ones, with the rights copied from the establishment's billing; moderation follows from them, unless the team member
+    /// stays outside it (MODERATION=0: the admin home not entered).</summary>
+    public static void Connecter(string email, bool moderation = true)
     {
         Moteur.Reinitialiser();
         var connexion = new GameObject("connexion");
@@ -39,7 +40,7 @@ public static class Hote
         Etablissement.etablissementActuel = etablissement;
         InfoEU.espaceUtilisateur = new EspaceUtilisateurHorsLigne { utilisateurActuel = utilisateur, etablissementActuel = etablissement };
         InfoEU.espaceUtilisateur.majEspaceUtilisateurAvecEtablissement(etablissement);
-        InfoGeneral.enModeration = AccesAppli.membreEquipePelradex();
+        InfoGeneral.enModeration = moderation && AccesAppli.membreEquipePelradex();
         Moteur.Reinitialiser();
     }
 
@@ -56,8 +57,16 @@ public static class Hote
 
     /// <summary>One action of a person: "methode" or "methode#N" clicks (a public method of the scene's N-th script that has it; "methode(2)" passes 2),
     /// "champ=texte" types into a field (a toggle takes 1 or 0, a list the option's index), "dialogue:Libellé" presses a button of the open dialog,
-    /// "scene:Nom" goes to that scene as the unshipped screens would (the catalogue after a game, say).</summary>
+    /// "scene:Nom" goes to that scene as the unshipped screens would (the catalogue after a game, say).
+    /// A script's exception is logged as the engine logs it, and the frames go on.</summary>
     public static void Agir(string action)
+    {
+        try { Faire(action); }
+        catch (Exception e) when (e is not InvalidOperationException) { Moteur.Journaliser(e); }
+        Tourner();
+    }
+
+    static void Faire(string action)
     {
         if (action.StartsWith("scene:"))
             Charger(action.Substring(6));
@@ -96,7 +105,6 @@ public static class Hote
             object r = methode.Invoke(script, arguments);
             if (r is System.Collections.IEnumerator e) script.StartCoroutine(e);
         }
-        Tourner();
     }
 
     /// <summary>Runs frames until nothing is pending. There is no physics: a ball dropped in the loto tube (awake, with gravity)
@@ -128,16 +136,56 @@ public static class Hote
     }
 
     /// <summary>What the module picker (not in this repository) does before the activity editor: the form read from the server,
-    /// its tile (locked when its level is above the signed-in user's), then the user's click on the tile.</summary>
-    public static void ChoisirFormulaire(int idFormulaire)
+    /// its tile (locked when its level is above the signed-in user's), then the user's click on the tile; false when the locked tile refuses it.</summary>
+    public static bool ChoisirFormulaire(int idFormulaire)
     {
         FormulaireJeu formulaire = Lire<FormulaireJeu>("formulaire_jeu", idFormulaire.ToString()).Single();
-        new GameObject("tuile") { substitut = true }.AddComponent<PCA_AfficheurFormulaireChoixModule>().init(formulaire, formulaire.niveauUtilisateur <= InfoEU.espaceUtilisateur.niveauUtilisateur);
+        var tuile = new GameObject("tuile") { substitut = true }.AddComponent<PCA_AfficheurFormulaireChoixModule>();
+        tuile.init(formulaire, formulaire.niveauUtilisateur <= InfoEU.espaceUtilisateur.niveauUtilisateur);
         Agir("clicSurFormulaire");
+        return !tuile.verrou.activeSelf;
     }
 
     /// <summary>What the terms list (not in this repository) does before the terms editor: the chosen terms read from the server.</summary>
     public static void ChoisirCGS(int idCGS) => ECGS_EditeurCGS.cgsEnCoursEdition = Lire<CGS>("cgs_pelradex", idCGS.ToString()).Single();
+
+    /// <summary>What the problem list (not in this repository, beside the report's panel in OM_EditerSignalerProbleme) does when a report is picked:
+    /// the reports, activities, users, establishments, forms, modules, usage types and themes that the panel and its "go to" buttons look up,
+    /// read in the loaded scene through the project's reader, then the panel's init with the report, its activity and module, and its user.</summary>
+    public static void OuvrirProbleme(int idProbleme)
+    {
+        System.Collections.Generic.List<T> Table<T>(string table)
+        {
+            LectureBDD lecture = new GameObject("lecture").AddComponent<LectureBDD>();
+            lecture.StartCoroutine(lecture.lancerLecture(table));
+            Moteur.TournerJusquauRepos();
+            UnityEngine.Object.Destroy(lecture.gameObject);
+            return FonctionGeneral.recupListObjetApartirJson<T>(lecture.recupTableauJson());
+        }
+        SignalerProblemeEnJeu probleme = Table<SignalerProblemeEnJeu>("probleme_animation").FirstOrDefault(p => p.ID == idProbleme);
+        AnimationAutomate animation = Table<AnimationAutomate>("anim_automate").FirstOrDefault(a => a.ID == probleme?.idAnimation);
+        Utilisateur.listPreCharge = Table<Utilisateur>("utilisateur");
+        Etablissement.listPreCharge = Table<Etablissement>("etablissement");
+        FormulaireJeu.listPreCharge = Table<FormulaireJeu>("formulaire_jeu");
+        ModuleJeu.listPreCharge = Table<ModuleJeu>("module_jeu");
+        InfoPCA.listTypeUsage = TypeUsage.listPrecharge = Table<TypeUsage>("type_usage");
+        FiltrerTheme.ListToutThemeBDD = Table<ThemeEnLigne>("themes");
+        UnityEngine.Object.FindObjectOfType<OM_EditerSignalerProbleme>().init(probleme, animation,
+            animation == null ? null : ModuleJeu.recupModulePrechargeVsIdFormulaire(animation.idFormulaire), Utilisateur.recupUtilisateurPrecharge(probleme?.idUtilisateur ?? -1));
+        Tourner();
+    }
+
+    /// <summary>What the sign-up form (Mc_frmInscription, not in this repository) does before the terms (Mc_SignerCGS): the new user (no ID yet)
+    /// with the first name, name and e-mail typed.</summary>
+    public static void RemplirInscription(string prenom, string nom, string email) =>
+        Utilisateur.utilisateurActuel = new Utilisateur { contact = new ContactUtilisateur { prenom = prenom, nom = nom, email = email } };
+
+    /// <summary>What the sign-in screen's offline choice (not in this repository) does: no network, and the session begins offline.</summary>
+    public static void HorsLigne()
+    {
+        Application.internetReachability = NetworkReachability.NotReachable;
+        InfoMC.sessionHorsLigne = true;
+    }
 
     /// <summary>Rows of a table read by id through the project's reader, as the screens that are not shipped read them.</summary>
     static System.Collections.Generic.List<T> Lire<T>(string table, string listId)

@@ -9,11 +9,12 @@ public static class Program
         string donnees = Environment.GetEnvironmentVariable("DONNEES_SERVEUR") ?? Path.Combine(Path.GetTempPath(), "donnees-serveur");
         Directory.CreateDirectory(donnees);
         Hote.Demarrer(donnees);
-        if (Environment.GetEnvironmentVariable("HORS_RESEAU") == "1") UnityEngine.Application.internetReachability = UnityEngine.NetworkReachability.NotReachable;
+        // HORS_RESEAU=1: no network, an offline session as the sign-in screen's offline choice
+        if (Environment.GetEnvironmentVariable("HORS_RESEAU") == "1") Hote.HorsLigne();
         int i = 0;
         if (args.Length > 1 && args[0] == "--utilisateur")
         {
-            Hote.Connecter(args[1]);
+            Hote.Connecter(args[1], Environment.GetEnvironmentVariable("MODERATION") != "0"); // MODERATION=0: a team member outside moderation
             Console.WriteLine("-- connecté : " + args[1] + (InfoGeneral.enModeration ? " (moderation)" : ""));
             i = 2;
         }
@@ -24,13 +25,25 @@ public static class Program
             Hote.Jouer(int.Parse(animation), (Environment.GetEnvironmentVariable("EQUIPES") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries));
         // FORMULAIRE (an id in formulaire_jeu): the form whose tile is clicked in the module picker, before the activity editor (PCA_CreationAnimation)
         string formulaire = Environment.GetEnvironmentVariable("FORMULAIRE");
-        if (!string.IsNullOrEmpty(formulaire))
-            Hote.ChoisirFormulaire(int.Parse(formulaire));
+        if (!string.IsNullOrEmpty(formulaire) && !Hote.ChoisirFormulaire(int.Parse(formulaire)))
+        {
+            Console.Write(Hote.Ecran());
+            Console.WriteLine("-- la tuile du formulaire " + formulaire + " est verrouillée : le clic est refusé");
+            Environment.Exit(0);
+        }
         // CGS (an id in cgs_pelradex): the terms chosen in the terms list, before their editor (ECGS_EditeurCGS)
         string cgs = Environment.GetEnvironmentVariable("CGS");
         if (!string.IsNullOrEmpty(cgs))
             Hote.ChoisirCGS(int.Parse(cgs));
+        // INSCRIPTION ("Prénom,Nom,email"): the new user filled by the sign-up form, before the terms to sign (Mc_SignerCGS)
+        string[] inscription = (Environment.GetEnvironmentVariable("INSCRIPTION") ?? "").Split(',');
+        if (inscription.Length == 3)
+            Hote.RemplirInscription(inscription[0], inscription[1], inscription[2]);
         Hote.Charger(args[i]);
+        // PROBLEME (an id in probleme_animation): the report picked in the problem list, opened in its panel (OM_EditerSignalerProbleme)
+        string probleme = Environment.GetEnvironmentVariable("PROBLEME");
+        if (!string.IsNullOrEmpty(probleme))
+            Hote.OuvrirProbleme(int.Parse(probleme));
         Console.Write(Hote.Ecran());
         foreach (string action in args[(i + 1)..])
         {

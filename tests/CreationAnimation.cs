@@ -70,8 +70,7 @@ public class CreationAnimation : IDisposable
     // A team member outside the moderation screens opens the AI tool of a new quiz and asks for sub-themes, then questions.
     static void GenererQuestions()
     {
-        Hote.Connecter("marie@pelradex.example");
-        InfoGeneral.enModeration = false;
+        Hote.Connecter("marie@pelradex.example", moderation: false);
         Hote.ChoisirFormulaire(1);
         Hote.Agir("clicOuvrir");
         Hote.Agir("clicClearAllSousTheme");
@@ -88,9 +87,9 @@ public class CreationAnimation : IDisposable
     {
         Serveur.Table("formulaire_jeu", formulaire, new FormulaireJeu { nomModule = "Partenaires", niveauUtilisateur = 1500 });
         Hote.Connecter("paul@tilleuls.example");
-        Hote.ChoisirFormulaire(2);
+        Assert.False(Hote.ChoisirFormulaire(2));
         Assert.Null(InfoPCA.animationEnCoursDeCreation);
-        Hote.ChoisirFormulaire(1);
+        Assert.True(Hote.ChoisirFormulaire(1));
         Assert.Equal("PCA_CreationAnimation", Moteur.SceneActive);
         Assert.Contains("affichageNbQuestionAnimation: 0\n  explicationNbQuestion: Vous n'avez pas assez de contenus pour générer votre jeu. (min 2)\n  [affichageTitreAnimation] Mon quiz\n  texteNomSequence: 1/2 Quiz", Hote.Ecran());
         AnimationAutomate animation = InfoPCA.animationEnCoursDeCreation;
@@ -123,6 +122,7 @@ public class CreationAnimation : IDisposable
     public void LeThemePrincipalDonneDesSousThemesPuisDesQuestionsParSousTheme()
     {
         GenererQuestions();
+        Assert.True(Tous<PCA_AjoutQuestionSimplifieAvecChatGPT>()[0].boutonOuvrirOutil.activeSelf);
         var lignes = Tous<PCA_AfficheurSousThemeParametreGPT>();
         Assert.Equal(new[] { ("Les fleurs", "5", "2 QUESTIONS TROUVEES"), ("Les arbres", "5", "2 QUESTIONS TROUVEES") },
             lignes.Select(l => (l.choixTexteSousTheme.text, l.choixNbQuestion.text, l.texteFlagSucces.text)));
@@ -177,8 +177,7 @@ public class CreationAnimation : IDisposable
     [Fact]
     public void UneLigneDeSousThemeSignaleSaPremiereErreur()
     {
-        Hote.Connecter("marie@pelradex.example");
-        InfoGeneral.enModeration = false;
+        Hote.Connecter("marie@pelradex.example", moderation: false);
         Hote.ChoisirFormulaire(1);
         Hote.Agir("clicOuvrir");
         Hote.Agir("clicRechercheSousThematique");

@@ -260,7 +260,7 @@ public class Etablissements : IDisposable
     [Fact]
     public void SignerCGS_InscritUnNouveauCompteSeulOuParUnModerateur()
     {
-        Utilisateur.utilisateurActuel = Compte(-1, "Jean", "Neuf", "jean@neuf.example");
+        Hote.RemplirInscription("Jean", "Neuf", "jean@neuf.example");
         Hote.Charger("Mc_SignerCGS");
         Hote.Agir("tgAccepteCGS=1");
         Hote.Agir("clicValider");
@@ -273,7 +273,7 @@ public class Etablissements : IDisposable
         var mail = Serveur.Lire("mails_envoyes").Single()["OBJET_UNITY"];
         Assert.Equal(("bienvenue", "jean@neuf.example"), ((string)mail["modele"], (string)mail["destinataire"]));
 
-        Utilisateur.utilisateurActuel = Compte(-1, "Jean", "Bis", "JEAN@neuf.example");
+        Hote.RemplirInscription("Jean", "Bis", "JEAN@neuf.example");
         Hote.Charger("Mc_SignerCGS");
         Hote.Agir("tgAccepteCGS=1");
         Hote.Agir("clicValider");
@@ -282,7 +282,7 @@ public class Etablissements : IDisposable
         // A moderator creates the account in Le Parc and gets the welcome text with its password.
         Hote.Connecter("marie@pelradex.example");
         InfoOM.etablissementEnModeration = new Etablissement { ID = 3, raisonSocial = "Le Parc", listIdUtilisateur = { 3 } };
-        Utilisateur.utilisateurActuel = Compte(-1, "Anne", "Dupont", "anne@parc.example");
+        Hote.RemplirInscription("Anne", "Dupont", "anne@parc.example");
         Hote.Charger("Mc_SignerCGS");
         Hote.Agir("tgAccepteCGS=1");
         Hote.Agir("clicValider");

@@ -28,6 +28,7 @@ public class Joueur : IDisposable
     public void Dispose()
     {
         InfoMC.sessionHorsLigne = InfoGeneral.enModeration = AG_AccueilAdminGroupement.adminGroupementEnCours = Application.QuitDemande = false;
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         ModeApplication.modeNavigation = ModeNavigationApplication.animation;
         ChargementEnJeu.utilisationAnimation = new UtilisationAnimation();
         AnimationAutomate.listPreCharge.Clear();
@@ -63,7 +64,7 @@ public class Joueur : IDisposable
     [Fact]
     public void HorsLigneSeulLaBoiteAOutilsSOuvre()
     {
-        InfoMC.sessionHorsLigne = true;
+        Hote.HorsLigne();
         Hote.Charger("Eu_EspaceAnimation+MenuGeneral");
         Assert.Contains("afficheNomUser: Hors ligne", Hote.Ecran());
         Hote.Agir("clicEnvelop");

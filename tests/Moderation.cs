@@ -8,14 +8,14 @@ public class Moderation : System.IDisposable
 {
     public void Dispose()
     {
-        Utilisateur.utilisateurActuel = new Utilisateur(); Etablissement.etablissementActuel = null; FormulaireJeu.listPreCharge.Clear();
+        Utilisateur.utilisateurActuel = new Utilisateur(); Etablissement.etablissementActuel = null; FormulaireJeu.listPreCharge.Clear(); ModuleJeu.listPreCharge.Clear();
         Utilisateur.listPreCharge = new List<Utilisateur>(); Etablissement.listPreCharge = new List<Etablissement>(); TypeUsage.listPrecharge.Clear();
         OM_RefonteQuestion.refonteQuestionEnCours = OM_RefonteQuestion.moderationTexteEnCours = false;
     }
 
     static QuestionEnLigne Question(string texte, int typeUsage, int statut)
     {
-        var q = new QuestionEnLigne { ID_editeur = 7, statusCG = statut, listTypeUsage = { typeUsage } };
+        var q = new QuestionEnLigne { ID_editeur = 2, statusCG = statut, listTypeUsage = { typeUsage } };
         q.question.Add(new DataBlock { texte = texte });
         return q;
     }
@@ -79,35 +79,35 @@ public class Moderation : System.IDisposable
         Assert.Empty(Moteur.Erreurs);
     }
 
-    // The report list (not in this repository) reads the report with its activity and user, then opens the edit panel.
-    static SignalerProblemeEnJeu Signalement(bool attendre = true)
-    {
-        Hote.Charger("OM_EditerSignalerProbleme");
-        var probleme = JsonUtility.FromJson<SignalerProblemeEnJeu>(Serveur.Lire("probleme_animation")[0]["OBJET_UNITY"].ToString());
-        var animation = new AnimationAutomate { ID = 3, nom = "Quiz d'art", idEditeur = 7, idFormulaire = 1 };
-        animation.listSequences.Add(new SequenceAutomate { nom = "Géographie", listQuestions = { 1 } });
-        animation.listSequences.Add(new SequenceAutomate { nom = "Peinture", listQuestions = { 2 } });
-        Object.FindObjectOfType<OM_EditerSignalerProbleme>().init(probleme, animation, new ModuleJeu { nom = "Quiz" }, Utilisateur.listPreCharge[0]);
-        if (attendre) Moteur.TournerJusquauRepos();
-        return probleme;
-    }
-
+    // Report 1 (by Jeanne, on question 2 of the art quiz, whose editor is user 2) and report 2, left alone.
     static void Signalements()
     {
         Reinitialiser();
-        Serveur.Table("probleme_animation", new SignalerProblemeEnJeu { descriptionDuProbleme = "La réponse est fausse", sceneOuverte = "QuestionLoto", vPelradex = "3.2", idQuestion = 2, idAnimation = 3, idUtilisateur = 5 });
-        Utilisateur.listPreCharge = new List<Utilisateur> { new Utilisateur { ID = 5, idEtablissement = 4, contact = { prenom = "Jeanne", nom = "Martin" } }, new Utilisateur { ID = 7 } };
-        Etablissement.listPreCharge = new List<Etablissement> { new Etablissement { ID = 4, raisonSocial = "Les Tilleuls" } };
-        FormulaireJeu.listPreCharge = new List<FormulaireJeu> { new FormulaireJeu { ID = 1, listSequence = { 2 } } };
+        Serveur.Table("probleme_animation", new SignalerProblemeEnJeu { descriptionDuProbleme = "La réponse est fausse", sceneOuverte = "QuestionLoto", vPelradex = "3.2", idQuestion = 2, idAnimation = 1, idUtilisateur = 1 },
+            new SignalerProblemeEnJeu { descriptionDuProbleme = "Pas de son", idAnimation = 1 });
+        var animation = new AnimationAutomate { nom = "Quiz d'art", idEditeur = 2, idFormulaire = 1 };
+        animation.listSequences.Add(new SequenceAutomate { nom = "Géographie", listQuestions = { 1 } });
+        animation.listSequences.Add(new SequenceAutomate { nom = "Peinture", listQuestions = { 2 } });
+        Serveur.Table("anim_automate", animation);
+        Serveur.Table("utilisateur", new Utilisateur { idEtablissement = 1, contact = { prenom = "Jeanne", nom = "Martin" } }, new Utilisateur());
+        Serveur.Table("etablissement", new Etablissement { raisonSocial = "Les Tilleuls" });
+        Serveur.Table("formulaire_jeu", new FormulaireJeu { listSequence = { 2 } });
+        Serveur.Table("module_jeu", new ModuleJeu { nom = "Quiz", listFormulaire = { 1 } });
         Serveur.Table("sequence", new Sequence { typesUsages = { 2 } }, new Sequence { typesUsages = { 1 } });
+    }
+
+    // The PROBLEME setting: the report picked in the problem list, opened in its panel.
+    static void Signalement(int id = 1)
+    {
+        Hote.Charger("OM_EditerSignalerProbleme");
+        Hote.OuvrirProbleme(id);
     }
 
     [Fact]
     public void Probleme_AfficheLeSignalementEtLEnregistreTraite()
     {
         Signalements();
-        Hote.Charger("OM_EditerSignalerProbleme");
-        Object.FindObjectOfType<OM_EditerSignalerProbleme>().init(null, null, null, null);
+        Signalement(3);
         Assert.Equal("Impossible d'ouvrir le problème...", Hote.Dialogue().message);
 
         Signalement();
@@ -118,9 +118,10 @@ public class Moderation : System.IDisposable
         Hote.Agir("clicEnvoyerModification");
         Hote.Agir("dialogue:Confirmer");
         Assert.Equal("Modification effectuée ! ", Hote.Dialogue().message);
-        var ligne = Serveur.Lire("probleme_animation").Single();
-        Assert.Equal((3, true, 5, 2), ((int)ligne["version"], (bool)ligne["actif"], (int)ligne["niveauUtilisateur"], (int)ligne["niveauExperience"]));
+        var ligne = Serveur.Lire("probleme_animation")[0];
+        Assert.Equal((1, true, 1, 2), ((int)ligne["version"], (bool)ligne["actif"], (int)ligne["niveauUtilisateur"], (int)ligne["niveauExperience"]));
         Assert.Equal(("La réponse est fausse : corrigée", true), ((string)ligne["OBJET_UNITY"]["descriptionDuProbleme"], (bool)ligne["OBJET_UNITY"]["problemeTraite"]));
+        Assert.Equal("Pas de son", (string)Serveur.Lire("probleme_animation")[1]["OBJET_UNITY"]["descriptionDuProbleme"]);
         Assert.Empty(Moteur.Erreurs);
     }
 
@@ -128,20 +129,23 @@ public class Moderation : System.IDisposable
     public void Probleme_VaVersSonUtilisateurSaQuestionOuSonActivite()
     {
         Signalements();
-        Signalement(attendre: false);
-        Hote.Agir("clicSurQuestion");
-        Assert.Equal("Chargement en cours...", Hote.Dialogue().message);
-
-        Hote.Agir("dialogue:OK");
-        Hote.Agir("clicSurQuestion");
-        Assert.Equal(("PCA_CreationQuestion", 2, 1, 7), (Moteur.SceneActive, InfoPCA.questionEnCreation.ID, InfoPCA.sequenceUtilisee.typesUsages.Single(), Utilisateur.utilisateurActuel.ID));
-        SignalerProblemeEnJeu probleme = Signalement();
+        // With no report opened the panel has no user: the script's error is logged as the engine logs it, and the next action runs.
+        Hote.Charger("OM_EditerSignalerProbleme");
         Hote.Agir("clicSurUtilisateur");
-        Assert.Equal(("Mc_espacepersonnel", 5, "Les Tilleuls"), (Moteur.SceneActive, Utilisateur.utilisateurActuel.ID, Etablissement.etablissementActuel.raisonSocial));
-        Assert.Same(probleme, OM_AfficheurProblemeHorsLigne.problemeEnEdition);
+        Assert.IsType<System.NullReferenceException>(Moteur.Erreurs.Single());
+        Hote.Agir("problemeTraite=1");
+        Assert.Contains("[x] problemeTraite", Hote.Ecran());
+
+        Signalement();
+        Hote.Agir("clicSurQuestion");
+        Assert.Equal(("PCA_CreationQuestion", 2, 1, 2), (Moteur.SceneActive, InfoPCA.questionEnCreation.ID, InfoPCA.sequenceUtilisee.typesUsages.Single(), Utilisateur.utilisateurActuel.ID));
+        Signalement();
+        Hote.Agir("clicSurUtilisateur");
+        Assert.Equal(("Mc_espacepersonnel", 1, "Les Tilleuls"), (Moteur.SceneActive, Utilisateur.utilisateurActuel.ID, Etablissement.etablissementActuel.raisonSocial));
+        Assert.Equal("La réponse est fausse", OM_AfficheurProblemeHorsLigne.problemeEnEdition.descriptionDuProbleme);
         Signalement();
         Hote.Agir("clicSurAnimation");
-        Assert.Equal(("PCA_CreationAnimation", 3), (Moteur.SceneActive, InfoPCA.animationEnCoursDeCreation.ID));
+        Assert.Equal(("PCA_CreationAnimation", 1), (Moteur.SceneActive, InfoPCA.animationEnCoursDeCreation.ID));
         Assert.Equal(1, InfoPCA.listSequenceFormChoisi.Single().typesUsages.Single());
         Assert.Empty(Moteur.Erreurs);
     }

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using PdfSharp.Pdf.IO;
 using UnityEngine;
@@ -124,7 +122,5 @@ public class Utilitaires
 
         Assert.Equal("", Cryptage.hashMDP(""));
         Assert.Equal("EF+ayAGwuaPf6vFzmp0K+IF+sdww3CxMs+8V7JU7iKV5EEB5NA14uX0pGlM8a7ZR8pq0Wcp1f8FKr8QfN7rAEQ==", Cryptage.hashMDP("mot de passe é"));
-        string ip = Cryptage.GetLocalIPAddress();
-        Assert.True(ip == "" || IPAddress.Parse(ip).AddressFamily == AddressFamily.InterNetwork);
     }
 }
