@@ -123,6 +123,9 @@ public static class Hote
         AnimationAutomate.listPreCharge.RemoveAll(a => a.ID == animation.ID);
         AnimationAutomate.listPreCharge.Add(animation);
         QuestionEnLigne.listPreCharge = Lire<QuestionEnLigne>("questions", string.Join(",", animation.listSequences.SelectMany(s => s.listQuestions)));
+        // the modules and forms that the catalogue has at hand: whole tables, as a later screen that finds them loaded reads no more
+        ModuleJeu.listPreCharge = LireTout<ModuleJeu>("module_jeu");
+        FormulaireJeu.listPreCharge = LireTout<FormulaireJeu>("formulaire_jeu");
         Equipe.listEquipe = equipes.Select(nom => new Equipe { nom = nom }).ToList();
         ChargementEnJeu.utilisationAnimation = new UtilisationAnimation();
     }
@@ -145,6 +148,16 @@ public static class Hote
         Moteur.Reinitialiser();
         LectureListBDD lecture = new GameObject("lecture").AddComponent<LectureListBDD>();
         lecture.StartCoroutine(lecture.lancerLecture(table, listId));
+        Moteur.TournerJusquauRepos();
+        return FonctionGeneral.recupListObjetApartirJson<T>(lecture.recupTableauJson());
+    }
+
+    /// <summary>A whole table read through the project's reader.</summary>
+    static System.Collections.Generic.List<T> LireTout<T>(string table)
+    {
+        Moteur.Reinitialiser();
+        LectureBDD lecture = new GameObject("lecture").AddComponent<LectureBDD>();
+        lecture.StartCoroutine(lecture.lancerLecture(table));
         Moteur.TournerJusquauRepos();
         return FonctionGeneral.recupListObjetApartirJson<T>(lecture.recupTableauJson());
     }

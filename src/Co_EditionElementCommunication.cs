@@ -113,6 +113,13 @@ public class Co_EditionElementCommunication : MonoBehaviour
                 }
                 listEtablissementAajouter.Clear();
             }
+            // The sites are read here when no other screen has loaded them (OM_ChoixEtablissement).
+            if (ElementCommunication.elementCommEnEdition.listIdEtablissementCible.Count > 0 && Etablissement.listPreCharge.Count == 0)
+            {
+                LectureBDD lectureEtablissement = gameObject.AddComponent<LectureBDD>();
+                yield return StartCoroutine(lectureEtablissement.lancerLecture("etablissement", true));
+                Etablissement.listPreCharge = FonctionGeneral.recupListObjetApartirJson<Etablissement>(lectureEtablissement.recupTableauJson());
+            }
             for (int ii = 0; ii < ElementCommunication.elementCommEnEdition.listIdEtablissementCible.Count; ii++)
             {
                 // IDs with no preloaded site get no row, and because saving rebuilds the targets

@@ -57,6 +57,12 @@ public class OM_RefonteQuestion : MonoBehaviour
                 yield break;
             }
         }
+        if (TypeUsage.listPrecharge.Count == 0)
+        {
+            LectureBDD lectureTypeUsage = gameObject.AddComponent<LectureBDD>();
+            yield return StartCoroutine(lectureTypeUsage.lancerLecture("type_usage"));
+            TypeUsage.listPrecharge = FonctionGeneral.recupListObjetApartirJson<TypeUsage>(lectureTypeUsage.recupTableauJson());
+        }
         for(int i =0; i< TypeUsage.listPrecharge.Count; i++)
         {
             if (TypeUsage.listPrecharge[i] != null&&listIdTypeUsageArefondre.Contains(TypeUsage.listPrecharge[i].ID))

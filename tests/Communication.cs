@@ -59,9 +59,10 @@ public class Communication
     public void ModifieUnBandeauEtRetireUnSiteCible()
     {
         var bandeau = Bandeau("Gym douce", false);
-        bandeau.listIdEtablissementCible.AddRange(new[] { 4, 7 });
+        bandeau.listIdEtablissementCible.AddRange(new[] { 1, 2 });
         Serveur.Table("element_communication", bandeau);
-        Etablissement.listPreCharge = new() { new Etablissement { ID = 4, raisonSocial = "Les Tilleuls" }, new Etablissement { ID = 7, raisonSocial = "Le Parc" } };
+        Serveur.Table("etablissement", new Etablissement { raisonSocial = "Les Tilleuls" }, new Etablissement { raisonSocial = "Le Parc" });
+        Etablissement.listPreCharge.Clear();
         Hote.Charger("Co_ChoixBandeauCommunication");
         Hote.Agir("choixAfficherInactif=1");
         Hote.Agir("clicAfficherCommunicationDesative");
@@ -76,7 +77,7 @@ public class Communication
         Hote.Agir("clicValiderCreationElementCommunication");
         var objet = Serveur.Lire("element_communication").Single()["OBJET_UNITY"];
         Assert.Equal("Gym du mardi", (string)objet["nom"]);
-        Assert.Equal(new[] { 7 }, objet["listIdEtablissementCible"].Select(i => (int)i));
+        Assert.Equal(new[] { 2 }, objet["listIdEtablissementCible"].Select(i => (int)i));
     }
 
     [Fact]

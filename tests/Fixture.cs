@@ -38,6 +38,15 @@ public sealed class Serveur
         File.WriteAllText(Path.Combine(Donnees, nom + ".json"), lignes.ToString());
     }
 
+    /// <summary>Rows under the IDs that their objects carry, for the code that looks a row up by a fixed ID (a module, a usage type).</summary>
+    public static void TableAvecId(string nom, params object[] objets)
+    {
+        Table(nom, objets);
+        JArray lignes = Lire(nom);
+        for (int i = 0; i < objets.Length; i++) lignes[i]["ID"] = lignes[i]["OBJET_UNITY"]["ID"] = JObject.Parse(JsonUtility.ToJson(objets[i]))["ID"];
+        File.WriteAllText(Path.Combine(Donnees, nom + ".json"), lignes.ToString());
+    }
+
     public static JArray Lire(string nom)
     {
         string chemin = Path.Combine(Donnees, nom + ".json");

@@ -39,8 +39,10 @@ public class Jeu
         typeof(Score).GetField("malusDejaPrevenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
     }
 
-    /// <summary>Our loto (musical form 12): two sequences of two questions with texts and images, played by two teams.</summary>
-    static void Partie(params string[] equipes)
+    /// <summary>Our loto (musical form 12, or that form): two sequences of two questions with texts and images, played by two teams.
+    /// The loto module holds the musical and the classic loto (13); form 14 has no score and its own scene.</summary>
+    static void Partie(params string[] equipes) => Partie(12, equipes);
+    static void Partie(int formulaire, params string[] equipes)
     {
         Reinitialiser();
         Png("upload/Image/Question/piaf.png", 40, 30);
@@ -50,11 +52,13 @@ public class Jeu
         Serveur.Table("questions", Question(Bloc("Qui chante La vie en rose ?", "piaf.png", son: 7)), Question(Bloc("Ne me quitte pas", "brel.png")),
             Question(Bloc("L'accordéon", idImage: 1)), Question(Bloc("La mer")));
         Serveur.Table("bibliotheque_image", new DonneeImage { nomServeur = "accordeon.png", legende = "Accordéon" });
-        var animation = new AnimationAutomate { nom = "Loto de la chanson", idFormulaire = 12 };
+        var animation = new AnimationAutomate { nom = "Loto de la chanson", idFormulaire = formulaire };
         animation.listSequences.Add(new SequenceAutomate { nom = "Chansons d'hier", lienImage = "chanson.png", listQuestions = { 1, 2 } });
         animation.listSequences.Add(new SequenceAutomate { nom = "Instruments", idImageBibli = 1, listQuestions = { 3, 4 } });
         Serveur.Table("anim_automate", animation);
         Serveur.Table("utilisations");
+        Serveur.TableAvecId("formulaire_jeu", new FormulaireJeu { ID = 12 }, new FormulaireJeu { ID = 13 }, new FormulaireJeu { ID = 14, avecScore = false, sceneAppliALancerOverride = "QuestionLoto" });
+        Serveur.TableAvecId("module_jeu", new ModuleJeu { ID = ModuleJeu.idModuleLoto, listFormulaire = { 12, 13 } });
         Hote.Jouer(1, equipes);
     }
 
@@ -207,9 +211,9 @@ public class Jeu
         Hote.Agir("clicPasser");
         Assert.Equal("QuestionLoto", Moteur.SceneActive);
 
-        ModuleJeu.listPreCharge.Add(new ModuleJeu { ID = ModuleJeu.idModuleLoto, listFormulaire = { 12, 13 } });
-        AnimationAutomate.animationActuellementUtilisee.idFormulaire = 13;
-        Hote.Charger("BoulierLoto");
+        Partie(13, "Solo");
+        Hote.Charger("ChoixSequence");
+        Hote.Agir("clicLancerSequence");
         Assert.Equal("LotoChoixParticipants", Moteur.SceneActive);
 
         var mur = new GameObject("mur").AddComponent<CircleEdgeCollider2D>().GetComponent<EdgeCollider2D>();
@@ -220,9 +224,7 @@ public class Jeu
     [Fact]
     public void LHistoriqueDuLotoClassiqueNommeLesGagnantsEtUnCartonSeRetireAvantLeTirage()
     {
-        Partie();
-        ModuleJeu.listPreCharge.Add(new ModuleJeu { ID = ModuleJeu.idModuleLoto, listFormulaire = { 13 } });
-        AnimationAutomate.animationActuellementUtilisee.idFormulaire = 13;
+        Partie(13);
         Hote.Charger("ChoixSequence");
         ChargementEnJeu.enregistrementContenusJoues(2);
         ChargementEnJeu.enregistrementContenusJoues(1);
@@ -294,10 +296,20 @@ public class Jeu
         Assert.False(Score.isScoreActif());
         TypeUsage.typeUsageActuel = null;
         Assert.False(Score.calculScorePossibleApartirDeAnimation(new AnimationAutomate { avecScore = false }));
-        FormulaireJeu.listPreCharge.Add(new FormulaireJeu { ID = 99, avecScore = false });
-        try { Assert.False(Score.calculScorePossibleApartirDeAnimation(new AnimationAutomate { idFormulaire = 99 })); }
-        finally { FormulaireJeu.listPreCharge.RemoveAll(f => f.ID == 99); }
         Assert.True(Score.calculScorePossibleApartirDeAnimation(new AnimationAutomate { idFormulaire = 98 }));
+    }
+
+    [Fact]
+    public void UnFormulaireSansScoreJoueDansSaSceneEtFinitSansScore()
+    {
+        Partie(14, "Les Bleus");
+        Hote.Charger("ChoixSequence");
+        foreach (string action in new[] { "clicLancerSequence", "clicBonneReponse", "clicBonneReponse", "clicLancerSequence#2", "clicBonneReponse", "clicBonneReponse" })
+        {
+            Hote.Agir(action);
+            Assert.NotEqual("BoulierLoto", Moteur.SceneActive);
+        }
+        Assert.Equal("Félicitations !\n Vous avez terminé le jeu !", Tous<FinDuJeu>().Single().affichageInformationFinJeu.text);
     }
 
     [Fact]

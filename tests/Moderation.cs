@@ -20,11 +20,12 @@ public class Moderation : System.IDisposable
         return q;
     }
 
-    // What the app's loading does: the usage types preloaded; nothing of a previous run kept.
+    // The usage types stored, none loaded yet; nothing of a previous run kept.
     static void Reinitialiser()
     {
-        TypeUsage.listPrecharge = new List<TypeUsage> { new TypeUsage { ID = 1, nom = "Quiz" }, new TypeUsage { ID = 2, nom = "Musique" },
-            new TypeUsage { ID = 52, lienQuestion = { 8, 9 } }, new TypeUsage { ID = 53 } };
+        Serveur.TableAvecId("type_usage", new TypeUsage { ID = 1, nom = "Quiz" }, new TypeUsage { ID = 2, nom = "Musique" },
+            new TypeUsage { ID = 52, lienQuestion = { 8, 9 } }, new TypeUsage { ID = 53 });
+        TypeUsage.listPrecharge.Clear();
         QuestionEnLigne.listToutesLesQuestionsBDD = new List<QuestionEnLigne>();
         OM_RefonteQuestion.refonteQuestionEnCours = OM_RefonteQuestion.moderationTexteEnCours = false;
         AnimationAutomate.animationActuellementUtilisee = null;
