@@ -19,6 +19,7 @@ public static class Hote
         string adresse = ServeurStandIn.Adresse(app);
         InfoGeneral.adresseServer = adresse;
         foreach (string hote in hotesExterieurs) Moteur.RedirectionHotes[hote] = adresse;
+        Moteur.ScriptsDesScenes["LotoChoixParticipants"] = nameof(ChoixCartonLotoClas); // the classic loto's card screen
         return adresse;
     }
 
@@ -70,8 +71,10 @@ public static class Hote
         else if (action.Contains('='))
         {
             string champ = action.Substring(0, action.IndexOf('=')), texte = action.Substring(action.IndexOf('=') + 1);
-            GameObject cible = Objets().FirstOrDefault(g => Chemin(g).EndsWith(champ) && Chemin(g).Length - champ.Length is var d && (d == 0 || Chemin(g)[d - 1] == '/')
-                && g.GetComponents<Selectable>().Length > 0) ?? throw new InvalidOperationException("champ introuvable: " + champ);
+            int rang = champ.Contains('#') ? int.Parse(champ.Split('#')[1]) : 1; // "champ#N": the N-th field of that name (rows copied from one template)
+            champ = champ.Split('#')[0];
+            GameObject cible = Objets().Where(g => Chemin(g).EndsWith(champ) && Chemin(g).Length - champ.Length is var d && (d == 0 || Chemin(g)[d - 1] == '/')
+                && g.GetComponents<Selectable>().Length > 0).ElementAtOrDefault(rang - 1) ?? throw new InvalidOperationException("champ introuvable: " + champ);
             switch (cible.GetComponents<Selectable>()[0])
             {
                 case InputField i: i.text = texte; break;

@@ -222,36 +222,33 @@ public class Jeu
     }
 
     [Fact]
-    public void LHistoriqueDuLotoClassiqueNommeLesGagnantsEtUnCartonSeRetireAvantLeTirage()
+    public void LeLotoClassiqueDonneLesCartonsTireNommeLesGagnantsEtRevientAuxCartons()
     {
-        Partie(13);
+        Partie(13, "Salle");
         Hote.Charger("ChoixSequence");
-        ChargementEnJeu.enregistrementContenusJoues(2);
-        ChargementEnJeu.enregistrementContenusJoues(1);
+        Hote.Agir("clicLancerSequence");
+        foreach (string action in new[] { "entreeNumeroCarton=5", "clicAjouterCarton", "entreeNomResident=Mme Durand", "entreeNumeroCarton=8", "clicAjouterCarton",
+            "entreeNomResident#2=M. Petit", "entreeNumeroCarton=12", "clicAjouterCarton", "entreeNumeroCarton=8", "clicAjouterCarton" })
+            Hote.Agir(action);
+        Assert.Equal("Ce numéro de carton est invalide ou déjà attribué", Hote.Dialogue().message);
+        Hote.Agir("dialogue:OK");
+        Assert.True(Tous<AfficheurReferenceLotoClas>()[2].boutonSupprimerCartons.activeSelf);
+        Hote.Agir("clicSupprimer#3");
+        Assert.Equal(new[] { "5", "8" }, ChoixCartonLotoClas.listNumeroDejaUtilisee);
+        Hote.Agir("clicValiderAttribution");
+        Assert.Equal("QuestionLoto", Moteur.SceneActive);
+        int premiere = QuestionEnLigne.questionActuel.ID;
+        Hote.Agir("clicBonneReponse");
+
         InfoLotoLotoClas tirage = AnimationAutomate.infoLotoLotoClas;
-        tirage.nameCarton[5] = "Mme Durand";
-        tirage.nameCarton[8] = "M. Petit";
         tirage.quineWinList.AddRange(new[] { 5, 8 });
         tirage.doubleQuineWinList.Add(5);
-        HistoriqueLoto.lancerSceneHistorique("ChoixSequence");
-        Moteur.TournerJusquauRepos();
-        Assert.Equal(new[] { "1", "2" }, Tous<AfficheurPictoHistoriqueLoto>().Select(p => p.texteNumero.text));
+        Hote.Agir("clicHistorique");
+        Assert.Equal(new[] { premiere.ToString() }, Tous<AfficheurPictoHistoriqueLoto>().Select(p => p.texteNumero.text));
         Assert.Equal("\n\nDouble(s) quine(s) :\n- Mme Durand (5)\n\nQuine(s) simple(s) :\n- M. Petit (8)", Tous<HistoriqueLoto>().Single().texteAnnonceGagnant.text);
         Hote.Agir("clicModifierAttributionCartons");
-        Assert.Equal("LotoChoixParticipants", Moteur.SceneActive);
-
-        AnimationAutomate.infoLotoLotoClas = new InfoLotoLotoClas();
-        var carton = new GameObject("carton") { substitut = true }.AddComponent<AfficheurReferenceLotoClas>();
-        carton.entreeNumero.text = "5";
-        ChoixCartonLotoClas.listNumeroDejaUtilisee = new() { "5", "8" };
-        ChoixCartonLotoClas.listAfficheurCarton = new() { carton };
-        Assert.True(carton.boutonSupprimerCartons.activeSelf);
-        carton.clicSupprimer();
-        Assert.Equal(new[] { "8" }, ChoixCartonLotoClas.listNumeroDejaUtilisee);
-        Assert.Empty(ChoixCartonLotoClas.listAfficheurCarton);
-        Assert.True(carton == null);
-        AnimationAutomate.infoLotoLotoClas.listBallDrawned.Add(3);
-        Assert.False(new GameObject("carton") { substitut = true }.AddComponent<AfficheurReferenceLotoClas>().boutonSupprimerCartons.activeSelf);
+        Assert.Contains("entreeNumero: 5\n  [entreeNomResident] Mme Durand\n  entreeNumero: 8\n  [entreeNomResident] M. Petit\n  [entreeNumeroCarton]", Hote.Ecran());
+        Assert.All(Tous<AfficheurReferenceLotoClas>(), c => Assert.False(c.boutonSupprimerCartons.activeSelf));
     }
 
     [Fact]
