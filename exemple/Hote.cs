@@ -19,6 +19,7 @@ public static class Hote
         string adresse = ServeurStandIn.Adresse(app);
         InfoGeneral.adresseServer = adresse;
         foreach (string hote in hotesExterieurs) Moteur.RedirectionHotes[hote] = adresse;
+        Moteur.ScriptsDesScenes["LotoChoixParticipants"] = nameof(ChoixCartonLotoClas); // the classic loto's card screen
         return adresse;
     }
 
@@ -79,8 +80,10 @@ public static class Hote
         else if (action.Contains('='))
         {
             string champ = action.Substring(0, action.IndexOf('=')), texte = action.Substring(action.IndexOf('=') + 1);
-            GameObject cible = Objets().FirstOrDefault(g => Chemin(g).EndsWith(champ) && Chemin(g).Length - champ.Length is var d && (d == 0 || Chemin(g)[d - 1] == '/')
-                && g.GetComponents<Selectable>().Length > 0) ?? throw new InvalidOperationException("champ introuvable: " + champ);
+            int rang = champ.Contains('#') ? int.Parse(champ.Split('#')[1]) : 1; // "champ#N": the N-th field of that name (rows copied from one template)
+            champ = champ.Split('#')[0];
+            GameObject cible = Objets().Where(g => Chemin(g).EndsWith(champ) && Chemin(g).Length - champ.Length is var d && (d == 0 || Chemin(g)[d - 1] == '/')
+                && g.GetComponents<Selectable>().Length > 0).ElementAtOrDefault(rang - 1) ?? throw new InvalidOperationException("champ introuvable: " + champ);
             switch (cible.GetComponents<Selectable>()[0])
             {
                 case InputField i: i.text = texte; break;
@@ -131,6 +134,9 @@ public static class Hote
         AnimationAutomate.listPreCharge.RemoveAll(a => a.ID == animation.ID);
         AnimationAutomate.listPreCharge.Add(animation);
         QuestionEnLigne.listPreCharge = Lire<QuestionEnLigne>("questions", string.Join(",", animation.listSequences.SelectMany(s => s.listQuestions)));
+        // the modules and forms that the catalogue has at hand: whole tables, as a later screen that finds them loaded reads no more
+        ModuleJeu.listPreCharge = LireTout<ModuleJeu>("module_jeu");
+        FormulaireJeu.listPreCharge = LireTout<FormulaireJeu>("formulaire_jeu");
         Equipe.listEquipe = equipes.Select(nom => new Equipe { nom = nom }).ToList();
         ChargementEnJeu.utilisationAnimation = new UtilisationAnimation();
     }
@@ -201,6 +207,16 @@ public static class Hote
         Moteur.Reinitialiser();
         LectureListBDD lecture = new GameObject("lecture").AddComponent<LectureListBDD>();
         lecture.StartCoroutine(lecture.lancerLecture(table, listId));
+        Moteur.TournerJusquauRepos();
+        return FonctionGeneral.recupListObjetApartirJson<T>(lecture.recupTableauJson());
+    }
+
+    /// <summary>A whole table read through the project's reader.</summary>
+    static System.Collections.Generic.List<T> LireTout<T>(string table)
+    {
+        Moteur.Reinitialiser();
+        LectureBDD lecture = new GameObject("lecture").AddComponent<LectureBDD>();
+        lecture.StartCoroutine(lecture.lancerLecture(table));
         Moteur.TournerJusquauRepos();
         return FonctionGeneral.recupListObjetApartirJson<T>(lecture.recupTableauJson());
     }

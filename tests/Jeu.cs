@@ -39,8 +39,10 @@ public class Jeu
         typeof(Score).GetField("malusDejaPrevenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
     }
 
-    /// <summary>Our loto (musical form 12): two sequences of two questions with texts and images, played by two teams.</summary>
-    static void Partie(params string[] equipes)
+    /// <summary>Our loto (musical form 12, or that form): two sequences of two questions with texts and images, played by two teams.
+    /// The loto module holds the musical and the classic loto (13); form 14 has no score and its own scene.</summary>
+    static void Partie(params string[] equipes) => Partie(12, equipes);
+    static void Partie(int formulaire, params string[] equipes)
     {
         Reinitialiser();
         Png("upload/Image/Question/piaf.png", 40, 30);
@@ -50,11 +52,13 @@ public class Jeu
         Serveur.Table("questions", Question(Bloc("Qui chante La vie en rose ?", "piaf.png", son: 7)), Question(Bloc("Ne me quitte pas", "brel.png")),
             Question(Bloc("L'accordéon", idImage: 1)), Question(Bloc("La mer")));
         Serveur.Table("bibliotheque_image", new DonneeImage { nomServeur = "accordeon.png", legende = "Accordéon" });
-        var animation = new AnimationAutomate { nom = "Loto de la chanson", idFormulaire = 12 };
+        var animation = new AnimationAutomate { nom = "Loto de la chanson", idFormulaire = formulaire };
         animation.listSequences.Add(new SequenceAutomate { nom = "Chansons d'hier", lienImage = "chanson.png", listQuestions = { 1, 2 } });
         animation.listSequences.Add(new SequenceAutomate { nom = "Instruments", idImageBibli = 1, listQuestions = { 3, 4 } });
         Serveur.Table("anim_automate", animation);
         Serveur.Table("utilisations");
+        Serveur.TableAvecId("formulaire_jeu", new FormulaireJeu { ID = 12 }, new FormulaireJeu { ID = 13 }, new FormulaireJeu { ID = 14, avecScore = false, sceneAppliALancerOverride = "QuestionLoto" });
+        Serveur.TableAvecId("module_jeu", new ModuleJeu { ID = ModuleJeu.idModuleLoto, listFormulaire = { 12, 13 } });
         Hote.Jouer(1, equipes);
     }
 
@@ -245,9 +249,9 @@ public class Jeu
         Hote.Agir("clicPasser");
         Assert.Equal("QuestionLoto", Moteur.SceneActive);
 
-        ModuleJeu.listPreCharge.Add(new ModuleJeu { ID = ModuleJeu.idModuleLoto, listFormulaire = { 12, 13 } });
-        AnimationAutomate.animationActuellementUtilisee.idFormulaire = 13;
-        Hote.Charger("BoulierLoto");
+        Partie(13, "Solo");
+        Hote.Charger("ChoixSequence");
+        Hote.Agir("clicLancerSequence");
         Assert.Equal("LotoChoixParticipants", Moteur.SceneActive);
 
         var mur = new GameObject("mur").AddComponent<CircleEdgeCollider2D>().GetComponent<EdgeCollider2D>();
@@ -256,38 +260,33 @@ public class Jeu
     }
 
     [Fact]
-    public void LHistoriqueDuLotoClassiqueNommeLesGagnantsEtUnCartonSeRetireAvantLeTirage()
+    public void LeLotoClassiqueDonneLesCartonsTireNommeLesGagnantsEtRevientAuxCartons()
     {
-        Partie();
-        ModuleJeu.listPreCharge.Add(new ModuleJeu { ID = ModuleJeu.idModuleLoto, listFormulaire = { 13 } });
-        AnimationAutomate.animationActuellementUtilisee.idFormulaire = 13;
+        Partie(13, "Salle");
         Hote.Charger("ChoixSequence");
-        ChargementEnJeu.enregistrementContenusJoues(2);
-        ChargementEnJeu.enregistrementContenusJoues(1);
+        Hote.Agir("clicLancerSequence");
+        foreach (string action in new[] { "entreeNumeroCarton=5", "clicAjouterCarton", "entreeNomResident=Mme Durand", "entreeNumeroCarton=8", "clicAjouterCarton",
+            "entreeNomResident#2=M. Petit", "entreeNumeroCarton=12", "clicAjouterCarton", "entreeNumeroCarton=8", "clicAjouterCarton" })
+            Hote.Agir(action);
+        Assert.Equal("Ce numéro de carton est invalide ou déjà attribué", Hote.Dialogue().message);
+        Hote.Agir("dialogue:OK");
+        Assert.True(Tous<AfficheurReferenceLotoClas>()[2].boutonSupprimerCartons.activeSelf);
+        Hote.Agir("clicSupprimer#3");
+        Assert.Equal(new[] { "5", "8" }, ChoixCartonLotoClas.listNumeroDejaUtilisee);
+        Hote.Agir("clicValiderAttribution");
+        Assert.Equal("QuestionLoto", Moteur.SceneActive);
+        int premiere = QuestionEnLigne.questionActuel.ID;
+        Hote.Agir("clicBonneReponse");
+
         InfoLotoLotoClas tirage = AnimationAutomate.infoLotoLotoClas;
-        tirage.nameCarton[5] = "Mme Durand";
-        tirage.nameCarton[8] = "M. Petit";
         tirage.quineWinList.AddRange(new[] { 5, 8 });
         tirage.doubleQuineWinList.Add(5);
-        HistoriqueLoto.lancerSceneHistorique("ChoixSequence");
-        Moteur.TournerJusquauRepos();
-        Assert.Equal(new[] { "1", "2" }, Tous<AfficheurPictoHistoriqueLoto>().Select(p => p.texteNumero.text));
+        Hote.Agir("clicHistorique");
+        Assert.Equal(new[] { premiere.ToString() }, Tous<AfficheurPictoHistoriqueLoto>().Select(p => p.texteNumero.text));
         Assert.Equal("\n\nDouble(s) quine(s) :\n- Mme Durand (5)\n\nQuine(s) simple(s) :\n- M. Petit (8)", Tous<HistoriqueLoto>().Single().texteAnnonceGagnant.text);
         Hote.Agir("clicModifierAttributionCartons");
-        Assert.Equal("LotoChoixParticipants", Moteur.SceneActive);
-
-        AnimationAutomate.infoLotoLotoClas = new InfoLotoLotoClas();
-        var carton = new GameObject("carton") { substitut = true }.AddComponent<AfficheurReferenceLotoClas>();
-        carton.entreeNumero.text = "5";
-        ChoixCartonLotoClas.listNumeroDejaUtilisee = new() { "5", "8" };
-        ChoixCartonLotoClas.listAfficheurCarton = new() { carton };
-        Assert.True(carton.boutonSupprimerCartons.activeSelf);
-        carton.clicSupprimer();
-        Assert.Equal(new[] { "8" }, ChoixCartonLotoClas.listNumeroDejaUtilisee);
-        Assert.Empty(ChoixCartonLotoClas.listAfficheurCarton);
-        Assert.True(carton == null);
-        AnimationAutomate.infoLotoLotoClas.listBallDrawned.Add(3);
-        Assert.False(new GameObject("carton") { substitut = true }.AddComponent<AfficheurReferenceLotoClas>().boutonSupprimerCartons.activeSelf);
+        Assert.Contains("entreeNumero: 5\n  [entreeNomResident] Mme Durand\n  entreeNumero: 8\n  [entreeNomResident] M. Petit\n  [entreeNumeroCarton]", Hote.Ecran());
+        Assert.All(Tous<AfficheurReferenceLotoClas>(), c => Assert.False(c.boutonSupprimerCartons.activeSelf));
     }
 
     [Fact]
@@ -332,10 +331,20 @@ public class Jeu
         Assert.False(Score.isScoreActif());
         TypeUsage.typeUsageActuel = null;
         Assert.False(Score.calculScorePossibleApartirDeAnimation(new AnimationAutomate { avecScore = false }));
-        FormulaireJeu.listPreCharge.Add(new FormulaireJeu { ID = 99, avecScore = false });
-        try { Assert.False(Score.calculScorePossibleApartirDeAnimation(new AnimationAutomate { idFormulaire = 99 })); }
-        finally { FormulaireJeu.listPreCharge.RemoveAll(f => f.ID == 99); }
         Assert.True(Score.calculScorePossibleApartirDeAnimation(new AnimationAutomate { idFormulaire = 98 }));
+    }
+
+    [Fact]
+    public void UnFormulaireSansScoreJoueDansSaSceneEtFinitSansScore()
+    {
+        Partie(14, "Les Bleus");
+        Hote.Charger("ChoixSequence");
+        foreach (string action in new[] { "clicLancerSequence", "clicBonneReponse", "clicBonneReponse", "clicLancerSequence#2", "clicBonneReponse", "clicBonneReponse" })
+        {
+            Hote.Agir(action);
+            Assert.NotEqual("BoulierLoto", Moteur.SceneActive);
+        }
+        Assert.Equal("Félicitations !\n Vous avez terminé le jeu !", Tous<FinDuJeu>().Single().affichageInformationFinJeu.text);
     }
 
     [Fact]
