@@ -55,8 +55,9 @@ public static class Hote
     }
 
     /// <summary>One action of a person: "methode" or "methode#N" clicks (a public method of the scene's N-th script that has it; "methode(2)" passes 2),
-    /// "champ=texte" types into a field (a toggle takes 1 or 0, a list the option's index), "dialogue:Libellé" presses a button of the open dialog,
-    /// "scene:Nom" goes to that scene as the unshipped screens would (the catalogue after a game, say).</summary>
+    /// "champ=texte" or "champ#N=texte" types into a field (the N-th of that name; a toggle takes 1 or 0, a list the option's index), "dialogue:Libellé"
+    /// presses a button of the open dialog, "scene:Nom" goes to that scene as the unshipped screens would (the catalogue after a game, say),
+    /// "actif:nom=1" or "=0" presses a scene button that shows or hides that panel.</summary>
     public static void Agir(string action)
     {
         if (action.StartsWith("scene:"))
@@ -67,11 +68,12 @@ public static class Hote
             int index = dialogue.libellesBoutons.IndexOf(action.Substring(9));
             dialogue.clicBouton(index < 0 ? int.Parse(action.Substring(9)) : index);
         }
+        else if (action.StartsWith("actif:") && action.Contains('='))
+            (Trouver(action[6..action.IndexOf('=')], g => true, true) ?? throw new InvalidOperationException("objet introuvable: " + action)).SetActive(action.EndsWith("=1"));
         else if (action.Contains('='))
         {
             string champ = action.Substring(0, action.IndexOf('=')), texte = action.Substring(action.IndexOf('=') + 1);
-            GameObject cible = Objets().FirstOrDefault(g => Chemin(g).EndsWith(champ) && Chemin(g).Length - champ.Length is var d && (d == 0 || Chemin(g)[d - 1] == '/')
-                && g.GetComponents<Selectable>().Length > 0) ?? throw new InvalidOperationException("champ introuvable: " + champ);
+            GameObject cible = Trouver(champ, g => g.GetComponents<Selectable>().Length > 0) ?? throw new InvalidOperationException("champ introuvable: " + champ);
             switch (cible.GetComponents<Selectable>()[0])
             {
                 case InputField i: i.text = texte; break;
@@ -149,15 +151,23 @@ public static class Hote
         return FonctionGeneral.recupListObjetApartirJson<T>(lecture.recupTableauJson());
     }
 
+    /// <summary>The N-th object ("nom#N", the first by default) named nom or ending its path in "/nom" ("parent/nom") that passes the test; inactive ones too when asked.</summary>
+    static GameObject Trouver(string nom, Func<GameObject, bool> test, bool inactifs = false)
+    {
+        string[] parties = nom.Split('#');
+        return Objets(inactifs).Where(g => (Chemin(g) == parties[0] || Chemin(g).EndsWith("/" + parties[0])) && test(g))
+            .Skip(parties.Length > 1 ? int.Parse(parties[1]) - 1 : 0).FirstOrDefault();
+    }
+
     static string Chemin(GameObject g) => g.transform.parent == null ? g.name : Chemin(g.transform.parent.gameObject) + "/" + g.name;
 
     public static DialogueModaleLauncher Dialogue() =>
         Objets().SelectMany(g => g.GetComponents<DialogueModaleLauncher>()).FirstOrDefault(d => d.estOuvert);
 
-    static System.Collections.Generic.IEnumerable<GameObject> Objets()
+    static System.Collections.Generic.IEnumerable<GameObject> Objets(bool inactifs = false)
     {
         foreach (GameObject racine in Moteur.Racines)
-            foreach (Transform t in racine.GetComponentsInChildren<Transform>()) yield return t.gameObject;
+            foreach (Transform t in racine.GetComponentsInChildren<Transform>(inactifs)) yield return t.gameObject;
     }
 
     /// <summary>What the screen shows: texts and fields of the active objects, and the open dialog.</summary>
@@ -186,5 +196,30 @@ public static class Hote
             sb.Append("== Dialogue: ").Append(dialogue.message).Append("  ")
               .Append(string.Join(" ", dialogue.libellesBoutons.Select(l => "<" + l + ">"))).Append('\n');
         return sb.ToString();
+    }
+
+    static Hote() => Moteur.SceneChargee = Cabler;
+
+    /// <summary>The wiring that the unshipped scene file holds and blank placeholders can't give, supplied when the scene loads. The activity report:
+    /// its title, its three stat buttons, its module toggle template ticked, and the five column sorters wired to their table's rows and row template.</summary>
+    static void Cabler(GameObject racine)
+    {
+        if (racine.GetComponents<Mc_GenererRapportDactivite>().FirstOrDefault() is not Mc_GenererRapportDactivite rapport) return;
+        T Objet<T>(string nom, bool substitut = true) where T : Component
+        {
+            var g = new GameObject(nom) { substitut = substitut };
+            g.transform.SetParent(racine.transform);
+            return g.AddComponent<T>();
+        }
+        void Trieur<T>(Action<T> cablage) where T : Component => cablage(Objet<T>(typeof(T).Name, false));
+        rapport.titreRapportActivite = new[] { Objet<Text>("titreRapportActivite") };
+        rapport.boutonPourFiltrerStat = new[] { Objet<Button>("boutonPourFiltrerStat"), Objet<Button>("boutonPourFiltrerStat"), Objet<Button>("boutonPourFiltrerStat") };
+        rapport.templateCheckModule.GetComponent<Toggle>().isOn = true;
+        Trieur<Mc_classementEtablissementRapport>(t => { t.supportAfficheurEtablissement = rapport.supportStatParEtablissement; t.afficheurEtablissement = rapport.afficheurEtablissement; });
+        Trieur<Mc_classementJeuxRapport>(t => { t.supportAfficheurJeux = rapport.supportStatParJeux; t.afficheurJeu = rapport.afficheurJeu; });
+        Trieur<Mc_classementModuleRapport>(t => { t.supportAfficheurModules = rapport.supportStatParModule; t.afficheurModule = rapport.afficheurModule; });
+        Trieur<Mc_classementSecteurRapport>(t => { t.supportAfficheurSecteur = rapport.supportStatParSecteur; t.afficheurSecteur = rapport.afficheurSecteur; });
+        Trieur<Mc_classementUtilisationHistoriqueRapport>(t =>
+            { t.supportAfficheurUtilisation = rapport.supportUilisationHistorique; t.afficheurUtilisation = rapport.afficheurUtilisationHistorique; });
     }
 }

@@ -5,8 +5,8 @@ using UnityEngine;
 
 /**
 *       LectureToutesUtilisations
-*   Lit les utilisations (table utilisations) et les anciennes utilisations archivees
-*   (list_utilisations_anciennes_new_legere, tenues a jour par l'archivage) et les donne par etablissement
+*   Lit les utilisations (table utilisations, et celles que l'archivage a deplacees dans archive-utilisation-AAAA)
+*   et les anciennes utilisations archivees (list_utilisations_anciennes) et les donne par etablissement, chacune une fois
 */
 
 public class LectureToutesUtilisations : MonoBehaviour
@@ -60,10 +60,17 @@ public class LectureToutesUtilisations : MonoBehaviour
             listToutesUtilisations.Clear();
             yield break;
         }
+        // l'archivage (OM_ArchivageUtilisations) deplace des utilisations depuis 2024; une archivee non supprimee reste une fois
+        HashSet<int> idUtilisations = new HashSet<int>(listToutesUtilisations.Where(u => u != null).Select(u => u.ID));
+        for (int annee = 2024; annee <= DateFiltre.dateAujourdhui.annee; annee++)
+        {
+            yield return StartCoroutine(lecture.lancerLecture("archive-utilisation-" + annee, false, ""));
+            listToutesUtilisations.AddRange(FonctionGeneral.recupListObjetApartirJson<UtilisationAnimation>(lecture.recupTableauJson()).Where(u => u != null && idUtilisations.Add(u.ID)));
+        }
 
         inPopup.Open("Chargement des anciennes utilisations");
         LectureGrosseTableBDD lectureGrosse = gameObject.AddComponent<LectureGrosseTableBDD>();
-        yield return StartCoroutine(lectureGrosse.recupListObjetJSONDansGrosseTableBDD<ListAncienneUtilisation>("list_utilisations_anciennes_new_legere", listToutesAnciennesUtilisations, 200, "Anciennes utilisations", inPopup));
+        yield return StartCoroutine(lectureGrosse.recupListObjetJSONDansGrosseTableBDD<ListAncienneUtilisation>("list_utilisations_anciennes", listToutesAnciennesUtilisations, 200, "Anciennes utilisations", inPopup));
         if (lectureGrosse.retourPhp == "")
         {
             yield break;

@@ -7,27 +7,32 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Area 3: the activity report over establishments and usages of our own, and the usage archive.</summary>
-public class RapportActivite
+public class RapportActivite : IDisposable
 {
     static DateFiltre Date(int j, int m, int a) => new DateFiltre { jour = j, mois = m, annee = a };
     static HeureFiltre Heure(int h, int m) => new HeureFiltre { heure = h, minute = m };
     static UtilisationAnimation Usage(int idEtab, int idAnim, DateFiltre date, HeureFiltre debut, HeureFiltre fin, int idUtilisateur = 7, string nom = "") =>
         new UtilisationAnimation { idEtablissement = idEtab, idAnimation = idAnim, idUtilisateur = idUtilisateur, nomAnimation = nom, dateAnimation = date, heureDebutAnimation = debut, heureFinAnimation = fin };
     static Etablissement Etab(int id, string nom, string secteur, string ville, int type = 0, params int[] utilisateurs) =>
-        new Etablissement { ID = id, raisonSocial = nom, secteur = secteur, ville = ville, typeEtablissement = type, listIdUtilisateur = utilisateurs.ToList(), adresse = "1, rue Haute", codePostal = 59000 };
+        new Etablissement { ID = id, raisonSocial = nom, secteur = secteur, ville = ville, typeEtablissement = type, listIdUtilisateur = utilisateurs.ToList(), adresse = "1, rue Haute", codePostal = 59000,
+            facturation = new FacturationEtablissement { nouveauNiveauUtilisateur = 1000, accesAnimation = true } };
 
-    /// <summary>Our data (figures checked by hand in the tests): 1/1/2025-31/3/2025, Tilleuls (Nord) 170 min (120 on a Saturday),
-    /// Le Parc (Sud) 4 + 60 + 25 (culture G, Saturday) + 30 (archived, Saturday) = 119 min, Les Oliviers (Sud) nothing, a head office.</summary>
+    /// <summary>Our data (figures checked by hand in the tests): 1/1/2025-31/3/2025, four client establishments: Tilleuls (Nord) 170 min
+    /// (120 on a Saturday), Le Parc (Sud) 4 + 60 + 25 (culture G, Saturday) + 30 (archived, Saturday) = 119 min, Les Oliviers (Sud) nothing
+    /// in the period (3 min in December 2024), a head office; Marie, the moderator, of the Pelradex team.</summary>
     static void Donnees()
     {
-        Mc_GenererRapportDactivite.listEtablissementPourRapport = new List<Etablissement> {
-            Etab(1, "Les Tilleuls", "Nord", "Lille", 0, 100), Etab(2, "Le Parc", "Sud", "Nice", 1), Etab(3, "Les Oliviers", "Sud", "Marseille"), Etab(4, "Siège", "SIEGE", "Paris") };
+        var etablissements = new[] { Etab(1, "Les Tilleuls", "Nord", "Lille", 0, 100), Etab(2, "Le Parc", "Sud", "Nice", 1), Etab(3, "Les Oliviers", "Sud", "Marseille"),
+            Etab(4, "Siège", "SIEGE", "Paris"), Etab(5, "Equipe Pelradex", "", "Paris", 0, 1) };
+        etablissements[0].idGroupementJuridique = 1;
+        etablissements[4].facturation.nouveauNiveauUtilisateur = 10001;
+        Serveur.Table("etablissement", etablissements);
+        Serveur.Table("utilisateur", new Utilisateur { idEtablissement = 5, contact = new ContactUtilisateur { prenom = "Marie", email = "marie@pelradex.example" } });
+        Serveur.Table("groupement", new Groupement { nom = "Soleil à Paris", listIdEtablissement = { 1 } });
         Mc_GenererRapportDactivite.listObjetAreset.Clear();
         NoteCommentaire.listPreCharge.Clear(); FiltrerTheme.ListToutThemeBDD.Clear(); LectureToutesUtilisations.listAnimationCultureG.Clear();
         RemueMeninge.listPreCharge.Clear(); Ticket.listPreCharge.Clear(); ModuleJeu.listPreCharge.Clear(); FormulaireJeu.listPreCharge.Clear();
-        AnimationAutomate.listPreCharge.Clear(); Groupement.listPreCharge = new List<Groupement> { new Groupement { ID = 8, nom = "Soleil à Paris" } };
-        Mc_GenererRapportDactivite.listEtablissementPourRapport[0].idGroupementJuridique = 8;
-        InfoGeneral.enModeration = false;
+        AnimationAutomate.listPreCharge.Clear(); Groupement.listPreCharge = new(); Etablissement.listPreCharge = new(); Utilisateur.listPreCharge = new();
         Serveur.Table("module_jeu", new ModuleJeu { ID = 16, nom = "Quiz", listFormulaire = new List<int> { 1 } });
         Serveur.Table("formulaire_jeu", new FormulaireJeu { nomModule = "Quiz" });
         Serveur.Table("anim_automate", new AnimationAutomate { nom = "Quiz des fleurs", idFormulaire = 1, idEditeur = 100, dateCreation = Date(10, 1, 2025) },
@@ -41,28 +46,33 @@ public class RapportActivite
         Serveur.Table("utilisations",
             Usage(1, 1, Date(6, 1, 2025), Heure(10, 0), Heure(10, 50)), Usage(1, 2, Date(11, 1, 2025), Heure(14, 0), Heure(16, 30)),
             Usage(2, 2, Date(5, 2, 2025), Heure(15, 0), Heure(15, 4)), Usage(2, 1, Date(20, 3, 2025), Heure(9, 0), Heure(10, 0), nom: "Quiz des fleurs"),
-            Usage(1, 1, Date(15, 4, 2025), Heure(9, 0), Heure(9, 30)), Usage(2, 1, Date(8, 3, 2025), Heure(10, 0), Heure(10, 25), -4, "Quiz du jour"));
+            Usage(1, 1, Date(15, 4, 2025), Heure(9, 0), Heure(9, 30)), Usage(2, 1, Date(8, 3, 2025), Heure(10, 0), Heure(10, 25), -4, "Quiz du jour"),
+            Usage(3, 2, Date(2, 12, 2024), Heure(10, 0), Heure(10, 3)));
         var archive = new ListAncienneUtilisation { idEtablissement = 2 };
         archive.listAncienneUtilisationAnimation.Add(new AncienneUtilisation { idAnimation = 2, nbMinuteAnimation = 30, dateAnimation = Date(15, 2, 2025) });
-        Serveur.Table("list_utilisations_anciennes_new_legere", archive);
+        Serveur.Table("list_utilisations_anciennes", archive);
+        Serveur.Table("list_utilisations_anciennes_new_legere", archive); // the archive screen's summary of the latest usages: not counted again
+        Serveur.Table("list_utilisations_recentes"); Serveur.Table("archive-utilisation-2024");
     }
 
-    /// <summary>Opens the report as a moderator would: the scene (its filters all checked, as the scene sets them), the period, launch.</summary>
-    static Mc_GenererRapportDactivite Rapport(bool donnees = true)
+    public void Dispose() { InfoGeneral.enModeration = false; Etablissement.etablissementActuel = null; InfoEU.espaceUtilisateur = new EspaceUtilisateurHorsLigne(); }
+
+    /// <summary>Opens the report as the moderator does from the start: the client establishments searched (the search filters are kept across
+    /// visits: blanked first), the report chosen, the five establishment types ticked, the period (then the given actions), launch.</summary>
+    static Mc_GenererRapportDactivite Rapport(bool donnees = true, params string[] saisies)
     {
         if (donnees) Donnees();
-        Hote.Charger("Mc_GenererRapportDactivite");
-        var rapport = UnityEngine.Object.FindObjectOfType<Mc_GenererRapportDactivite>();
-        foreach (Toggle t in new[] { rapport.choixEhpad, rapport.choixResidenceService, rapport.choixBraroRel, rapport.choixBravivel, rapport.choixIndependant,
-                                     rapport.templateCheckModule.GetComponent<Toggle>() })
-            t.isOn = true;
-        T Widget<T>(string nom) { var go = new GameObject(nom) { substitut = true }; go.transform.SetParent(rapport.transform); return go.GetComponent<T>(); }
-        rapport.titreRapportActivite = new[] { Widget<Text>("titreRapportActivite") };
-        rapport.boutonPourFiltrerStat = new[] { Widget<Button>("statHeures"), Widget<Button>("statActivites"), Widget<Button>("statParticipation") };
-        foreach (string saisie in new[] { "choixDateDebutFiltre/saisiJour=1", "choixDateDebutFiltre/saisiMois=1", "choixDateDebutFiltre/saisiAnnee=2025",
-                                          "choixDateFin/saisiJour=31", "choixDateFin/saisiMois=3", "choixDateFin/saisiAnnee=2025", "clicLancerRapport" })
-            Hote.Agir(saisie);
-        return rapport;
+        Hote.Connecter("marie@pelradex.example");
+        Hote.Charger("OM_ChoixEtablissement");
+        foreach (InputField champ in UnityEngine.Object.FindObjectsOfType<InputField>()) champ.text = "";
+        foreach (Toggle t in UnityEngine.Object.FindObjectsOfType<Toggle>()) t.isOn = true;
+        foreach (Dropdown d in UnityEngine.Object.FindObjectsOfType<Dropdown>()) d.value = 0;
+        foreach (string action in new[] { "choixNiveauUtilisateur=2", "clicSurRechercherEtablissement", "clicSurRapportActivite", "dialogue:Rapport d'activité",
+            "choixEhpad=1", "choixResidenceService=1", "choixBraroRel=1", "choixBravivel=1", "choixIndependant=1",
+            "choixDateDebutFiltre/saisiJour=1", "choixDateDebutFiltre/saisiMois=1", "choixDateDebutFiltre/saisiAnnee=2025",
+            "choixDateFin/saisiJour=31", "choixDateFin/saisiMois=3", "choixDateFin/saisiAnnee=2025" }.Concat(saisies).Append("clicLancerRapport"))
+            Hote.Agir(action);
+        return UnityEngine.Object.FindObjectOfType<Mc_GenererRapportDactivite>();
     }
 
     static string Ecran() => Hote.Ecran().Replace("\n    ", " ");
@@ -100,8 +110,7 @@ public class RapportActivite
     public void FiltreLeRapportEtExporteLesTablesEnCsv()
     {
         var rapport = Rapport();
-        rapport.clicFiltre(2);
-        Moteur.TournerJusquauRepos();
+        Hote.Agir("clicFiltre(2)");
         Hote.Agir("clicVoirStatParJeu");
         Assert.True(rapport.ensembleStatParJeux.activeSelf);
         string ecran = Ecran();
@@ -116,53 +125,43 @@ public class RapportActivite
         Assert.Contains("Text: Nombre d'heures d'utilisation : 2.0 Dont le week-end : 0.9", ecran);
         Assert.Contains("Text: Taux de participation : 50.00% Dont le week-end : 50.00%", ecran);
         Assert.DoesNotContain("Les Tilleuls", ecran);
+        Hote.Agir("templateCheckModule(Clone)#5=0"); // Culture G unticked: Le Parc's 25 min on a Saturday left out
+        Hote.Agir("clicValiderChoixFiltre");
+        Assert.Contains("Text: Nombre d'heures d'utilisation : 1.6 Dont le week-end : 0.5", Ecran());
 
         string csv = Path.Combine(Serveur.Donnees, "rapport.csv");
         Environment.SetEnvironmentVariable("FILEBROWSER_CHEMIN", csv);
         try
         {
-            rapport.ensembleAffichageStatEtablissement.SetActive(true);
+            Hote.Agir("actif:ensembleAffichageStatEtablissement=1");
             Hote.Agir("clicExportCVS");
             string[] lignes = File.ReadAllLines(csv);
             Assert.StartsWith("Nom etablissement,Creation animation,Creation question,,Temps de jeux,Temps de jeux Weekend,Mixite,Secteur,", lignes[0]);
-            Assert.Equal("LE PARC,0,0,,2.0,0.9,,SUD,0,,0,LE PARC,1 RUE HAUTE,59000,NICE,,,0,0,,,0,0", lignes[1]);
+            Assert.Equal("LE PARC,0,0,,1.6,0.5,,SUD,0,,0,LE PARC,1 RUE HAUTE,59000,NICE,,,0,0,,,0,0", lignes[1]);
             Assert.StartsWith("LES OLIVIERS,0,0,,0.0,0.0,,SUD,", lignes[2]);
-            Assert.Equal("TOTAL : ,0,0,,2.0,0.9", lignes[3]);
+            Assert.Equal("TOTAL : ,0,0,,1.6,0.5", lignes[3]);
 
-            rapport.ensembleAffichageStatEtablissement.SetActive(false);
-            rapport.ensembleAffichageStatSecteur.SetActive(true);
+            Hote.Agir("actif:ensembleAffichageStatEtablissement=0");
+            Hote.Agir("actif:ensembleAffichageStatSecteur=1");
             Hote.Agir("clicExportCVS");
             lignes = File.ReadAllLines(csv);
             Assert.Equal("SECTEUR,NB HEURES,DONT WE,NB ACTIVITES,DONT WE,TAUX PARTICIPATION,DONT WE", lignes[0]);
-            Assert.Equal("Sud,2.0,0.9,3,2,50.00%,50.00%", lignes[2]);
+            Assert.Equal("Sud,1.6,0.5,2,1,50.00%,50.00%", lignes[2]);
         }
         finally { Environment.SetEnvironmentVariable("FILEBROWSER_CHEMIN", null); }
-    }
-
-    static void Trieur<T>(Action<T> cablage) where T : MonoBehaviour
-    {
-        var racine = UnityEngine.Object.FindObjectOfType<Mc_GenererRapportDactivite>().gameObject;
-        var entete = new GameObject("entete" + typeof(T).Name);
-        entete.transform.SetParent(racine.transform);
-        cablage(entete.AddComponent<T>());
     }
 
     [Fact]
     public void TrieLesTableauxParColonne()
     {
-        var r = Rapport();
-        Trieur<Mc_classementEtablissementRapport>(t => { t.supportAfficheurEtablissement = r.supportStatParEtablissement; t.afficheurEtablissement = r.afficheurEtablissement; });
-        Trieur<Mc_classementModuleRapport>(t => { t.supportAfficheurModules = r.supportStatParModule; t.afficheurModule = r.afficheurModule; });
-        Trieur<Mc_classementSecteurRapport>(t => { t.supportAfficheurSecteur = r.supportStatParSecteur; t.afficheurSecteur = r.afficheurSecteur; });
-        Trieur<Mc_classementJeuxRapport>(t => { t.supportAfficheurJeux = r.supportStatParJeux; t.afficheurJeu = r.afficheurJeu; });
-
+        Rapport();
         Hote.Agir("clicOrdreNomEtablissement");
         Ordre(Ecran(), "Nice / Le Parc", "Marseille / Les Oliviers", "Lille / Les Tilleuls");
         Hote.Agir("clicOrdreNbHeureUtilisation");
         Ordre(Ecran(), "Lille / Les Tilleuls", "Nice / Le Parc", "Marseille / Les Oliviers");
-        Hote.Agir("clicOrdreTauxParticipation");
+        Hote.Agir("clicOrdreTauxParticipation#2"); // games, modules
         Ordre(Ecran(), "nomDuModule: Culture G", "nomDuModule: Quiz", "nomDuModule: Total");
-        Hote.Agir("clicOrdreNbHeure#2");
+        Hote.Agir("clicOrdreNbHeure#3"); // the third table with that column: games, modules, sectors
         Ordre(Ecran(), "affichageNomDuSecteur: Sud", "affichageNomDuSecteur: Nord");
         Hote.Agir("clicOrdreNomJeu"); // the game table (one game in this period)
         Assert.Contains("nomDuJeu: Quiz des fleurs(01/2025)\n  nomDuModule: Quiz", Ecran());
@@ -172,10 +171,9 @@ public class RapportActivite
     [Fact]
     public void UnSeulEtablissementMontreSonHistoriqueTrieParDuree()
     {
-        var r = Rapport();
+        Rapport();
         foreach (string action in new[] { "clicFiltreVoirToutLesFiltres", "choixEhpad=0", "choixBraroRel=0", "choixBravivel=0", "choixIndependant=0", "clicValiderChoixFiltre" })
             Hote.Agir(action);
-        Trieur<Mc_classementUtilisationHistoriqueRapport>(t => { t.supportAfficheurUtilisation = r.supportUilisationHistorique; t.afficheurUtilisation = r.afficheurUtilisationHistorique; });
         string ecran = Ecran();
         Assert.Contains("Nombre d'établissements : 1", ecran);
         Assert.Contains("nomDuJeu: Quiz des fleurs(0)\n  dateAnimation: 20/03/2025\n  heureDebut: 09:00\n  heureFin: 10:00\n  duree: 60 minutes", ecran);
@@ -189,15 +187,10 @@ public class RapportActivite
     public void LeModerateurObtientLePdfTrimestrielParSecteur()
     {
         Rapport();
-        Hote.Agir("generateRapportActivitePDF");
-        Assert.StartsWith("Vous pouvez contacter Pelradex", Hote.Dialogue().message);
-        Hote.Agir("dialogue:0");
-
         string pdf = Path.Combine(Serveur.Donnees, "rapport.pdf");
         Environment.SetEnvironmentVariable("FILEBROWSER_CHEMIN", pdf);
-        InfoGeneral.enModeration = true;
         try { Hote.Agir("generateRapportActivitePDF"); }
-        finally { Environment.SetEnvironmentVariable("FILEBROWSER_CHEMIN", null); InfoGeneral.enModeration = false; }
+        finally { Environment.SetEnvironmentVariable("FILEBROWSER_CHEMIN", null); }
         using var document = UglyToad.PdfPig.PdfDocument.Open(pdf);
         string texte = string.Join("\n", document.GetPages().Select(p => p.Text));
         Assert.Contains("Rapport d'activité trimestriel - Soleil à Paris", texte);
@@ -217,11 +210,30 @@ public class RapportActivite
         Assert.Equal("Mc_GenererRapportDactivite", Moteur.SceneActive);
         Hote.Agir("clicRetour");
         Hote.Agir("dialogue:Oui");
-        Assert.Equal("Mc_AdminEtablissement", Moteur.SceneActive);
+        Assert.Equal("AccueilAdmin", Moteur.SceneActive);
         Rapport(donnees: false);
         string ecran = Ecran();
         Assert.Contains("nomEtablissement: Lille / Les Tilleuls / Nord\n  nombreCreationAnimation: 1", ecran);
         Assert.Contains("nomDuModule: Quiz\n  nombreHeureUtilisation: 4.4\n  nombreUtilisation: 4\n  tauxParticipation: 4", ecran);
+        Rapport(false, "choixDateFin/saisiAnnee=2024"); // an end before the start
+        Assert.Equal("Veuillez choisir une date de début et une date de fin valides", Hote.Dialogue().message);
+    }
+
+    [Fact]
+    public void LeResumeEtLArchivageDesUtilisationsLaissentLeRapportInchange()
+    {
+        string[] depuisDecembre = { "choixDateDebutFiltre/saisiMois=12", "choixDateDebutFiltre/saisiAnnee=2024" };
+        Rapport(true, depuisDecembre);
+        string avant = Ecran();
+        Assert.Contains("Text: Nombre d'heures d'utilisation : 4.9 Dont le week-end : 2.9", avant); // with Les Oliviers' 3 min of December
+        Assert.Contains("Text: Nombre d'activités : 5 Dont le week-end : 3", avant);
+        foreach (string action in new[] { "scene:OM_ArchivageUtilisations", "dialogue:OK", "clicMAJancienneUtilisationsArchivees", "dialogue:OK", "clicSuppressionEtArchivageUtilisation" })
+            Hote.Agir(action);
+        Assert.Equal(2, Serveur.Lire("list_utilisations_anciennes_new_legere").Count);
+        Assert.Equal(7, (int)Serveur.Lire("archive-utilisation-2024").Single()["ID"]); // too short to be kept: archived, then deleted
+        Assert.Equal(6, Serveur.Lire("utilisations").Count);
+        Rapport(false, depuisDecembre);
+        Assert.Equal(avant, Ecran());
     }
 
     [Fact]

@@ -235,7 +235,7 @@ public static partial class ServeurStandIn
     static string CheminTable(string dossier, IFormCollection champs)
     {
         string nomTable = Champ(champs, "nomTable");
-        if (!Regex.IsMatch(nomTable, "^[A-Za-z0-9_]+$")) throw new RequeteInvalide("nomTable invalide: " + nomTable);
+        if (!Regex.IsMatch(nomTable, "^[A-Za-z0-9_-]+$")) throw new RequeteInvalide("nomTable invalide: " + nomTable);
         return Path.Combine(dossier, nomTable + ".json");
     }
 
