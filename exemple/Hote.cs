@@ -19,7 +19,6 @@ public static class Hote
         string adresse = ServeurStandIn.Adresse(app);
         InfoGeneral.adresseServer = adresse;
         foreach (string hote in hotesExterieurs) Moteur.RedirectionHotes[hote] = adresse;
-        Moteur.ScriptsDesScenes["LotoChoixParticipants"] = nameof(ChoixCartonLotoClas); // the classic loto's card screen
         return adresse;
     }
 
@@ -57,8 +56,9 @@ public static class Hote
     }
 
     /// <summary>One action of a person: "methode" or "methode#N" clicks (a public method of the scene's N-th script that has it; "methode(2)" passes 2),
-    /// "champ=texte" types into a field (a toggle takes 1 or 0, a list the option's index), "dialogue:Libellé" presses a button of the open dialog,
-    /// "scene:Nom" goes to that scene as the unshipped screens would (the catalogue after a game, say).
+    /// "champ=texte" or "champ#N=texte" types into a field (the N-th of that name; a toggle takes 1 or 0, a list the option's index), "dialogue:Libellé"
+    /// presses a button of the open dialog, "scene:Nom" goes to that scene as the unshipped screens would (the catalogue after a game, say),
+    /// "actif:nom=1" or "=0" presses a scene button that shows or hides that panel.
     /// A script's exception is logged as the engine logs it, and the frames go on.</summary>
     public static void Agir(string action)
     {
@@ -77,13 +77,12 @@ public static class Hote
             int index = dialogue.libellesBoutons.IndexOf(action.Substring(9));
             dialogue.clicBouton(index < 0 ? int.Parse(action.Substring(9)) : index);
         }
+        else if (action.StartsWith("actif:") && action.Contains('='))
+            (Trouver(action[6..action.IndexOf('=')], g => true, true) ?? throw new InvalidOperationException("objet introuvable: " + action)).SetActive(action.EndsWith("=1"));
         else if (action.Contains('='))
         {
             string champ = action.Substring(0, action.IndexOf('=')), texte = action.Substring(action.IndexOf('=') + 1);
-            int rang = champ.Contains('#') ? int.Parse(champ.Split('#')[1]) : 1; // "champ#N": the N-th field of that name (rows copied from one template)
-            champ = champ.Split('#')[0];
-            GameObject cible = Objets().Where(g => Chemin(g).EndsWith(champ) && Chemin(g).Length - champ.Length is var d && (d == 0 || Chemin(g)[d - 1] == '/')
-                && g.GetComponents<Selectable>().Length > 0).ElementAtOrDefault(rang - 1) ?? throw new InvalidOperationException("champ introuvable: " + champ);
+            GameObject cible = Trouver(champ, g => g.GetComponents<Selectable>().Length > 0) ?? throw new InvalidOperationException("champ introuvable: " + champ);
             switch (cible.GetComponents<Selectable>()[0])
             {
                 case InputField i: i.text = texte; break;
@@ -168,22 +167,14 @@ public static class Hote
     /// read in the loaded scene through the project's reader, then the panel's init with the report, its activity and module, and its user.</summary>
     public static void OuvrirProbleme(int idProbleme)
     {
-        System.Collections.Generic.List<T> Table<T>(string table)
-        {
-            LectureBDD lecture = new GameObject("lecture").AddComponent<LectureBDD>();
-            lecture.StartCoroutine(lecture.lancerLecture(table));
-            Moteur.TournerJusquauRepos();
-            UnityEngine.Object.Destroy(lecture.gameObject);
-            return FonctionGeneral.recupListObjetApartirJson<T>(lecture.recupTableauJson());
-        }
-        SignalerProblemeEnJeu probleme = Table<SignalerProblemeEnJeu>("probleme_animation").FirstOrDefault(p => p.ID == idProbleme);
-        AnimationAutomate animation = Table<AnimationAutomate>("anim_automate").FirstOrDefault(a => a.ID == probleme?.idAnimation);
-        Utilisateur.listPreCharge = Table<Utilisateur>("utilisateur");
-        Etablissement.listPreCharge = Table<Etablissement>("etablissement");
-        FormulaireJeu.listPreCharge = Table<FormulaireJeu>("formulaire_jeu");
-        ModuleJeu.listPreCharge = Table<ModuleJeu>("module_jeu");
-        InfoPCA.listTypeUsage = TypeUsage.listPrecharge = Table<TypeUsage>("type_usage");
-        FiltrerTheme.ListToutThemeBDD = Table<ThemeEnLigne>("themes");
+        SignalerProblemeEnJeu probleme = LireTout<SignalerProblemeEnJeu>("probleme_animation").FirstOrDefault(p => p.ID == idProbleme);
+        AnimationAutomate animation = LireTout<AnimationAutomate>("anim_automate").FirstOrDefault(a => a.ID == probleme?.idAnimation);
+        Utilisateur.listPreCharge = LireTout<Utilisateur>("utilisateur");
+        Etablissement.listPreCharge = LireTout<Etablissement>("etablissement");
+        FormulaireJeu.listPreCharge = LireTout<FormulaireJeu>("formulaire_jeu");
+        ModuleJeu.listPreCharge = LireTout<ModuleJeu>("module_jeu");
+        InfoPCA.listTypeUsage = TypeUsage.listPrecharge = LireTout<TypeUsage>("type_usage");
+        FiltrerTheme.ListToutThemeBDD = LireTout<ThemeEnLigne>("themes");
         UnityEngine.Object.FindObjectOfType<OM_EditerSignalerProbleme>().init(probleme, animation,
             animation == null ? null : ModuleJeu.recupModulePrechargeVsIdFormulaire(animation.idFormulaire), Utilisateur.recupUtilisateurPrecharge(probleme?.idUtilisateur ?? -1));
         Tourner();
@@ -211,14 +202,22 @@ public static class Hote
         return FonctionGeneral.recupListObjetApartirJson<T>(lecture.recupTableauJson());
     }
 
-    /// <summary>A whole table read through the project's reader.</summary>
+    /// <summary>A whole table read through the project's reader, beside the scene loaded if any.</summary>
     static System.Collections.Generic.List<T> LireTout<T>(string table)
     {
-        Moteur.Reinitialiser();
         LectureBDD lecture = new GameObject("lecture").AddComponent<LectureBDD>();
         lecture.StartCoroutine(lecture.lancerLecture(table));
         Moteur.TournerJusquauRepos();
+        UnityEngine.Object.Destroy(lecture.gameObject);
         return FonctionGeneral.recupListObjetApartirJson<T>(lecture.recupTableauJson());
+    }
+
+    /// <summary>The N-th object ("nom#N", the first by default) named nom or ending its path in "/nom" ("parent/nom") that passes the test; inactive ones too when asked.</summary>
+    static GameObject Trouver(string nom, Func<GameObject, bool> test, bool inactifs = false)
+    {
+        string[] parties = nom.Split('#');
+        return Objets(inactifs).Where(g => (Chemin(g) == parties[0] || Chemin(g).EndsWith("/" + parties[0])) && test(g))
+            .Skip(parties.Length > 1 ? int.Parse(parties[1]) - 1 : 0).FirstOrDefault();
     }
 
     static string Chemin(GameObject g) => g.transform.parent == null ? g.name : Chemin(g.transform.parent.gameObject) + "/" + g.name;
@@ -226,10 +225,10 @@ public static class Hote
     public static DialogueModaleLauncher Dialogue() =>
         Objets().SelectMany(g => g.GetComponents<DialogueModaleLauncher>()).FirstOrDefault(d => d.estOuvert);
 
-    static System.Collections.Generic.IEnumerable<GameObject> Objets()
+    static System.Collections.Generic.IEnumerable<GameObject> Objets(bool inactifs = false)
     {
         foreach (GameObject racine in Moteur.Racines)
-            foreach (Transform t in racine.GetComponentsInChildren<Transform>()) yield return t.gameObject;
+            foreach (Transform t in racine.GetComponentsInChildren<Transform>(inactifs)) yield return t.gameObject;
     }
 
     /// <summary>What the screen shows: texts and fields of the active objects, and the open dialog.</summary>
@@ -258,5 +257,32 @@ public static class Hote
             sb.Append("== Dialogue: ").Append(dialogue.message).Append("  ")
               .Append(string.Join(" ", dialogue.libellesBoutons.Select(l => "<" + l + ">"))).Append('\n');
         return sb.ToString();
+    }
+
+    static Hote() => Moteur.SceneChargee = Cabler;
+
+    /// <summary>The wiring that the unshipped scene file holds and blank placeholders can't give, supplied when the scene loads. The classic loto's
+    /// card screen: its script, named otherwise than the scene. The activity report:
+    /// its title, its three stat buttons, its module toggle template ticked, and the five column sorters wired to their table's rows and row template.</summary>
+    static void Cabler(GameObject racine)
+    {
+        if (racine.name == "LotoChoixParticipants") racine.AddComponent<ChoixCartonLotoClas>(); // the classic loto's card screen
+        if (racine.GetComponents<Mc_GenererRapportDactivite>().FirstOrDefault() is not Mc_GenererRapportDactivite rapport) return;
+        T Objet<T>(string nom, bool substitut = true) where T : Component
+        {
+            var g = new GameObject(nom) { substitut = substitut };
+            g.transform.SetParent(racine.transform);
+            return g.AddComponent<T>();
+        }
+        void Trieur<T>(Action<T> cablage) where T : Component => cablage(Objet<T>(typeof(T).Name, false));
+        rapport.titreRapportActivite = new[] { Objet<Text>("titreRapportActivite") };
+        rapport.boutonPourFiltrerStat = new[] { Objet<Button>("boutonPourFiltrerStat"), Objet<Button>("boutonPourFiltrerStat"), Objet<Button>("boutonPourFiltrerStat") };
+        rapport.templateCheckModule.GetComponent<Toggle>().isOn = true;
+        Trieur<Mc_classementEtablissementRapport>(t => { t.supportAfficheurEtablissement = rapport.supportStatParEtablissement; t.afficheurEtablissement = rapport.afficheurEtablissement; });
+        Trieur<Mc_classementJeuxRapport>(t => { t.supportAfficheurJeux = rapport.supportStatParJeux; t.afficheurJeu = rapport.afficheurJeu; });
+        Trieur<Mc_classementModuleRapport>(t => { t.supportAfficheurModules = rapport.supportStatParModule; t.afficheurModule = rapport.afficheurModule; });
+        Trieur<Mc_classementSecteurRapport>(t => { t.supportAfficheurSecteur = rapport.supportStatParSecteur; t.afficheurSecteur = rapport.afficheurSecteur; });
+        Trieur<Mc_classementUtilisationHistoriqueRapport>(t =>
+            { t.supportAfficheurUtilisation = rapport.supportUilisationHistorique; t.afficheurUtilisation = rapport.afficheurUtilisationHistorique; });
     }
 }
