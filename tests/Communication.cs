@@ -130,6 +130,9 @@ public class Communication
     [Fact]
     public void AnnulerEtRetourRamenentALaListeOuALAccueil()
     {
+        Serveur.Table("etablissement", new Etablissement { facturation = new FacturationEtablissement { nouveauNiveauUtilisateur = 10001 } });
+        Serveur.Table("utilisateur", new Utilisateur { idEtablissement = 1, contact = new ContactUtilisateur { email = "marie@pelradex.example" } });
+        Hote.Connecter("marie@pelradex.example");
         ElementCommunication.elementCommEnEdition = Bandeau("X", false);
         Hote.Charger("Co_EditionElementCommunication");
         Hote.Agir("clicAnnuler");
@@ -138,8 +141,8 @@ public class Communication
         Hote.Agir("clicAnnuler");
         Hote.Agir("dialogue:Oui");
         Assert.Equal("Co_ChoixBandeauCommunication", Moteur.SceneActive);
-        InfoGeneral.enModeration = true;
-        try { Hote.Agir("clicRetour"); } finally { InfoGeneral.enModeration = false; }
+        Hote.Agir("clicRetour");
+        InfoGeneral.enModeration = false;
         Assert.Equal("AccueilAdmin", Moteur.SceneActive);
     }
 
