@@ -155,11 +155,13 @@ public static class Hote
     public static void ChoisirCGS(int idCGS) => ECGS_EditeurCGS.cgsEnCoursEdition = Lire<CGS>("cgs_pelradex", idCGS.ToString()).Single();
 
     /// <summary>What the group administration home (not in this repository) does for the signed-in user: his establishment's group
-    /// read from the server and kept as the current one, and the group administration entered.</summary>
+    /// read from the server and kept as the current one, the group administration entered, and his establishment picked in the group's list
+    /// as its row does (OM_AfficheurEtablissement.clicModifierEtablissement): the establishment under moderation.</summary>
     public static void AdministrerGroupement()
     {
         Groupement.groupementActuel = Lire<Groupement>("groupement", Etablissement.etablissementActuel.idGroupementJuridique.ToString()).Single();
         AG_AccueilAdminGroupement.adminGroupementEnCours = true;
+        InfoOM.etablissementEnModeration = Etablissement.etablissementActuel;
     }
 
     /// <summary>What the problem list (not in this repository, beside the report's panel in OM_EditerSignalerProbleme) does when a report is picked:

@@ -35,7 +35,7 @@ public static class Program
         string cgs = Environment.GetEnvironmentVariable("CGS");
         if (!string.IsNullOrEmpty(cgs))
             Hote.ChoisirCGS(int.Parse(cgs));
-        // ADMIN_GROUPEMENT=1: the signed-in user administers his establishment's group, as entered from the group administration home
+        // ADMIN_GROUPEMENT=1: the signed-in user administers his establishment's group, as entered from the group administration home, his establishment picked there
         if (Environment.GetEnvironmentVariable("ADMIN_GROUPEMENT") == "1")
             Hote.AdministrerGroupement();
         // SON (the ID of a sound of the sound library): the sound being edited there, before its link to a jukebox title (BS_lienAvecJukebox)

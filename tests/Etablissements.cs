@@ -253,6 +253,15 @@ public class Etablissements : IDisposable
         Serveur.Table("groupement", new Groupement { nom = "Groupe Soleil", listIdEtablissement = { 2 } });
         Inviter();
         Assert.StartsWith("inconnu@ailleurs.example n'utilise pas encore Pelradex.\nIl faut d'abord", Hote.Dialogue().message);
+
+        // Through the terms, the new account belongs to Les Tilleuls.
+        Hote.RemplirInscription("Jean", "Neuf", "inconnu@ailleurs.example");
+        Hote.Charger("Mc_SignerCGS");
+        Hote.Agir("tgAccepteCGS=1");
+        Hote.Agir("clicValider");
+        var etablissements = Serveur.Lire("etablissement");
+        Assert.Equal((4, 2), (etablissements.Count, (int)Serveur.Lire("utilisateur")[4]["OBJET_UNITY"]["idEtablissement"]));
+        Assert.Equal(new[] { 2, 5 }, etablissements[1]["OBJET_UNITY"]["listIdUtilisateur"].Select(i => (int)i));
     }
 
     [Fact]
@@ -263,8 +272,15 @@ public class Etablissements : IDisposable
         Hote.Charger("Co_ChoixBandeauCommunication");
         Hote.Agir("clicRetour");
         Assert.Equal("AG_AccueilAdminGroupement", Moteur.SceneActive);
+        // His report from his establishment's screen covers Les Tilleuls: its hour of 6/1/2025.
+        Serveur.Table("utilisations", new UtilisationAnimation { idEtablissement = 2, dateAnimation = Date(6, 1, 2025),
+            heureDebutAnimation = new HeureFiltre { heure = 10, minute = 0 }, heureFinAnimation = new HeureFiltre { heure = 11, minute = 0 } });
         Hote.Charger("Mc_AdminEtablissement");
-        Hote.Agir("clicRapportActivite");
+        foreach (string action in new[] { "clicRapportActivite", "choixEhpad=1", "choixResidenceService=1", "choixBraroRel=1", "choixBravivel=1", "choixIndependant=1",
+            "choixDateDebutFiltre/saisiJour=1", "choixDateDebutFiltre/saisiMois=1", "choixDateDebutFiltre/saisiAnnee=2025",
+            "choixDateFin/saisiJour=31", "choixDateFin/saisiMois=3", "choixDateFin/saisiAnnee=2025", "clicLancerRapport" })
+            Hote.Agir(action);
+        Assert.Contains("Nombre d'heures d'utilisation : 1.0", Hote.Ecran());
         Hote.Agir("clicRetour");
         Hote.Agir("dialogue:Oui");
         Assert.Equal("AG_AccueilAdminGroupement", Moteur.SceneActive);
