@@ -276,9 +276,7 @@ public class Etablissements : IDisposable
         Serveur.Table("utilisations", new UtilisationAnimation { idEtablissement = 2, dateAnimation = Date(6, 1, 2025),
             heureDebutAnimation = new HeureFiltre { heure = 10, minute = 0 }, heureFinAnimation = new HeureFiltre { heure = 11, minute = 0 } });
         Hote.Charger("Mc_AdminEtablissement");
-        foreach (string action in new[] { "clicRapportActivite", "choixEhpad=1", "choixResidenceService=1", "choixBraroRel=1", "choixBravivel=1", "choixIndependant=1",
-            "choixDateDebutFiltre/saisiJour=1", "choixDateDebutFiltre/saisiMois=1", "choixDateDebutFiltre/saisiAnnee=2025",
-            "choixDateFin/saisiJour=31", "choixDateFin/saisiMois=3", "choixDateFin/saisiAnnee=2025", "clicLancerRapport" })
+        foreach (string action in RapportActivite.TypesEtPremierTrimestre2025.Prepend("clicRapportActivite").Append("clicLancerRapport"))
             Hote.Agir(action);
         Assert.Contains("Nombre d'heures d'utilisation : 1.0", Hote.Ecran());
         Hote.Agir("clicRetour");

@@ -59,6 +59,11 @@ public class RapportActivite : IDisposable
 
     /// <summary>Opens the report as the moderator does from the start: the client establishments searched (the search filters are kept across
     /// visits: blanked first), the report chosen, the five establishment types ticked, the period (then the given actions), launch.</summary>
+    /// <summary>The report's five establishment types ticked and the period 1/1/2025-31/3/2025 typed.</summary>
+    internal static readonly string[] TypesEtPremierTrimestre2025 = { "choixEhpad=1", "choixResidenceService=1", "choixBraroRel=1", "choixBravivel=1", "choixIndependant=1",
+        "choixDateDebutFiltre/saisiJour=1", "choixDateDebutFiltre/saisiMois=1", "choixDateDebutFiltre/saisiAnnee=2025",
+        "choixDateFin/saisiJour=31", "choixDateFin/saisiMois=3", "choixDateFin/saisiAnnee=2025" };
+
     static Mc_GenererRapportDactivite Rapport(bool donnees = true, params string[] saisies)
     {
         if (donnees) Donnees();
@@ -67,10 +72,8 @@ public class RapportActivite : IDisposable
         foreach (InputField champ in UnityEngine.Object.FindObjectsOfType<InputField>()) champ.text = "";
         foreach (Toggle t in UnityEngine.Object.FindObjectsOfType<Toggle>()) t.isOn = true;
         foreach (Dropdown d in UnityEngine.Object.FindObjectsOfType<Dropdown>()) d.value = 0;
-        foreach (string action in new[] { "choixNiveauUtilisateur=2", "clicSurRechercherEtablissement", "clicSurRapportActivite", "dialogue:Rapport d'activité",
-            "choixEhpad=1", "choixResidenceService=1", "choixBraroRel=1", "choixBravivel=1", "choixIndependant=1",
-            "choixDateDebutFiltre/saisiJour=1", "choixDateDebutFiltre/saisiMois=1", "choixDateDebutFiltre/saisiAnnee=2025",
-            "choixDateFin/saisiJour=31", "choixDateFin/saisiMois=3", "choixDateFin/saisiAnnee=2025" }.Concat(saisies).Append("clicLancerRapport"))
+        foreach (string action in new[] { "choixNiveauUtilisateur=2", "clicSurRechercherEtablissement", "clicSurRapportActivite", "dialogue:Rapport d'activité" }
+            .Concat(TypesEtPremierTrimestre2025).Concat(saisies).Append("clicLancerRapport"))
             Hote.Agir(action);
         return UnityEngine.Object.FindObjectOfType<Mc_GenererRapportDactivite>();
     }
