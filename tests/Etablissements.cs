@@ -275,6 +275,7 @@ public class Etablissements : IDisposable
         // His report from his establishment's screen covers Les Tilleuls: its hour of 6/1/2025.
         Serveur.Table("utilisations", new UtilisationAnimation { idEtablissement = 2, dateAnimation = Date(6, 1, 2025),
             heureDebutAnimation = new HeureFiltre { heure = 10, minute = 0 }, heureFinAnimation = new HeureFiltre { heure = 11, minute = 0 } });
+        Serveur.Table("list_utilisations_anciennes"); Serveur.Table("archive-utilisation-2024");
         Hote.Charger("Mc_AdminEtablissement");
         foreach (string action in RapportActivite.TypesEtPremierTrimestre2025.Prepend("clicRapportActivite").Append("clicLancerRapport"))
             Hote.Agir(action);

@@ -28,7 +28,7 @@ public class Moderation : System.IDisposable
         TypeUsage.listPrecharge.Clear();
         QuestionEnLigne.listToutesLesQuestionsBDD = new List<QuestionEnLigne>();
         OM_RefonteQuestion.refonteQuestionEnCours = OM_RefonteQuestion.moderationTexteEnCours = false;
-        AnimationAutomate.animationActuellementUtilisee = null;
+        AnimationAutomate.animationActuellementUtilisee = null; AnimationAutomate.listPreCharge.Clear();
         ChargementEnJeu.nomSceneRetourApresAnimation = "";
         Serveur.Table("questions", Question("Capitale du Pérou ?", 1, QuestionEnLigne.STATUS_CG_PAS_ENCORE_VU), Question("Qui a peint la Joconde ?", 1, QuestionEnLigne.STATUS_CG_A_MODERER),
             Question("Fleuve de Paris ?", 1, QuestionEnLigne.STATUS_CG_OK), Question("Année de la prise de la Bastille ?", 1, QuestionEnLigne.STATUS_CG_CHIANTE),
