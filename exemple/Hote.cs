@@ -164,6 +164,22 @@ public static class Hote
         InfoOM.etablissementEnModeration = Etablissement.etablissementActuel;
     }
 
+    /// <summary>What the challenge editor (DW_EditionDefi, not in this repository) does before it opens the establishment choice: a challenge is being edited.</summary>
+    public static void EditerDefi() => DW_EditionDefi.enCoursDeditionDeDefi = true;
+
+    /// <summary>What the group moderation screen (OM_ModerationGroupement, not in this repository) does before it opens the establishment choice
+    /// to define the group's members: that group read from the server as the group under moderation, its moderation and the members' definition on.</summary>
+    public static void ModererGroupement(int idGroupement)
+    {
+        InfoOM.groupementEnModeration = Lire<Groupement>("groupement", idGroupement.ToString()).Single();
+        InfoOM.moderationGroupement = OM_ModerationGroupement.definitionModGroupe = true;
+    }
+
+    /// <summary>What the sign-up requests screen (OM_GestionInscription, not in this repository) does when a request is handled:
+    /// the person who signed up read from the server as the request being handled.</summary>
+    public static void TraiterDemandeInscription(int idUtilisateur) =>
+        OM_GestionInscription.demandeInscriptionEnTraitement = Lire<Utilisateur>("utilisateur", idUtilisateur.ToString()).Single();
+
     /// <summary>What the problem list (not in this repository, beside the report's panel in OM_EditerSignalerProbleme) does when a report is picked:
     /// the reports, activities, users, establishments, forms, modules, usage types and themes that the panel and its "go to" buttons look up,
     /// read in the loaded scene through the project's reader, then the panel's init with the report, its activity and module, and its user.</summary>

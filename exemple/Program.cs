@@ -38,6 +38,17 @@ public static class Program
         // ADMIN_GROUPEMENT=1: the signed-in user administers his establishment's group, as entered from the group administration home, his establishment picked there
         if (Environment.GetEnvironmentVariable("ADMIN_GROUPEMENT") == "1")
             Hote.AdministrerGroupement();
+        // DEFI=1: a challenge is being edited, as its editor (DW_EditionDefi) marks it before it opens the establishment choice
+        if (Environment.GetEnvironmentVariable("DEFI") == "1")
+            Hote.EditerDefi();
+        // GROUPEMENT_MODERE (an id in groupement): the group whose members the group moderation screen (OM_ModerationGroupement) defines in the establishment choice
+        string groupementModere = Environment.GetEnvironmentVariable("GROUPEMENT_MODERE");
+        if (!string.IsNullOrEmpty(groupementModere))
+            Hote.ModererGroupement(int.Parse(groupementModere));
+        // DEMANDE_INSCRIPTION (an id in utilisateur): the person whose sign-up request is being handled (OM_GestionInscription)
+        string demande = Environment.GetEnvironmentVariable("DEMANDE_INSCRIPTION");
+        if (!string.IsNullOrEmpty(demande))
+            Hote.TraiterDemandeInscription(int.Parse(demande));
         // SON (the ID of a sound of the sound library): the sound being edited there, before its link to a jukebox title (BS_lienAvecJukebox)
         string son = Environment.GetEnvironmentVariable("SON");
         if (!string.IsNullOrEmpty(son))

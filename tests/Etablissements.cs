@@ -18,7 +18,8 @@ public class Etablissements : IDisposable
         new Utilisateur { idEtablissement = idEtablissement, contact = new ContactUtilisateur { prenom = prenom, nom = nom, email = email, telephone = "0400" } };
     static readonly string cheminCsv = Path.Combine(Serveur.Donnees, "liste.csv");
 
-    // 1 the Pelradex team (Marie), 2 Les Tilleuls (client of group 1, Paul), 3 Le Parc (not a client, Léa and a test account, a ticket, a recent use), 4 Résidence Étoile (partner).
+    // 1 the Pelradex team (Marie), 2 Les Tilleuls (client of group 1, Paul), 3 Le Parc (not a client, Léa and a test account, a ticket, a recent use), 4 Résidence Étoile (partner);
+    // group 2 (3 and 4) has its members defined in moderation.
     public Etablissements()
     {
         Reinitialiser();
@@ -29,7 +30,8 @@ public class Etablissements : IDisposable
             new Etablissement { raisonSocial = "Résidence Étoile", numeroDepartement = 13, facturation = Facturation(1500, jukebox: true, engagement: "2024/02/15") });
         Serveur.Table("utilisateur", Compte(1, "Marie", "Modo", "marie@pelradex.example"), Compte(2, "Paul", "Durand", "paul@tilleuls.example"),
             Compte(3, "Léa", "Martin", "lea@parc.example"), Compte(3, "T", "Test", "test@parc.example"));
-        Serveur.Table("groupement", new Groupement { nom = "Groupe Soleil", listIdEtablissement = { 2 }, facturation = Facturation(0, true), creationComptePossible = true });
+        Serveur.Table("groupement", new Groupement { nom = "Groupe Soleil", listIdEtablissement = { 2 }, facturation = Facturation(0, true), creationComptePossible = true },
+            new Groupement { nom = "Groupe Mistral", listIdEtablissement = { 3, 4 } });
         Serveur.Table("tickets", new Ticket { sujet = "Relance devis", idEtablissement = 3, datePremiereEmission = Date(3, 3, 2025) });
         Serveur.Table("utilisations", new UtilisationAnimation { idEtablissement = 3, dateAnimation = DateFiltre.dateAujourdhui }, new UtilisationAnimation { idEtablissement = 3, dateAnimation = Date(1, 1, 2020) });
         Serveur.Table("mails_envoyes");
@@ -51,6 +53,7 @@ public class Etablissements : IDisposable
         InfoEU.espaceUtilisateur = new EspaceUtilisateurHorsLigne(); InfoOM.etablissementEnModeration = new Etablissement(); CGS.dernierActif = null;
         InfoGeneral.enModeration = AG_AccueilAdminGroupement.adminGroupementEnCours = DW_EditionDefi.enCoursDeditionDeDefi = Ti_VoirTicketCompte.poserQuestionAwivy = false;
         DW_EditionDefi.listEtablissementAajouter.Clear();
+        InfoOM.moderationGroupement = OM_ModerationGroupement.definitionModGroupe = false; OM_GestionInscription.demandeInscriptionEnTraitement = null;
         InfoGeneral.repertoireLauncher = Application.persistentDataPath;
     }
 
@@ -113,13 +116,27 @@ public class Etablissements : IDisposable
         Hote.Agir("dialogue:Rapport d'activité");
         Assert.Equal("Mc_GenererRapportDactivite", Moteur.SceneActive);
 
-        DW_EditionDefi.enCoursDeditionDeDefi = true;
+        Hote.EditerDefi();
         Hote.Charger("OM_ChoixEtablissement");
         Rechercher("entreeCodeDepartement=69");
         Hote.Agir("clicAjouterListeAlEditionEnCours");
         Assert.Equal("DW_EditionDefi", Moteur.SceneActive);
         Assert.Equal(new[] { 2, 3 }, DW_EditionDefi.listEtablissementAajouter);
+        Hote.Charger("OM_ChoixEtablissement");
+        Hote.Agir("clicRetour");
+        Assert.Equal("DW_EditionDefi", Moteur.SceneActive);
         DW_EditionDefi.enCoursDeditionDeDefi = false;
+
+        // Defining group 2's members: they come first in their own panel, Résidence Étoile too though outside the department, then the others found.
+        Hote.ModererGroupement(2);
+        Hote.Charger("OM_ChoixEtablissement");
+        Rechercher("entreeCodeDepartement=69");
+        var choix = UnityEngine.Object.FindObjectOfType<OM_ChoixEtablissement>();
+        string Noms(GameObject support) => string.Join(",", support.GetComponentsInChildren<OM_AfficheurEtablissement>().Select(a => a.afficheurNom.text));
+        Assert.Equal(("Le Parc,Résidence Étoile", "Les Tilleuls"), (Noms(choix.supportEtablissementGroupement), Noms(choix.supportEtablissementRecherche)));
+        Hote.Agir("clicRetour");
+        Assert.Equal("OM_ModerationGroupement", Moteur.SceneActive);
+        InfoOM.moderationGroupement = false;
 
         // Back in the banner editor: the list shown again (no new search) is the one added.
         ElementCommunication.elementCommEnEdition = new ElementCommunication { nom = "Chorale" };
@@ -202,9 +219,10 @@ public class Etablissements : IDisposable
         Assert.True(Ti_VoirTicketCompte.poserQuestionAwivy);
         Assert.Equal("Ti_VoirTicketCompte", Moteur.SceneActive);
 
+        Hote.TraiterDemandeInscription(3); // Léa's sign-up request: her e-mail is filled in
         Hote.Charger("Mc_AdminEtablissement");
         Hote.Agir("clicCommencerInvitation");
-        Hote.Agir("entrerEmail=lea@parc.example");
+        Assert.Contains("[entrerEmail] lea@parc.example", Hote.Ecran());
         Hote.Agir("clicInviterEmail");
         Hote.Agir("dialogue:Confirmer");
         Assert.Contains("nomUtilisateur: Paul Durand\n  emailUtilisateur: paul@tilleuls.example\n  nomUtilisateur: Léa Martin", Hote.Ecran());
