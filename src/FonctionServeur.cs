@@ -207,18 +207,17 @@ public class FonctionServeur : MonoBehaviour {
     }
 
     /// <summary>
-    /// On failure the 100-byte zero buffer is returned, so callers cannot tell an error from data
-    /// by length alone.
+    /// On failure null is returned.
     /// </summary>
     public static byte[] readFileFtp(string inLienFtp)
     {
-        byte[] response = new byte[100];
+        byte[] response = null;
 
-        WebClient client = new WebClient();
+        using WebClient client = new WebClient();
 
         string lienGetText = "ftp://" + (Environment.GetEnvironmentVariable("HOTE_FTP") ?? "ftp.files-host.example") + "/www/launcher/" + inLienFtp;
 
-        client.Credentials = new System.Net.NetworkCredential("FTP_USER", "FTP_PASSWORD");
+        client.Credentials = new System.Net.NetworkCredential(Environment.GetEnvironmentVariable("UTILISATEUR_FTP") ?? "FTP_USER", Environment.GetEnvironmentVariable("MOT_DE_PASSE_FTP") ?? "FTP_PASSWORD");
 
         try
         {

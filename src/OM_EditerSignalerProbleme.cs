@@ -110,6 +110,7 @@ public class OM_EditerSignalerProbleme : MonoBehaviour
             if (QuestionEnLigne.listToutesLesQuestionsBDD.Count == 0)
             {
                 dialog.Open("Impossible de recuperer les questions dans la BDD pelradex...", () => { });
+                chargementEnCours = false;
                 yield break;
             }
         }

@@ -98,7 +98,7 @@ public class Utilitaires
         try
         {
             Assert.Equal("4.2.1", Encoding.UTF8.GetString(FonctionServeur.readFileFtp("maj/version.txt")));
-            Assert.Equal(new byte[100], FonctionServeur.readFileFtp("maj/absent.txt"));
+            Assert.Null(FonctionServeur.readFileFtp("maj/absent.txt"));
         }
         finally { Environment.SetEnvironmentVariable("HOTE_FTP", null); }
     }
