@@ -179,8 +179,9 @@ public class AfficheurBlocImageSon : MonoBehaviour {
     /// <summary>
     /// Applies the current question's graphic extension to this block. Blocks are registered in the
     /// order the extensions were created, so the registry count before adding this block is its
-    /// entry index. For example, 2 blocks already shown select entry 2. With no extension, or when
-    /// the count reaches the list size, nothing is changed.
+    /// entry index. For example, 2 blocks already shown select entry 2. A block already registered
+    /// (a redisplay) keeps its own index. With no extension, or when the index reaches the list
+    /// size, nothing is changed.
     /// </summary>
     void affichageExtensionGraphique()
     {
@@ -188,10 +189,15 @@ public class AfficheurBlocImageSon : MonoBehaviour {
         if (ExtensionGraphiqueQuestion.extensionActuellementAffiche != null)
         {
             //On incrémente avec listToutAfficheurBlocImageSon.Count, comme les extensions sont créées dans l'ordre ça marche,
-
-            if (listToutAfficheurBlocImageSon.Count < ExtensionGraphiqueQuestion.extensionActuellementAffiche.listExtensionGraphiqueDataBlock.Count)
+            int pointerBloc = listToutAfficheurBlocImageSon.IndexOf(this);
+            if (pointerBloc == -1)
             {
-                ExtensionGraphiqueDataBlock tempBloc = ExtensionGraphiqueQuestion.extensionActuellementAffiche.listExtensionGraphiqueDataBlock[listToutAfficheurBlocImageSon.Count];
+                pointerBloc = listToutAfficheurBlocImageSon.Count;
+            }
+
+            if (pointerBloc < ExtensionGraphiqueQuestion.extensionActuellementAffiche.listExtensionGraphiqueDataBlock.Count)
+            {
+                ExtensionGraphiqueDataBlock tempBloc = ExtensionGraphiqueQuestion.extensionActuellementAffiche.listExtensionGraphiqueDataBlock[pointerBloc];
 
                 if (tempBloc != null)
                 {
@@ -564,7 +570,7 @@ public class AfficheurBlocImageSon : MonoBehaviour {
 
         image.sprite = null;
 
-        // A new loader component is added on each call, and the added ones are never removed.
+        // A new loader component is added on each call, and removed at the end.
         ChargementImage tempChargementImage = gameObject.AddComponent<ChargementImage>();
 
         
@@ -657,6 +663,7 @@ public class AfficheurBlocImageSon : MonoBehaviour {
         }
 
         popupChargementImage.SetActive(false);
+        Destroy(tempChargementImage);
     }
 
     /// <summary>

@@ -60,5 +60,6 @@ public class AfficheurTexteEtImage : MonoBehaviour
             affichageImageBoutArrondi.scaleMaskToSprite();
         }
         popupChargementImage.SetActive(false);
+        Destroy(chargement);
     }
 }

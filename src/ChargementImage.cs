@@ -169,8 +169,9 @@ public class ChargementImage : MonoBehaviour {
             bytes = null;
             //Chargement de l'image dans le cache si existante
             Sprite spriteDansCache = PieceJointeLocal.recupImageAvecNom(inNomImage);
-            // A cached sprite is used only when there is a target Image; without one the code
-            // falls through to disk and server.
+            spriteRecuperee = spriteDansCache;
+            // A cached sprite is shown at once when there is a target Image; without one the
+            // device file is still read, and the cached sprite is kept when there is none.
             if (spriteDansCache != null && inAfficheurImage) {
                 inAfficheurImage.sprite = spriteDansCache;
                 Debug.Log("Chargement de l'image dans le cache : " + inNomImage);

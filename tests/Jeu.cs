@@ -192,6 +192,9 @@ public class Jeu
         Hote.Agir("clicRechargerImage");
         Assert.NotNull(blocs[0].image.sprite);
         Assert.False(blocs[0].popupEchecChargementImage.activeSelf || blocs[0].popupChargementImage.activeSelf);
+        extension.tailleTexteMAX = 30;
+        Hote.Agir("majAffichage");
+        Assert.Equal(30, blocs[0].textAvecImage.resizeTextMaxSize);
 
         var copie = new GameObject("copie") { substitut = true }.AddComponent<AfficheurBlocImageSon>();
         copie.dupliquerAutreAfficheurBloc(blocs[0]);
@@ -202,7 +205,7 @@ public class Jeu
         foreach (var bloc in blocs) { bloc.resizeTexte = true; bloc.textAvecImage.resizeTextForBestFit = bloc.textSansImage.resizeTextForBestFit = true; }
         blocs[1].textSansImage.rectTransform.sizeDelta = new Vector2(400, 200);
         AfficheurBlocImageSon.mettreToutLesTextesAlaMemeTaille();
-        Assert.Equal(22, blocs[1].textSansImage.resizeTextMaxSize);
+        Assert.Equal(30, blocs[1].textSansImage.resizeTextMaxSize);
     }
 
     [Fact]
