@@ -26,10 +26,10 @@ public class Co_AfficheurEtablissement : MonoBehaviour
     public void init(Etablissement inEtablissement, Co_EditionElementCommunication inEditionElementCommunication)
     {
         // An ID of 0 or less is skipped when the banner is saved.
-        this.idEtablissement = inEtablissement.ID;
         this.scriptEditionElementCommuncation = inEditionElementCommunication;
         if(inEtablissement != null)
         {
+            this.idEtablissement = inEtablissement.ID;
             this.nomEtablissement.text = inEtablissement.raisonSocial;
         }
     }

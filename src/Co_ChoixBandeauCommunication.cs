@@ -43,6 +43,7 @@ public class Co_ChoixBandeauCommunication : MonoBehaviour
         {
             FonctionDebug.Log("erreur chargement des communications Pelradex");
         }
+        Destroy(lireEnsembleCommunication);
 
         for (int ii = 0; ii < ElementCommunication.listPreCharge.Count; ii++)
         {

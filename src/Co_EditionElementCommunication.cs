@@ -219,9 +219,8 @@ public class Co_EditionElementCommunication : MonoBehaviour
             return false;
         }
 
-        // Both versions must be filled in, and -1 means no limit. Non-numeric text still makes
-        // int.Parse throw when saving.
-        if(versionLogicielMin.text == "" || versionLogicielMax.text == "")
+        // Both versions must be whole numbers, and -1 means no limit.
+        if(!int.TryParse(versionLogicielMin.text, out _) || !int.TryParse(versionLogicielMax.text, out _))
         {
             dialog.Open("Veuillez choisir les versions logiciels concernées (mettre -1 pour ignorer)", () => { return; });
             return false;
@@ -264,6 +263,7 @@ public class Co_EditionElementCommunication : MonoBehaviour
         }
         else
         {
+            Destroy(ajoutCaseBdd);
             popupChargement.ClosePanel();
             dialog.Open("Echec de l'enregistrement de l'element de communication...", 
                                 () =>
@@ -288,12 +288,12 @@ public class Co_EditionElementCommunication : MonoBehaviour
         ElementCommunication.elementCommEnEdition.nomURL = entreeNomUrl.text;
         ElementCommunication.elementCommEnEdition.idImage = rechercheImage.idDonneeImage;
 
-        // The dates and versions are copied as they are; verificationChamp is expected to have run
-        // first.
+        // The dates are copied as they are; a version that is not a number keeps its last value
+        // (verificationChamp refuses it before a save).
         ElementCommunication.elementCommEnEdition.dateApparation = choixDateApparition.recupDate();
         ElementCommunication.elementCommEnEdition.dateDisparition = choixDateDisparition.recupDate();
-        ElementCommunication.elementCommEnEdition.versionLogicielMinimumInclus = int.Parse(versionLogicielMin.text);
-        ElementCommunication.elementCommEnEdition.versionLogicielMaximumInclus = int.Parse(versionLogicielMax.text);
+        ElementCommunication.elementCommEnEdition.versionLogicielMinimumInclus = int.TryParse(versionLogicielMin.text, out int versionMin) ? versionMin : ElementCommunication.elementCommEnEdition.versionLogicielMinimumInclus;
+        ElementCommunication.elementCommEnEdition.versionLogicielMaximumInclus = int.TryParse(versionLogicielMax.text, out int versionMax) ? versionMax : ElementCommunication.elementCommEnEdition.versionLogicielMaximumInclus;
 
         ElementCommunication.elementCommEnEdition.pourEhpad = choixPourEhpad.isOn;
         ElementCommunication.elementCommEnEdition.pourResidenceService = choixPourResidenceService.isOn;

@@ -60,11 +60,12 @@ public class ElementCommunication
     }
     public bool concerneVersionLogiciel()
     {
-        if (versionLogicielMinimumInclus != -1 && 100 < versionLogicielMinimumInclus)
+        int versionLogicielActuelle = int.Parse(Application.version);
+        if (versionLogicielMinimumInclus != -1 && versionLogicielActuelle < versionLogicielMinimumInclus)
         {
             return false;
         }
-        if (versionLogicielMaximumInclus != -1 && 100 > versionLogicielMaximumInclus)
+        if (versionLogicielMaximumInclus != -1 && versionLogicielActuelle > versionLogicielMaximumInclus)
         {
             return false;
         }

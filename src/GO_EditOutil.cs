@@ -56,6 +56,11 @@ public class GO_EditOutil : MonoBehaviour
     }
     public void clicEnregistrer()
     {
+        if (!int.TryParse(saisiVersion.text, out int version) || !int.TryParse(saisiNiveauUtilisateur.text, out int niveauUtilisateur) || !int.TryParse(saisiNiveauExperience.text, out int niveauExperience))
+        {
+            dialog.Open("Veuillez entrer des nombres pour la version et les niveaux", () => { return; });
+            return;
+        }
         dialog.Open("Enregistrement de l'outil en cours");
 
         InfoOM.outilEnEdition.nom = saisiNom.text;
@@ -63,9 +68,9 @@ public class GO_EditOutil : MonoBehaviour
         InfoOM.outilEnEdition.description = saisiDescription.text;
         InfoOM.outilEnEdition.outilPublic = saisiPublic.isOn;
         InfoOM.outilEnEdition.actif = saisiActif.isOn;
-        InfoOM.outilEnEdition.version = int.Parse(saisiVersion.text);
-        InfoOM.outilEnEdition.niveauUtilisateur = int.Parse(saisiNiveauUtilisateur.text);
-        InfoOM.outilEnEdition.niveauExperience = int.Parse(saisiNiveauExperience.text);
+        InfoOM.outilEnEdition.version = version;
+        InfoOM.outilEnEdition.niveauUtilisateur = niveauUtilisateur;
+        InfoOM.outilEnEdition.niveauExperience = niveauExperience;
 
         StartCoroutine(envoyerNouveauOutil());
     }

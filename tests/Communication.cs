@@ -41,8 +41,12 @@ public class Communication
         Assert.Equal("Veuillez entrer un nom", Hote.Dialogue().message);
         Hote.Agir("dialogue:OK");
         foreach (string saisie in new[] { "entreeNom=Fête", "description=Repas", "choixDateApparition/saisiJour=20",
-                                          "choixDateApparition/saisiMois=12", "choixDateApparition/saisiAnnee=2026", "choixActif=1" })
+                                          "choixDateApparition/saisiMois=12", "choixDateApparition/saisiAnnee=2026", "choixActif=1", "versionLogicielMin=v2" })
             Hote.Agir(saisie);
+        Hote.Agir("clicValiderCreationElementCommunication");
+        Assert.StartsWith("Veuillez choisir les versions", Hote.Dialogue().message);
+        Hote.Agir("dialogue:OK");
+        Hote.Agir("versionLogicielMin=2");
         Hote.Agir("clicValiderCreationElementCommunication");
         Assert.StartsWith("Attention !", Hote.Dialogue().message);
         Hote.Agir("dialogue:Valider");
@@ -52,7 +56,7 @@ public class Communication
         var ligne = Serveur.Lire("element_communication").Single();
         Assert.Equal("Fête", (string)ligne["OBJET_UNITY"]["nom"]);
         Assert.True((bool)ligne["actif"]);
-        Assert.Equal(20, (int)ligne["OBJET_UNITY"]["dateApparation"]["jour"]);
+        Assert.Equal((20, 2), ((int)ligne["OBJET_UNITY"]["dateApparation"]["jour"], (int)ligne["OBJET_UNITY"]["versionLogicielMinimumInclus"]));
     }
 
     [Fact]
@@ -165,12 +169,19 @@ public class Communication
         bandeau.dateApparation = Date(1, 1, 2020);
         Assert.False(bandeau.concerneEtablissementActuel());
 
-        Assert.True(bandeau.concerneVersionLogiciel());
-        bandeau.versionLogicielMinimumInclus = 101;
-        Assert.False(bandeau.concerneVersionLogiciel());
-        bandeau.versionLogicielMinimumInclus = -1;
-        bandeau.versionLogicielMaximumInclus = 99;
-        Assert.False(bandeau.concerneVersionLogiciel());
+        Application.version = "5";
+        try
+        {
+            Assert.True(bandeau.concerneVersionLogiciel());
+            bandeau.versionLogicielMinimumInclus = 6;
+            Assert.False(bandeau.concerneVersionLogiciel());
+            bandeau.versionLogicielMinimumInclus = 5;
+            bandeau.versionLogicielMaximumInclus = 5;
+            Assert.True(bandeau.concerneVersionLogiciel());
+            bandeau.versionLogicielMaximumInclus = 4;
+            Assert.False(bandeau.concerneVersionLogiciel());
+        }
+        finally { Application.version = "100"; }
     }
 
     [Fact]

@@ -141,6 +141,7 @@ public class Etablissements : IDisposable
         // Back in the banner editor: the list shown again (no new search) is the one added.
         ElementCommunication.elementCommEnEdition = new ElementCommunication { nom = "Chorale" };
         Hote.Charger("Co_EditionElementCommunication");
+        Hote.Agir("versionLogicielMax=v2");
         Hote.Agir("clicAjouterParticipants");
         Assert.Contains("afficheNbretablissementFiltre: 2", Hote.Ecran());
         Hote.Agir("clicAjouterListeAlEditionEnCours");

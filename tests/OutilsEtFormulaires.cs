@@ -17,8 +17,13 @@ public class OutilsEtFormulaires
         Hote.Agir("clicCreer");
         string image = Path.Combine(Serveur.Donnees, "logo.png");
         File.WriteAllBytes(image, new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' });
-        foreach (string saisie in new[] { "saisiNom=Memory", "saisiVersion=2", "saisiNiveauUtilisateur=1000", "saisiNiveauExperience=0", "saisiCheminImage=" + image, "saisiActif=1" })
+        foreach (string saisie in new[] { "saisiNom=Memory", "saisiVersion=2", "saisiNiveauUtilisateur=1000", "saisiNiveauExperience=", "saisiCheminImage=" + image, "saisiActif=1" })
             Hote.Agir(saisie);
+        Hote.Agir("clicEnregistrer");
+        Assert.Equal("Veuillez entrer des nombres pour la version et les niveaux", Hote.Dialogue().message);
+        Hote.Agir("dialogue:OK");
+        Assert.Single(Serveur.Lire("outils"));
+        Hote.Agir("saisiNiveauExperience=0");
         Hote.Agir("clicEnregistrer");
 
         Assert.Equal("GO_ChoixOutil", Moteur.SceneActive);

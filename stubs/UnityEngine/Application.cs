@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Application: paths, reachability, and the Quit and OpenURL requests recorded for the host.
+// Stand-in for the Unity engine's Application: paths, version, reachability, and the Quit and OpenURL requests recorded for the host.
 using System;
 using System.IO;
 
@@ -24,6 +24,8 @@ namespace UnityEngine
         }
         /// <summary>The data files shipped with the scripts (StreamingAssets/ beside the program).</summary>
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        /// <summary>The build's version (its player settings); settable by the host.</summary>
+        public static string version = "100";
         /// <summary>Settable by the host; reachable by default.</summary>
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         /// <summary>Set by Quit(): the host ends the run.</summary>
