@@ -165,6 +165,7 @@ public class EditeurCommentaireNote : MonoBehaviour
                                                         -1));//idSession
 
             List<AnimationAutomate> listAnimationnRecu = FonctionGeneral.recupListObjetApartirJson<AnimationAutomate>(lectureAnimCatalogueBDD.recupTableauJson());
+            Destroy(lectureAnimCatalogueBDD);
             localAnimation = AnimationAutomate.recupAnimationDansListeAnimationVsId(inAnimation.idAnimationCultureGeneralAleatoire, listAnimationnRecu);
         }
         else
@@ -257,13 +258,19 @@ public class EditeurCommentaireNote : MonoBehaviour
         try
         {
             // The server answer is expected to be the comment id; if it does not parse, the
-            // previous ID is kept and the flow continues.
+            // save failed: the previous ID is kept and the editor stays open to send again.
             localNoteCommentaire.ID = int.Parse(ajoutModifCommentaireBDD.recupRetourPhp());
             FonctionDebug.Log("Commentaire recu par serveur : " + localNoteCommentaire.ID);
         }
         catch (System.Exception e)
         {
             FonctionDebug.Log(e.ToString());
+            popupChargement.ClosePanel();
+            dialog.Open("Echec de l'enregistrement de votre avis, veuillez reessayer.", () =>
+            {
+                //Ne rien faire
+            });
+            yield break;
         }
         //Modif note moyenne animation si note a changer
         if (localNoteCommentaire.note != inAncienneNote && localNoteCommentaire.actif==true)

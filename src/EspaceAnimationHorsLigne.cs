@@ -6,8 +6,8 @@ using UnityEngine;
 public class EspaceAnimationHorsLigne : MonoBehaviour
 {
     /// <summary>
-    /// Vrai quand le catalogue s'ouvre sur les animations deja telechargees (jouer) plutot que
-    /// sur tout le catalogue (choisir).
+    /// Vrai quand l'espace de jeu s'ouvre sur les animations deja telechargees (jouer) plutot que
+    /// le catalogue (choisir).
     /// </summary>
     public static bool afficherAnimationDejaTelechargee = false;
 }

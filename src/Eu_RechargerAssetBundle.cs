@@ -47,11 +47,10 @@ public class Eu_RechargerAssetBundle : MonoBehaviour
                                                         inIdAnimation.ToString(),
                                                         false,
                                                         ""));//pas d'interet pour le webgl : constant
-        FonctionDebug.Log(lectureAnimationBDD.recupTableauJson()[0]);
-        
         AnimationAutomate rechercheAccesAnimation = null;
         try
         {
+            FonctionDebug.Log(lectureAnimationBDD.recupTableauJson()[0]);
             rechercheAccesAnimation = JsonUtility.FromJson<AnimationAutomate>(lectureAnimationBDD.recupTableauJson()[0]);
         }
         catch (System.Exception)
@@ -127,9 +126,9 @@ public class Eu_RechargerAssetBundle : MonoBehaviour
                 System.IO.File.WriteAllBytes(repertoireExe + "/" + inFileName, localWWW.bytes);
                 enregistrementOK = true;
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
-                dialog.Open("Problème enregistrement : " + localWWW.error, () =>
+                dialog.Open("Problème enregistrement : " + e.Message, () =>
                 {
                    //Ne rien faire
                 });

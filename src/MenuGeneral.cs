@@ -105,7 +105,7 @@ public class MenuGeneral : MonoBehaviour {
 	public void clicJouer(){
 		InfoCA.dansHistorique = false;
 		EspaceAnimationHorsLigne.afficherAnimationDejaTelechargee = true;
-		verifELancerScene ("Ca_Catalogue");
+		verifELancerScene ("Eu_EspaceAnimation");
 	}
 
 	public void clicCreer(){

@@ -51,7 +51,7 @@ public class Joueur : IDisposable
         Hote.Agir("clicJouer");
         Assert.Equal("Voulez-vous sauvegarder votre projet avant de quitter?", Hote.Dialogue().message);
         Hote.Agir("dialogue:Oui");
-        Assert.Equal("Ca_Catalogue", Moteur.SceneActive);
+        Assert.Equal("Eu_EspaceAnimation", Moteur.SceneActive);
         var projet = Serveur.Lire("anim_automate")[1];
         Assert.Equal((14, 1, false), ((int)projet["OBJET_UNITY"]["etatModeration"], (int)projet["OBJET_UNITY"]["idEditeur"], (bool)projet["public"]));
 
@@ -62,7 +62,7 @@ public class Joueur : IDisposable
     }
 
     [Fact]
-    public void HorsLigneSeulLaBoiteAOutilsSOuvre()
+    public void HorsLigneSeulsLaBoiteAOutilsEtLEspaceDeJeuSOuvrent()
     {
         Hote.HorsLigne();
         Hote.Charger("Eu_EspaceAnimation+MenuGeneral");
@@ -72,6 +72,9 @@ public class Joueur : IDisposable
         Hote.Agir("dialogue:Non");
         Hote.Agir("clicIconeUtilisateur");
         Assert.Equal("ABO_AccueilBoiteOutil", Moteur.SceneActive);
+        Hote.Charger("ABO_AccueilBoiteOutil+MenuGeneral");
+        Hote.Agir("clicJouer");
+        Assert.Equal("Eu_EspaceAnimation", Moteur.SceneActive);
     }
 
     [Fact]
@@ -116,6 +119,12 @@ public class Joueur : IDisposable
         Hote.Agir("dialogue:OK");
         Hote.Agir("clicEtoile(4)");
         Hote.Agir("entreeCommentaire=Très vivant");
+        string adresse = InfoGeneral.adresseServer;
+        InfoGeneral.adresseServer = "http://127.0.0.1:1/";
+        try { Hote.Agir("clicEnvoyerCommentaireNote"); }
+        finally { InfoGeneral.adresseServer = adresse; }
+        Assert.Equal("Echec de l'enregistrement de votre avis, veuillez reessayer.", Hote.Dialogue().message);
+        Hote.Agir("dialogue:OK");
         Hote.Agir("clicEnvoyerCommentaireNote");
         Assert.Equal("Merci d'avoir donné votre avis !", Hote.Dialogue().message);
         Assert.Contains("noteAnimation: Note : 4/5 (1 avis)", Hote.Ecran());
@@ -193,6 +202,9 @@ public class Joueur : IDisposable
         Moteur.TournerJusquauRepos();
         Assert.False(rechargeur.enregistrementOK);
         Assert.Equal("Problème de téléchargement : 404 Not Found", dialogue.message);
+        rechargeur.StartCoroutine(rechargeur.rechargerAnimationPuisAssetBundle(9, dialogue, dossier));
+        Moteur.TournerJusquauRepos();
+        Assert.Empty(Moteur.Erreurs);
     }
 
     [Fact]
