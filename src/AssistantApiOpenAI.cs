@@ -515,8 +515,8 @@ public class AssistantApiOpenAI : MonoBehaviour
         string endMarker = "s.";
 
         int startIndex = errorMessage.IndexOf(startMarker);
-        // Takes the first "s." in the message, wherever it appears.
-        int endIndex = errorMessage.IndexOf(endMarker);
+        // Takes the first "s." after the start marker.
+        int endIndex = startIndex != -1 ? errorMessage.IndexOf(endMarker, startIndex + startMarker.Length) : -1;
 
         if (startIndex != -1 && endIndex != -1)
         {
@@ -524,10 +524,14 @@ public class AssistantApiOpenAI : MonoBehaviour
             int extractEndIndex = endIndex;
 
             string waitTimeStr = errorMessage.Substring(extractStartIndex, extractEndIndex - extractStartIndex);
+            // A wait under a second is stated in milliseconds ("20ms.").
+            float unite = waitTimeStr.EndsWith("m") ? 1000f : 1f;
             // Invariant culture keeps "." as the decimal separator on devices with a comma locale.
-            float waitTime = float.Parse(waitTimeStr, CultureInfo.InvariantCulture);
+            // A wait that does not parse gives 0: no retry, and the failed status stays.
+            float waitTime;
+            float.TryParse(waitTimeStr.TrimEnd('m'), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out waitTime);
 
-            return waitTime;
+            return waitTime / unite;
         }
         return 0f;
     }

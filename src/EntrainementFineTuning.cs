@@ -69,8 +69,14 @@ public class EntrainementFineTuning : MonoBehaviour
             yield return null;
             if (texteAenregistrer != "")
             {
-                WriteTextToJsonlFile("C:\\Pelradex\\Test\\finetuning\\indiceQCM.jsonl", texteAenregistrer);
-                FonctionDebug.Log("Enregistrement donnees dans fichier ok");
+                if (WriteTextToJsonlFile("C:\\Pelradex\\Test\\finetuning\\indiceQCM.jsonl", texteAenregistrer))
+                {
+                    FonctionDebug.Log("Enregistrement donnees dans fichier ok");
+                }
+                else
+                {
+                    dialog.Open("Erreur enregistrement des données...", delegate { ;});
+                }
                 yield return null;
             }
             else
@@ -87,7 +93,7 @@ public class EntrainementFineTuning : MonoBehaviour
 
     }
 
-    static void WriteTextToJsonlFile(string filePath, string text)
+    static bool WriteTextToJsonlFile(string filePath, string text)
     {
         try
         {
@@ -96,11 +102,13 @@ public class EntrainementFineTuning : MonoBehaviour
             {
                 writer.WriteLine(text);
             }
+            return true;
         }
         catch (Exception e)
         {
-            // Failures go only to Console, and no dialog is shown.
+            // The caller shows the failure.
             Console.WriteLine("Erreur lors de l'enregistrement du texte : " + e.Message);
+            return false;
         }
     }
 

@@ -215,6 +215,7 @@ public class PCA_AffichageAnimationEnCreation : MonoBehaviour
         {
             LectureBDD lectureModeration = gameObject.AddComponent<LectureBDD>();
             yield return StartCoroutine(lectureModeration.lectureToutesQuestionsBDDpourModeration(dialog));
+            Destroy(lectureModeration);
             toutesLesQuestions = QuestionEnLigne.recupListQuestionsApartirDeListId(listIdQuestionAcharger, null);
         }
         else

@@ -61,8 +61,7 @@ public class PCA_AjoutVideo : MonoBehaviour {
                 if ( currentVideo.listExtrait.Count > 0 ) {
                     if ( currentVideo.listExtrait[0] != null ) {
                         ExtraitVideo currentExtrait = currentVideo.listExtrait[0];
-                        // A new ChargementImage component is added on every call, so repeated
-                        // previews pile up components on this object.
+                        // A ChargementImage component is added for this preview and removed after it.
                         ChargementImage scriptChargementImage = gameObject.AddComponent<ChargementImage>();
                         imageAffichee.color = Color.white;
                         // Only the first clip supplies the thumbnail. A red tint marks a clip that
@@ -73,6 +72,7 @@ public class PCA_AjoutVideo : MonoBehaviour {
                         else {
                             imageAffichee.color = Color.red;
                         }
+                        Destroy(scriptChargementImage);
                     }
                 }
             }

@@ -327,14 +327,18 @@ public class PCA_CorrecteurOrthographique : MonoBehaviour
 
 		erreurCorrectionFaute = false;
 		nbTexteBlocAcorriger = 0;
+		// A new check replaces the errors still pending from an earlier one.
+		listErreurQuestionActuelle.Clear();
+		// Without a usage type, no block has imposed text: every block is checked.
+		TypeUsage localTypeUsage = InfoPCA.typeUsageSelectionne ?? new TypeUsage();
 		
-		StartCoroutine(correctionFauteDansListeDataBlock(localQuestionActuelle.question, InfoPCA.typeUsageSelectionne.blocQuestion, 0));
+		StartCoroutine(correctionFauteDansListeDataBlock(localQuestionActuelle.question, localTypeUsage.blocQuestion, 0));
 
-		StartCoroutine(correctionFauteDansListeDataBlock(localQuestionActuelle.reponses, InfoPCA.typeUsageSelectionne.blocReponse, 1));
+		StartCoroutine(correctionFauteDansListeDataBlock(localQuestionActuelle.reponses, localTypeUsage.blocReponse, 1));
 
-		StartCoroutine(correctionFauteDansListeDataBlock(localQuestionActuelle.indices, InfoPCA.typeUsageSelectionne.blocIndice, 2));
+		StartCoroutine(correctionFauteDansListeDataBlock(localQuestionActuelle.indices, localTypeUsage.blocIndice, 2));
 
-		StartCoroutine(correctionFauteDansListeDataBlock(localQuestionActuelle.astuce, InfoPCA.typeUsageSelectionne.blocAstuce, 3));
+		StartCoroutine(correctionFauteDansListeDataBlock(localQuestionActuelle.astuce, localTypeUsage.blocAstuce, 3));
 
 
 		// Gives the child coroutines time to increment the counter before it is polled; otherwise

@@ -230,6 +230,7 @@ public class CreationAnimation : IDisposable
         Serveur.Repondre("asst_PLACEHOLDER", "{\"texteCorrige\":\"Qui a peint la Joconde au début du seizième siècle dans son atelier de Florence ?\"}");
         EditerQuestion(Question("Qui a pint la Joconde au début du seizième siècle dans son atelier de Florance ?"));
         Hote.Agir("clicLancerCorrecteurOrthographique");
+        Hote.Agir("clicLancerCorrecteurOrthographique"); // again: the same two errors, not four
         Assert.Contains("Erreur texte  dans Question :\n    Remplacer le texte : \"Qui a <color=#ff0000><b>pint </b></color>la Joconde au\" par le texte : \"Qui a <color=#00ff00><b>peint </b></color>la Joconde au\" ?", Hote.Ecran());
         Hote.Agir("clicCorrigeProbleme");
         Assert.Contains("Remplacer le texte : \"son atelier de <color=#ff0000><b>Florance </b></color>?\"", Hote.Ecran());

@@ -28,6 +28,9 @@ public class IA
         Assert.True(AssistantApiOpenAI.saturationTPM);
         Assert.Equal(2.5f, AssistantApiOpenAI.timeToWaitBeforeRestart);
         Assert.True(Time.time >= 3.5f); // two polls of 0.5 s and the 2.5 s wait
+        Serveur.Poster("standin/assistant/asst_correcteur/saturation", "0.5"); // "Please try again in 500ms."
+        Assert.Equal("{\"texteCorrige\":\"Bonjour\"}", Demander("Bonjourr", "asst_correcteur").outMessageReponse);
+        Assert.Equal(0.5f, AssistantApiOpenAI.timeToWaitBeforeRestart);
     }
 
     [Fact]

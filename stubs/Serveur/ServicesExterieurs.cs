@@ -14,8 +14,8 @@ public static partial class ServeurStandIn
 {
     // A model can't be rebuilt: a run answers with the reply set beforehand for its assistant through
     // POST /standin/assistant/{id}/reponse (body: the reply), else it fails; POST /standin/assistant/{id}/saturation
-    // (body: seconds, default 1) queues one rate-limit failure. Both are kept in <dossier>/standin/assistants.json,
-    // the upserted vectors in <dossier>/standin/pinecone.json; threads and runs live in memory.
+    // (body: seconds, default 1) queues one rate-limit failure (a wait under a second is stated in ms, as OpenAI does).
+    // Both are kept in <dossier>/standin/assistants.json, the upserted vectors in <dossier>/standin/pinecone.json; threads and runs live in memory.
     const int DIMENSION_EMBEDDING = 256;
     static readonly Dictionary<string, JsonObject> runs = new Dictionary<string, JsonObject>();
     static readonly Dictionary<string, JsonArray> threads = new Dictionary<string, JsonArray>();
@@ -77,7 +77,7 @@ public static partial class ServeurStandIn
             saturations.RemoveAt(0);
             EcrireFichier(dossier, "assistants", assistants);
             run["last_error"] = new JsonObject { ["code"] = "rate_limit_exceeded", ["message"] = "Rate limit reached for gpt-4o on tokens per min (TPM): Limit 30000, Used 30000, Requested 900. Please try again in "
-                + attente.ToString(CultureInfo.InvariantCulture) + "s. Visit https://platform.openai.com/account/rate-limits to learn more." };
+                + (attente < 1 ? (attente * 1000).ToString(CultureInfo.InvariantCulture) + "ms" : attente.ToString(CultureInfo.InvariantCulture) + "s") + ". Visit https://platform.openai.com/account/rate-limits to learn more." };
         }
         else if (assistant?["reponse"] != null)
         {
