@@ -77,7 +77,7 @@ public class ECGS_EditeurCGS : MonoBehaviour
     private void recuperationModification()
     {
         cgsEnCoursEdition.nom = affichNom.text;
-        // int.Parse throws on an empty or non-numeric version field, before anything is saved.
+        // The version field is checked as a number before this is called.
         cgsEnCoursEdition.version = int.Parse(affichVersion.text);
         cgsEnCoursEdition.lienPDF = affichLienPDF.text;
         cgsEnCoursEdition.actif = checkActif.isOn;
@@ -95,6 +95,11 @@ public class ECGS_EditeurCGS : MonoBehaviour
 
     public void clicEnregistrerModification()
     {
+        if (!int.TryParse(affichVersion.text, out _))
+        {
+            dialog.Open("La version doit être un nombre.", delegate { ; });
+            return;
+        }
         recuperationModification();
         StartCoroutine(enregistrementCGS());
     }
@@ -114,6 +119,7 @@ public class ECGS_EditeurCGS : MonoBehaviour
         else
         {
             popupChargement.ClosePanel();
+            Destroy(ajoutCaseBdd);
             dialog.Open("Echec de l'enregistrement du défi...", delegate { StartCoroutine(enregistrementCGS()); }, "Réessayer",delegate { ; }, "Abandonner");
         }
     }

@@ -183,13 +183,20 @@ public class Mc_SignerCGS : MonoBehaviour
 			Utilisateur.utilisateurActuel.propoComPelradex = tgAccepteOffrePelradex.isOn;
 			Utilisateur.utilisateurActuel.propoComPartenaire = false;	// temporaire ? car on ne peux pas dire non 
 
-			// The update result is not checked, so the ticket and the scene change always follow.
+			// The ticket and the scene change follow only when the server saved the signature.
 			yield return modifUtilisateurBDD.envoyerModifUtilisateurBDD(Utilisateur.utilisateurActuel, "utilisateur");
+			if (modifUtilisateurBDD.retourServer != "modification réussie")
+			{
+				popupChargement.ClosePanel();
+				dialog.Open("Problème d'enregistrement de la signature. Veuillez réessayer.", delegate { ; });
+				yield break;
+			}
 			yield return StartCoroutine(genererTicketSignatureCGS());
 			SceneControllerLauncher.loadByName ("ABO_AccueilBoiteOutil");
 		} 
 		else
 		{
+			popupChargement.ClosePanel();
 			dialog.Open("Problème de récupération des CGS. Veuillez redémarrer Pelradex.", delegate { ; });
 		}
 		
@@ -322,8 +329,9 @@ public class Mc_SignerCGS : MonoBehaviour
 
 	IEnumerator modifEtablissementEtAfficheMDP()
 	{
-		// The new ID is added before sending the establishment.
-		InfoOM.etablissementEnModeration.listIdUtilisateur.Add(Utilisateur.utilisateurActuel.ID);
+		// The new ID is added before sending the establishment, once only across retries.
+		if (!InfoOM.etablissementEnModeration.listIdUtilisateur.Contains(Utilisateur.utilisateurActuel.ID))
+			InfoOM.etablissementEnModeration.listIdUtilisateur.Add(Utilisateur.utilisateurActuel.ID);
 		yield return StartCoroutine(ajoutModifEtablissementBDD.envoyerAjoutModifEtablissementBDD(InfoOM.etablissementEnModeration, "etablissement"));
 		if(InfoMC.retourServer == "modifie")
 		{

@@ -656,8 +656,7 @@ public class OM_ChoixEtablissement : MonoBehaviour
         }
 
         // These helpers return true when the establishment does not match, so each one that
-        // returns true rejects it. The number inputs use int.Parse or long.Parse, so non-numeric
-        // text throws.
+        // returns true rejects it. Non-numeric text in a number input matches no establishment.
         if (filtreDifferenceNombre(entreeCodeDepartement, inEtablissement.numeroDepartement)) return false;
         if (filtreDifferenceNombre(entreeCodePostal, inEtablissement.codePostal)) return false;
         if (filtreDifferenceText(entreeVille, inEtablissement.ville)) return false;
@@ -709,13 +708,13 @@ public class OM_ChoixEtablissement : MonoBehaviour
     /// </summary>
     private bool filtreDifferenceNombre(InputField inText, int inNumero)
     {
-        if (inText.text != "" && int.Parse(inText.text) != inNumero) return true;
+        if (inText.text != "" && (!int.TryParse(inText.text, out int nombre) || nombre != inNumero)) return true;
         return false;
     }
 
     private bool filtreDifferenceNombre(InputField inText, long inNumero)
     {
-        if (inText.text != "" && long.Parse(inText.text) != inNumero) return true;
+        if (inText.text != "" && (!long.TryParse(inText.text, out long nombre) || nombre != inNumero)) return true;
         return false;
     }
 
@@ -725,25 +724,26 @@ public class OM_ChoixEtablissement : MonoBehaviour
     /// </summary>
     private bool filtreMin(InputField inText, int inNumero)
     {
-        if (inText.text != "" && int.Parse(inText.text) > inNumero) return true;
+        if (inText.text != "" && (!int.TryParse(inText.text, out int nombre) || nombre > inNumero)) return true;
         return false;
     }
 
     private bool filtreMax(InputField inText, int inNumero)
     {
-        if (inText.text != "" && int.Parse(inText.text) < inNumero) return true;
+        if (inText.text != "" && (!int.TryParse(inText.text, out int nombre) || nombre < inNumero)) return true;
         return false;
     }
     /// <summary>
     /// Dates are compared as integers after the slashes are removed, in the order the digits
-    /// appear. For example, "2021/03/12" becomes 20210312. The establishment date must parse too,
-    /// so an empty date throws when this filter is set.
+    /// appear. For example, "2021/03/12" becomes 20210312. An establishment with an empty date is
+    /// rejected when this filter is set.
     /// </summary>
     private bool filtreDateMin(InputField inText, string inDate)
     {
         if (inText.text != "")
         {
-            int myDate = int.Parse(inText.text.Replace("/", ""));
+            // A typed date that is not a number, or an establishment without this date, does not match.
+            if (!int.TryParse(inText.text.Replace("/", ""), out int myDate) || inDate == "") return true;
             int inDateNombre = int.Parse(inDate.Replace("/", ""));
             if (myDate > inDateNombre) return true;
         }
@@ -754,7 +754,8 @@ public class OM_ChoixEtablissement : MonoBehaviour
     {
         if (inText.text != "")
         {
-            int myDate = int.Parse(inText.text.Replace("/", ""));
+            // A typed date that is not a number, or an establishment without this date, does not match.
+            if (!int.TryParse(inText.text.Replace("/", ""), out int myDate) || inDate == "") return true;
             int inDateNombre = int.Parse(inDate.Replace("/", ""));
            
             if (myDate < inDateNombre) return true;

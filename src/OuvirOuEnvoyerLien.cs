@@ -50,12 +50,13 @@ public class OuvirOuEnvoyerLien : MonoBehaviour {
 
 		dialog.Open ("Envoi de l'email en cours...");
 		yield return 0;
-		// The mail component is added to this GameObject, one more on each send.
+		// The mail component is added to this GameObject for this send, then removed.
 		envoyerEmailBDD scriptEnvoiMail = gameObject.AddComponent<envoyerEmailBDD> ();
 
 		yield return 0;
 		// ENVOI EMAIL
 		yield return StartCoroutine (scriptEnvoiMail.envoyerEmailDemandeDocument (inEmailClient, inEmailPelradex, inSujet, inMessage));
+		Destroy (scriptEnvoiMail);
 
 		// message d'envoi
 		dialog.Open ("L'email a été envoyé sur "+inEmailClient+"\nCe mail peut mettre quelques minutes à arriver (il peut aussi être bloqué par le parefeu de votre résidence).", delegate {});

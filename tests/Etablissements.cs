@@ -97,6 +97,10 @@ public class Etablissements : IDisposable
         Assert.Contains("afficheNbretablissementFiltre: 1", Hote.Ecran());
         Rechercher("filtreSujetTicket=devis", "filtreDateMinTicket/saisiJour=1", "filtreDateMinTicket/saisiMois=1", "filtreDateMinTicket/saisiAnnee=2026");
         Assert.Contains("afficheNbretablissementFiltre: 0", Hote.Ecran());
+        // A date filter rejects the establishments without that date.
+        Rechercher("entreeDateEngagementMin=2024/02/10");
+        ecran = Hote.Ecran();
+        Assert.True(ecran.Contains("afficheNbretablissementFiltre: 1\n") && ecran.Contains("afficheurNom: Résidence Étoile"));
         Rechercher("choixNiveauUtilisateur=3");
         Assert.Contains("afficheurNom: Résidence Étoile", Hote.Ecran());
         Rechercher("entreeNomGroupement=soleil", "choixTypeAbonnement=1");
@@ -129,10 +133,12 @@ public class Etablissements : IDisposable
 
         // Defining group 2's members: they come first in their own panel, Résidence Étoile too though outside the department, then the others found.
         Hote.ModererGroupement(2);
+        // The list found before is shown again at once, and so is a new search's.
         Hote.Charger("OM_ChoixEtablissement");
-        Rechercher("entreeCodeDepartement=69");
         var choix = UnityEngine.Object.FindObjectOfType<OM_ChoixEtablissement>();
         string Noms(GameObject support) => string.Join(",", support.GetComponentsInChildren<OM_AfficheurEtablissement>().Select(a => a.afficheurNom.text));
+        Assert.Equal(("Le Parc,Résidence Étoile", "Les Tilleuls"), (Noms(choix.supportEtablissementGroupement), Noms(choix.supportEtablissementRecherche)));
+        Rechercher("entreeCodeDepartement=69");
         Assert.Equal(("Le Parc,Résidence Étoile", "Les Tilleuls"), (Noms(choix.supportEtablissementGroupement), Noms(choix.supportEtablissementRecherche)));
         Hote.Agir("clicRetour");
         Assert.Equal("OM_ModerationGroupement", Moteur.SceneActive);
