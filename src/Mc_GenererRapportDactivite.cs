@@ -298,8 +298,8 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
                 stringTab[9] = FonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].nomDepartement);
                 stringTab[10] = listEtablissementPourRapport[i].numSiret.ToString();
                 stringTab[11] = FonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].raisonSocial);
-                // Commas are removed because the comma is the field delimiter and values are not
-                // quoted.
+                // Commas are removed from the address (other cells holding the delimiter are quoted
+                // when the file is written).
                 stringTab[12] = FonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].adresse.Replace(",", ""));
                 stringTab[13] = listEtablissementPourRapport[i].codePostal.ToString();
                 stringTab[14] = FonctionGeneral.majusculeSansAccents(listEtablissementPourRapport[i].ville);
@@ -363,7 +363,8 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
 
         for (int i = 0; i < length; i++)
         {
-            sb.AppendLine(string.Join(delimiter, output[i]));
+            // A cell holding the delimiter (a name, a city) is quoted, so that it stays one column.
+            sb.AppendLine(string.Join(delimiter, Array.ConvertAll(output[i], cellule => cellule != null && cellule.Contains(delimiter) ? "\"" + cellule.Replace("\"", "\"\"") + "\"" : cellule)));
         }
 
 
@@ -663,7 +664,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
         for (int i = 0; i < listEtablissementPourRapport.Count; i++)
         {
             // filtre secteur
-            if (siSecteurFiltre != "" && listEtablissementPourRapport[i].secteur != siSecteurFiltre)
+            if (ddChoixSecteur.value > 0 && listEtablissementPourRapport[i].secteur != siSecteurFiltre)
             {
                 continue;
             }
@@ -1005,9 +1006,8 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
         siSecteurDropDown.Add("Tous");
         for (int i = 0; i < listSecteurDansRapport.Count; i++)
         {
-            // An empty sector is shown as "-". calculDesFiltresEtablissement turns "-" back into
-            // no filter, and the sector totals match "-" against establishments with an empty
-            // sector.
+            // An empty sector is shown as "-". calculDesFiltresEtablissement keeps, for it, the
+            // establishments with an empty sector, and the sector totals match them too.
             if (listSecteurDansRapport[i] == "")
             {
                 siSecteurDropDown.Add("-");
@@ -1734,6 +1734,10 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
             {
                 localStatTotalAfficheMax = tempFloat;
             }
+        }
+        if (localStatTotalAfficheMax == 0)
+        {
+            localStatTotalAfficheMax = 1; // no usage in the period: empty gauges
         }
         popupChargement.Open();
         yield return null;

@@ -92,13 +92,17 @@ public class Mc_classementEtablissementRapport : MonoBehaviour
 
     /// <summary>
     /// Insertion sort into a new list. Each row goes in front of the first row it beats, so numeric
-    /// columns come out largest first. With an empty list, element 0 throws.
+    /// columns come out largest first. With no row shown there is nothing to sort.
     /// </summary>
     void reorganiserDansBonneOrdre()
     {
 
         int i;
         List<Mc_afficheurEtablissementRapport> listAfficheurTrie = new List<Mc_afficheurEtablissementRapport>();
+        if (listAfficheurEtablissement.Count == 0)
+        {
+            return;
+        }
 
         listAfficheurTrie.Add(listAfficheurEtablissement[0]);
 

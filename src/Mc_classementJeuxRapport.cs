@@ -96,14 +96,18 @@ public class Mc_classementJeuxRapport : MonoBehaviour
     }
 
     /// <summary>
-    /// Insertion sort with numeric columns largest first and stable on ties. An empty list throws
-    /// at element 0.
+    /// Insertion sort with numeric columns largest first and stable on ties. With no row shown
+    /// there is nothing to sort.
     /// </summary>
     void reorganiserDansBonneOrdre()
     {
 
         int i;
         List<Mc_afficheurJeuRapport> listAfficheurTrie = new List<Mc_afficheurJeuRapport>();
+        if (listAfficheurJeux.Count == 0)
+        {
+            return;
+        }
 
         listAfficheurTrie.Add(listAfficheurJeux[0]);
 

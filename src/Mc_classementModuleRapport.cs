@@ -98,7 +98,7 @@ public class Mc_classementModuleRapport : MonoBehaviour
     /// <summary>
     /// Insertion sort: each row moves past every sorted row whose value is smaller, so the result
     /// is ascending. With equal numbers the later row goes first, e.g. hours 5, 3, 5 give 3, 5
-    /// (second), 5 (first). Needs at least one active row, since index 0 is read directly.
+    /// (second), 5 (first). With no active row there is nothing to sort.
     /// </summary>
     void reorganiserDansBonneOrdre()
     {
@@ -106,6 +106,10 @@ public class Mc_classementModuleRapport : MonoBehaviour
 
         //On met la liste de contenu dans les bonnes dates...
         List<Mc_afficheurModuleRapport> listAfficheurTrie = new List<Mc_afficheurModuleRapport>();
+        if (listAfficheurModule.Count == 0)
+        {
+            return;
+        }
         //On ajoute le premier qui ne compte pas bien entendu puisqu'il est le premier...
 
         listAfficheurTrie.Add(listAfficheurModule[0]);

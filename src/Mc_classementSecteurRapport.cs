@@ -95,8 +95,7 @@ public class Mc_classementSecteurRapport : MonoBehaviour
     /// Ascending insertion sort on the chosen filter. The week and weekend columns compare the
     /// stats from tripleStat and tripleStatWE separately. For numbers a new row is placed before
     /// the first row whose value is greater than or equal to its own, so with equal values the
-    /// later row ends up first. At least one active row is required, because index 0 is read
-    /// without a check.
+    /// later row ends up first. With no active row there is nothing to sort.
     /// </summary>
     void reorganiserDansBonneOrdre()
     {
@@ -104,6 +103,10 @@ public class Mc_classementSecteurRapport : MonoBehaviour
 
         //On met la liste de contenu dans les bonnes dates...
         List<Mc_afficheurSecteurRapport> listAfficheurTrie = new List<Mc_afficheurSecteurRapport>();
+        if (listAfficheurSecteur.Count == 0)
+        {
+            return;
+        }
 
         //On ajoute le premier qui ne compte pas bien entendu puisqu'il est le premier...
         listAfficheurTrie.Add(listAfficheurSecteur[0]);

@@ -65,8 +65,8 @@ public class Mc_classementUtilisationHistoriqueRapport : MonoBehaviour
 
     /// <summary>
     /// Ascending insertion sort. Start and end times are compared as text ("hh:mm") through the
-    /// same alphabetical test as the name, the duration in minutes. Needs at least one active row,
-    /// because index 0 is read without a check.
+    /// same alphabetical test as the name, the duration in minutes. With no active row there is
+    /// nothing to sort.
     /// </summary>
     void reorganiserDansBonneOrdre()
     {
@@ -74,6 +74,10 @@ public class Mc_classementUtilisationHistoriqueRapport : MonoBehaviour
 
         //On met la liste de contenu dans les bonnes dates...
         List<Mc_afficheurUtilisationHistorique> listAfficheurTrie = new List<Mc_afficheurUtilisationHistorique>();
+        if (listAfficheurUtilisation.Count == 0)
+        {
+            return;
+        }
         //On ajoute le premier qui ne compte pas bien entendu puisqu'il est le premier...
 
         listAfficheurTrie.Add(listAfficheurUtilisation[0]);

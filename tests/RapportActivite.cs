@@ -98,7 +98,7 @@ public class RapportActivite : IDisposable
         Assert.Contains("date: 1 / 25\n  nbUtilisation: 3\n  nbUtilisationWE: 2\n  date: 2 / 25\n  nbUtilisation: 1", ecran);
         Assert.Contains("nomDuModule: Quiz\n  nombreHeureUtilisation: 4.4\n  nombreUtilisation: 4\n  tauxParticipation: 4\n  affichageNote: 4.00", ecran);
         Assert.Contains("nomDuModule: Culture G\n  nombreHeureUtilisation: 0.4\n  nombreUtilisation: 1\n  tauxParticipation: -", ecran);
-        Assert.Contains("nomDuModule: Total\n  nombreHeureUtilisation: 4.8\n  nombreUtilisation: 5", ecran);
+        Assert.Contains("nomDuModule: Total\n  nombreHeureUtilisation: 4.8\n  nombreUtilisation: 5\n  tauxParticipation: 5\n  affichageNote: 4.00", ecran); // the note of the period, not that of December
         Assert.Contains("nomDuJeu: Quiz des fleurs(01/2025)\n  nomDuModule: Quiz\n  nombreHeureUtilisation: 1.8\n  nombreUtilisation: 2\n  pctEtablissementUtilisateur: 66.67%\n  notation: 4.00", ecran);
         Assert.Contains("nomDuModule: Nature (1)\n  nombreHeureUtilisation: 2.6\n  nombreUtilisation: 2", ecran);
         // by establishment and by sector
@@ -152,6 +152,20 @@ public class RapportActivite : IDisposable
             Assert.Equal("Sud,1.6,0.5,2,1,50.00%,50.00%", lignes[2]);
         }
         finally { Environment.SetEnvironmentVariable("FILEBROWSER_CHEMIN", null); }
+    }
+
+    [Fact]
+    public void LeSecteurVideNeGardeQueSesEtablissements()
+    {
+        Donnees();
+        var etablissements = Serveur.Lire("etablissement");
+        etablissements[2]["OBJET_UNITY"]["secteur"] = ""; // Les Oliviers: no sector, "-" in the list (Tous, Nord, Sud, -)
+        File.WriteAllText(Path.Combine(Serveur.Donnees, "etablissement.json"), etablissements.ToString());
+        Rapport(false);
+        foreach (string action in new[] { "clicFiltreVoirToutLesFiltres", "ddChoixSecteur=3", "clicValiderChoixFiltre" })
+            Hote.Agir(action);
+        Assert.Contains("Nombre d'établissements : 1", Ecran());
+        Assert.Contains("Text: Nombre d'heures d'utilisation : 0.0", Ecran());
     }
 
     [Fact]
