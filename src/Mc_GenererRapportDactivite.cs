@@ -503,6 +503,12 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
 
     public void clicValiderChoixFiltre()
     {
+        // Same dates as the report's menu accepts: an end before the start would count no month.
+        if (!DateFiltre.verifDateChoisi(choixDateDebutFiltre.recupDate()) || !DateFiltre.verifDateChoisi(choixDateFinFiltre.recupDate()) || DateFiltre.date1StrictementPlusAncienne(choixDateFinFiltre.recupDate(), choixDateDebutFiltre.recupDate()))
+        {
+            dialog.Open("Veuillez choisir une date de début et une date de fin valides", delegate () { }, "OK");
+            return;
+        }
         ensembleFiltre.SetActive(false);
         dateDebutStat = choixDateDebutFiltre.recupDate();
         dateFinStat = choixDateFinFiltre.recupDate();

@@ -120,7 +120,11 @@ public class RapportActivite : IDisposable
         Assert.Contains("legendeGraphique: Nombre d'utilisations", ecran);
         Assert.Contains("date: 1 / 25\n  nbUtilisation: 2\n  nbUtilisationWE: 1\n  date: 2 / 25\n  nbUtilisation: 1\n  nbUtilisationWE: 1\n  date: 3 / 25\n  nbUtilisation: 2", ecran);
 
-        foreach (string action in new[] { "clicFiltreVoirToutLesFiltres", "ddChoixSecteur=2", "choixDateDebutFiltre/saisiMois=2", "clicValiderChoixFiltre" })
+        foreach (string action in new[] { "clicFiltreVoirToutLesFiltres", "choixDateFinFiltre/saisiAnnee=2024", "clicValiderChoixFiltre" })
+            Hote.Agir(action);
+        Assert.Equal("Veuillez choisir une date de début et une date de fin valides", Hote.Dialogue().message); // an end before the start
+        Hote.Agir("dialogue:OK");
+        foreach (string action in new[] { "choixDateFinFiltre/saisiAnnee=2025", "ddChoixSecteur=2", "choixDateDebutFiltre/saisiMois=2", "clicValiderChoixFiltre" })
             Hote.Agir(action);
         ecran = Ecran();
         Assert.Contains("entre le 01/02/2025 et 31/03/2025", ecran);
