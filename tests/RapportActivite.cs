@@ -98,7 +98,7 @@ public class RapportActivite : IDisposable
         Assert.Contains("date: 1 / 25\n  nbUtilisation: 3\n  nbUtilisationWE: 2\n  date: 2 / 25\n  nbUtilisation: 1", ecran);
         Assert.Contains("nomDuModule: Quiz\n  nombreHeureUtilisation: 4.4\n  nombreUtilisation: 4\n  tauxParticipation: 4\n  affichageNote: 4.00", ecran);
         Assert.Contains("nomDuModule: Culture G\n  nombreHeureUtilisation: 0.4\n  nombreUtilisation: 1\n  tauxParticipation: -", ecran);
-        Assert.Contains("nomDuModule: Total\n  nombreHeureUtilisation: 4.8\n  nombreUtilisation: 5", ecran);
+        Assert.Contains("nomDuModule: Total\n  nombreHeureUtilisation: 4.8\n  nombreUtilisation: 5\n  tauxParticipation: 5\n  affichageNote: 4.00", ecran); // the note of the period, not that of December
         Assert.Contains("nomDuJeu: Quiz des fleurs(01/2025)\n  nomDuModule: Quiz\n  nombreHeureUtilisation: 1.8\n  nombreUtilisation: 2\n  pctEtablissementUtilisateur: 66.67%\n  notation: 4.00", ecran);
         Assert.Contains("nomDuModule: Nature (1)\n  nombreHeureUtilisation: 2.6\n  nombreUtilisation: 2", ecran);
         // by establishment and by sector
@@ -120,7 +120,11 @@ public class RapportActivite : IDisposable
         Assert.Contains("legendeGraphique: Nombre d'utilisations", ecran);
         Assert.Contains("date: 1 / 25\n  nbUtilisation: 2\n  nbUtilisationWE: 1\n  date: 2 / 25\n  nbUtilisation: 1\n  nbUtilisationWE: 1\n  date: 3 / 25\n  nbUtilisation: 2", ecran);
 
-        foreach (string action in new[] { "clicFiltreVoirToutLesFiltres", "ddChoixSecteur=2", "choixDateDebutFiltre/saisiMois=2", "clicValiderChoixFiltre" })
+        foreach (string action in new[] { "clicFiltreVoirToutLesFiltres", "choixDateFinFiltre/saisiAnnee=2024", "clicValiderChoixFiltre" })
+            Hote.Agir(action);
+        Assert.Equal("Veuillez choisir une date de début et une date de fin valides", Hote.Dialogue().message); // an end before the start
+        Hote.Agir("dialogue:OK");
+        foreach (string action in new[] { "choixDateFinFiltre/saisiAnnee=2025", "ddChoixSecteur=2", "choixDateDebutFiltre/saisiMois=2", "clicValiderChoixFiltre" })
             Hote.Agir(action);
         ecran = Ecran();
         Assert.Contains("entre le 01/02/2025 et 31/03/2025", ecran);
@@ -152,6 +156,20 @@ public class RapportActivite : IDisposable
             Assert.Equal("Sud,1.6,0.5,2,1,50.00%,50.00%", lignes[2]);
         }
         finally { Environment.SetEnvironmentVariable("FILEBROWSER_CHEMIN", null); }
+    }
+
+    [Fact]
+    public void LeSecteurVideNeGardeQueSesEtablissements()
+    {
+        Donnees();
+        var etablissements = Serveur.Lire("etablissement");
+        etablissements[2]["OBJET_UNITY"]["secteur"] = ""; // Les Oliviers: no sector, "-" in the list (Tous, Nord, Sud, -)
+        File.WriteAllText(Path.Combine(Serveur.Donnees, "etablissement.json"), etablissements.ToString());
+        Rapport(false);
+        foreach (string action in new[] { "clicFiltreVoirToutLesFiltres", "ddChoixSecteur=3", "clicValiderChoixFiltre" })
+            Hote.Agir(action);
+        Assert.Contains("Nombre d'établissements : 1", Ecran());
+        Assert.Contains("Text: Nombre d'heures d'utilisation : 0.0", Ecran());
     }
 
     [Fact]
