@@ -121,10 +121,7 @@ public class Communication
         Serveur.Table("element_communication");
         ElementCommunication.elementCommEnEdition = Bandeau("Chorale", false);
         Hote.Charger("Co_EditionElementCommunication");
-        string adresse = InfoGeneral.adresseServer;
-        InfoGeneral.adresseServer = "http://127.0.0.1:1/";
-        try { Hote.Agir("clicValiderCreationElementCommunication"); }
-        finally { InfoGeneral.adresseServer = adresse; }
+        Serveur.Injoignable(() => Hote.Agir("clicValiderCreationElementCommunication"));
         Assert.Equal("Echec de l'enregistrement de l'element de communication...", Hote.Dialogue().message);
         Hote.Agir("dialogue:Réessayer");
         Assert.Equal("Co_ChoixBandeauCommunication", Moteur.SceneActive);

@@ -53,6 +53,15 @@ public sealed class Serveur
         return File.Exists(chemin) ? JArray.Parse(File.ReadAllText(chemin)) : new JArray();
     }
 
+    /// <summary>Runs an action while the server can't be reached (a connection refused), then points back at the stand-in.</summary>
+    public static void Injoignable(Action action)
+    {
+        string adresse = InfoGeneral.adresseServer;
+        InfoGeneral.adresseServer = "http://127.0.0.1:1/";
+        try { action(); }
+        finally { InfoGeneral.adresseServer = adresse; }
+    }
+
     static readonly HttpClient client = new HttpClient();
 
     /// <summary>A JSON post to the server stand-in (its OpenAI, Pinecone and own paths); the reply text.</summary>

@@ -119,10 +119,7 @@ public class Joueur : IDisposable
         Hote.Agir("dialogue:OK");
         Hote.Agir("clicEtoile(4)");
         Hote.Agir("entreeCommentaire=Très vivant");
-        string adresse = InfoGeneral.adresseServer;
-        InfoGeneral.adresseServer = "http://127.0.0.1:1/";
-        try { Hote.Agir("clicEnvoyerCommentaireNote"); }
-        finally { InfoGeneral.adresseServer = adresse; }
+        Serveur.Injoignable(() => Hote.Agir("clicEnvoyerCommentaireNote"));
         Assert.Equal("Echec de l'enregistrement de votre avis, veuillez reessayer.", Hote.Dialogue().message);
         Hote.Agir("dialogue:OK");
         Hote.Agir("clicEnvoyerCommentaireNote");

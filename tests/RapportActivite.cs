@@ -302,10 +302,7 @@ public class RapportActivite : IDisposable
         LectureToutesUtilisations.updateUtilisationAnimationAvecAnimationCultureG(liste);
         Assert.Equal(new[] { -24, -21, 3 }, LectureToutesUtilisations.listToutesUtilisations.Select(u => u.idAnimation));
 
-        string adresse = InfoGeneral.adresseServer;
-        InfoGeneral.adresseServer = "http://127.0.0.1:1/";
-        try { lecture.StartCoroutine(lecture.recupListObjetJSONDansGrosseTableBDD("anim_culture_generale", liste, 2, "CG", null)); Moteur.TournerJusquauRepos(); }
-        finally { InfoGeneral.adresseServer = adresse; }
+        Serveur.Injoignable(() => { lecture.StartCoroutine(lecture.recupListObjetJSONDansGrosseTableBDD("anim_culture_generale", liste, 2, "CG", null)); Moteur.TournerJusquauRepos(); });
         Assert.Empty(liste);
     }
 
