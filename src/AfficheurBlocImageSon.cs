@@ -575,7 +575,8 @@ public class AfficheurBlocImageSon : MonoBehaviour {
 
         
 
-        StartCoroutine(tempChargementImage.chargementImageQuestion(dataBlocAfficher, image, false));
+        // Run on the loader, so stopping or destroying it stops a late load too.
+        tempChargementImage.StartCoroutine(tempChargementImage.chargementImageQuestion(dataBlocAfficher, image, false));
 
         float tempsDebutChargementImage = Time.time;
 

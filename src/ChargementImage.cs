@@ -35,6 +35,10 @@ public class ChargementImage : MonoBehaviour {
 
     }
 
+    void OnDestroy () {
+        www?.Dispose();
+    }
+
     /// <summary>
     /// A linked video takes priority: when its first extract exists, its image is shown instead of
     /// the question image and is never cached.
@@ -356,6 +360,8 @@ public class ChargementImage : MonoBehaviour {
     }
 
     private IEnumerator chargementTableauByteAvecCheminServeur(string inCheminServeur) {
+        // The previous request is released when a new one replaces it, the last one at destroy.
+        www?.Dispose();
         www = new UnityWebRequest(inCheminServeur);
         DownloadHandlerBuffer downloadHandler = new DownloadHandlerBuffer();
         www.downloadHandler = downloadHandler;

@@ -264,10 +264,13 @@ public class Mc_SignerCGS : MonoBehaviour
 		ticketInscription.dateDerniereEmission.mettreAaujourdhui();
 		ticketInscription.dateEcheance.mettreAaujourdhui(1);  //échéance dans un jour
 
-		// The ticket is written before the account exists, so its note and idUtilisateur still
-		// carry ID -1.
-		yield return StartCoroutine(ajouterTicketInscription.ecrireDansBDD("tickets", ticketInscription, 0));
 		yield return StartCoroutine(InscriptionDansBdd());
+		// The ticket is written only once the account exists, under its new ID.
+		if (Utilisateur.utilisateurActuel.ID != -1)
+		{
+			noteTicket.idEmmetteur = ticketInscription.idUtilisateur = Utilisateur.utilisateurActuel.ID;
+			yield return StartCoroutine(ajouterTicketInscription.ecrireDansBDD("tickets", ticketInscription, 0));
+		}
 		popupChargement.ClosePanel();
 	}
 
@@ -322,8 +325,8 @@ public class Mc_SignerCGS : MonoBehaviour
 		}
 		else
 		{
-			// The retry reruns only account creation, not the ticket.
-			dialog.Open("Nous avons rencontré un problème lors du traitement de votre demande.", delegate { StartCoroutine(InscriptionDansBdd()); }, "Réessayer",delegate { ; }, "Annuler");
+			// The retry reruns the whole sign-up, so the ticket follows the account.
+			dialog.Open("Nous avons rencontré un problème lors du traitement de votre demande.", delegate { StartCoroutine(gererInscription()); }, "Réessayer",delegate { ; }, "Annuler");
 		}
 	}
 

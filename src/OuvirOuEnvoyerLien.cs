@@ -58,7 +58,11 @@ public class OuvirOuEnvoyerLien : MonoBehaviour {
 		yield return StartCoroutine (scriptEnvoiMail.envoyerEmailDemandeDocument (inEmailClient, inEmailPelradex, inSujet, inMessage));
 		Destroy (scriptEnvoiMail);
 
-		// message d'envoi
+		// message d'envoi, ou d'échec
+		if (!scriptEnvoiMail.envoiOK) {
+			dialog.Open ("L'email n'a pas pu être envoyé sur "+inEmailClient+".", delegate {});
+			yield break;
+		}
 		dialog.Open ("L'email a été envoyé sur "+inEmailClient+"\nCe mail peut mettre quelques minutes à arriver (il peut aussi être bloqué par le parefeu de votre résidence).", delegate {});
 
 	}

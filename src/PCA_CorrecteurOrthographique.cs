@@ -357,6 +357,12 @@ public class PCA_CorrecteurOrthographique : MonoBehaviour
 
 		popupChargement.ClosePanel();
 
+		// A text whose correction could not be read is reported before the question shows.
+		if (erreurCorrectionFaute)
+		{
+			dialog.Open("Certains textes n'ont pas pu être vérifiés.", delegate { SceneControllerLauncher.loadByName("PCA_CreationQuestion"); });
+			yield break;
+		}
 		SceneControllerLauncher.loadByName("PCA_CreationQuestion");
 	}
 

@@ -7,6 +7,8 @@ using UnityEngine;
 /// </summary>
 public class envoyerEmailBDD : MonoBehaviour {
     public static string emailClient = "";
+    // False when the last send failed (network or server error).
+    public bool envoiOK;
 
     const string scriptEnvoyerEmailDemandeDocument = "ModuleDeConnexion/scriptPhp/nouveauDemandeDocumentParMailBDD.php";
     const string scriptEnvoyerEmailReponseCommentairePelradex = "ModuleDeConnexion/scriptPhp/reponsePelradexCommentaireParMailBDD.php";
@@ -41,10 +43,11 @@ public class envoyerEmailBDD : MonoBehaviour {
 
         WWW w = new WWW(InfoGeneral.adresseServer + scriptEnvoyerEmailDemandeDocument, lForm);
 
-        // No error check is made; the reply text, whatever it is, is only logged.
         yield return w;
 
         FonctionDebug.Log(w.text);
+        envoiOK = w.error == null;
+        w.Dispose();
     }
 
     public IEnumerator envoyerEmailReponseCommentairePelradex(string inNomAnimation, string inDateCommentaire
@@ -66,6 +69,8 @@ public class envoyerEmailBDD : MonoBehaviour {
         yield return w;
 
         FonctionDebug.Log(w.text);
+        envoiOK = w.error == null;
+        w.Dispose();
     }
 
     public IEnumerator envoyerEmailParrainageClassique(string inNomPrenomFilleul, string inEmailFilleul, string inEmailParrain,
@@ -88,6 +93,8 @@ public class envoyerEmailBDD : MonoBehaviour {
         yield return w;
 
         FonctionDebug.Log(w.text);
+        envoiOK = w.error == null;
+        w.Dispose();
     }
 
     public IEnumerator envoyerEmailParrainageDefi(string inNomPrenomFilleul, string inEmailFilleul, string inEmailParrain,
@@ -109,6 +116,8 @@ public class envoyerEmailBDD : MonoBehaviour {
         yield return w;
 
         FonctionDebug.Log(w.text);
+        envoiOK = w.error == null;
+        w.Dispose();
     }
 
     public IEnumerator envoyerEmailStandard(string inEmailDestinataire, string inListeEmailCopie, string inEmailPelradex,
@@ -123,11 +132,11 @@ public class envoyerEmailBDD : MonoBehaviour {
 
         FonctionDebug.Log("envoi email sur " + inEmailDestinataire);
 
-        // The reply is logged but not checked, so a rejected request is not reported to the
-        // caller.
         WWW w = new WWW(InfoGeneral.adresseServer + scriptEnvoyerEmailStandard, lForm);
         yield return w;
 
         FonctionDebug.Log(w.text);
+        envoiOK = w.error == null;
+        w.Dispose();
     }
 }
