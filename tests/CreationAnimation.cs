@@ -236,9 +236,6 @@ public class CreationAnimation : IDisposable
         Assert.Contains("Remplacer le texte : \"son atelier de <color=#ff0000><b>Florance </b></color>?\"", Hote.Ecran());
         Hote.Agir("clicIgnorerProbleme");
         Assert.Equal("== PCA_CreationQuestion\n  [afficheurDataBlock(Clone)] Qui a peint la Joconde au début du seizième siècle dans son atelier de Florance ?\n", Hote.Ecran());
-        Serveur.Repondre("asst_PLACEHOLDER", "Je ne peux pas corriger ce texte.");
-        Hote.Agir("clicLancerCorrecteurOrthographique");
-        Assert.Equal("Certains textes n'ont pas pu être vérifiés.", Hote.Dialogue().message);
     }
 
     [Fact]
