@@ -119,7 +119,7 @@ public class FormulaireJeu  {
 		niveauUtilisateur=0;
 		niveauExperience=0;
 
-		tempsMin = ID_FORMULAIRE_INDICE;
+		tempsMin = 30;
 		tempsMax = 120;
 
         pourEhpad = true;
