@@ -46,9 +46,9 @@ public class Ef_ChoixFormulaire : MonoBehaviour
     private void afficherFormulaire(string inJson){
         GameObject tempInstance = Instantiate(Resources.Load("Ef_AfficheurFormulaire", typeof(GameObject)) as GameObject);
         tempInstance.GetComponent<Ef_AfficheurFormulaire>().majFormulaire(JsonUtility.FromJson<FormulaireJeu>(inJson),dialog);
-        Vector3 tempPosition = tempInstance.transform.localScale;
+        Vector3 tempEchelle = tempInstance.transform.localScale;
         tempInstance.transform.SetParent(supportFormulaire.transform);
-        tempInstance.transform.localScale = tempPosition;
+        tempInstance.transform.localScale = tempEchelle;
     }
 
     private bool verifTypes(GameObject[] inObjetSaisiType){
