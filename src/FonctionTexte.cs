@@ -189,14 +189,14 @@ public class FonctionTexte :  MonoBehaviour{
 	public static string couperTexteVsLimitChar(string inTexteAcouper, int inLimitChar, int inNbCharParSautDeLigne)
 	{
 		// test du nb de caractere
-		string tempsrLivre = inTexteAcouper;
+		string texteCoupe = inTexteAcouper;
 		// Trims one character per pass from the end; a limit under the newline cost can empty the
 		// string, and the next pass then throws.
-		while (calculNbCharAvecSautLigne (tempsrLivre, inNbCharParSautDeLigne) > inLimitChar) {
-			tempsrLivre = inTexteAcouper.Substring (0, tempsrLivre.Length-1);
+		while (calculNbCharAvecSautLigne (texteCoupe, inNbCharParSautDeLigne) > inLimitChar) {
+			texteCoupe = inTexteAcouper.Substring (0, texteCoupe.Length-1);
 		}
 
-		return tempsrLivre;
+		return texteCoupe;
 	}
 
 	public static string filtreMauvaisCharPourExportCSV(string inString)
