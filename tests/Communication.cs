@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Area 1: banners, tools, game forms, through their scenes on the server stand-in.</summary>
+/// <summary>The communication banners, through their scenes on the server stand-in.</summary>
 public class Communication
 {
     static ElementCommunication Bandeau(string nom, bool actif, DateFiltre apparition = null, DateFiltre disparition = null) =>

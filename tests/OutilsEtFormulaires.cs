@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Area 1: the tools and game-form editors, and the shared helpers.</summary>
+/// <summary>The tools and game-form editors, and the shared helpers.</summary>
 public class OutilsEtFormulaires
 {
     [Fact]
