@@ -28,7 +28,7 @@ public class Mc_SignerCGS : MonoBehaviour
 
 	private Mc_ModifierUtilisateurBDD modifierUtilisateur;
 	private Mc_ModifierMdpUtilisateurBDD modifierMdpUtilisateur;
-	private Mc_MdpUtilisateurOublierBDD reititMdpUtilisatOublier;
+	private Mc_MdpUtilisateurOublierBDD reinitMdpUtilisateurOublie;
 	private Mc_CreerNouvelUtilisateurBDD inscrireUtilisateur;
 	private Mc_AjoutModifEtablissementBDD ajoutModifEtablissementBDD;
 	private void Awake()
@@ -45,7 +45,7 @@ public class Mc_SignerCGS : MonoBehaviour
 
 		modifierUtilisateur = gameObject.AddComponent<Mc_ModifierUtilisateurBDD>();
 		modifierMdpUtilisateur = gameObject.AddComponent<Mc_ModifierMdpUtilisateurBDD>();
-		reititMdpUtilisatOublier = gameObject.AddComponent<Mc_MdpUtilisateurOublierBDD>();
+		reinitMdpUtilisateurOublie = gameObject.AddComponent<Mc_MdpUtilisateurOublierBDD>();
 		ajoutModifEtablissementBDD = gameObject.AddComponent<Mc_AjoutModifEtablissementBDD>();
 		inscrireUtilisateur = gameObject.AddComponent<Mc_CreerNouvelUtilisateurBDD>();
 
@@ -303,7 +303,7 @@ public class Mc_SignerCGS : MonoBehaviour
 			{
 				// send login
 				Mc_ObjetLogin loginActuel = new Mc_ObjetLogin(Utilisateur.utilisateurActuel.contact.email, "", "");
-				yield return StartCoroutine(reititMdpUtilisatOublier.envoyerEmailUtilisateur(loginActuel, InfoGeneral.adresseServer + "ModuleDeConnexion/scriptPhp/premierMdpBienvenueBDD.php"));
+				yield return StartCoroutine(reinitMdpUtilisateurOublie.envoyerEmailUtilisateur(loginActuel, InfoGeneral.adresseServer + "ModuleDeConnexion/scriptPhp/premierMdpBienvenueBDD.php"));
 				if (Mc_AdminEtablissement.dansAdminEtablissement)
 				{
 					dialog.Open("Le nouveau compte a été créé, le mot de passe a été envoyé par email. Ce message peut mettre plusieurs minutes à arriver, pensez à vérifier les courriers indésirables.", delegate { SceneControllerLauncher.loadByName("Mc_AdminEtablissement"); }); ;
