@@ -54,11 +54,11 @@ public class Mc_AdminEtablissement : MonoBehaviour
 
         // Added at runtime rather than wired in the inspector, so each scene load gets fresh
         // instances.
-        lectureListUtilisateurEnAttenteBDD = gameObject.AddComponent<LectureListVsIdEtablissementBDD>() as LectureListVsIdEtablissementBDD;
-        recupUtilisateurAvecMail = gameObject.AddComponent<Mc_RecupUtilisateurVsEmail>() as Mc_RecupUtilisateurVsEmail;
-        modifierUtilisateur = gameObject.AddComponent<Mc_ModifierUtilisateurBDD>() as Mc_ModifierUtilisateurBDD;
-        ajoutModifEtablissementBDD = gameObject.AddComponent<Mc_AjoutModifEtablissementBDD>() as Mc_AjoutModifEtablissementBDD;
-        lireEtablissement = gameObject.AddComponent<LectureListBDD>() as LectureListBDD;
+        lectureListUtilisateurEnAttenteBDD = gameObject.AddComponent<LectureListVsIdEtablissementBDD>();
+        recupUtilisateurAvecMail = gameObject.AddComponent<Mc_RecupUtilisateurVsEmail>();
+        modifierUtilisateur = gameObject.AddComponent<Mc_ModifierUtilisateurBDD>();
+        ajoutModifEtablissementBDD = gameObject.AddComponent<Mc_AjoutModifEtablissementBDD>();
+        lireEtablissement = gameObject.AddComponent<LectureListBDD>();
     }
     void Start()
     {

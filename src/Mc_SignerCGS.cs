@@ -38,7 +38,7 @@ public class Mc_SignerCGS : MonoBehaviour
 
 	void Start()
 	{
-		(mailAenvoyer as InputField).gameObject.SetActive(false);
+		mailAenvoyer.gameObject.SetActive(false);
 		modifUtilisateurBDD = gameObject.AddComponent<Mc_ModifierUtilisateurBDD>();
 
 		ajouterTicketInscription = gameObject.AddComponent<AjoutModifierTicketBDD>();
@@ -339,7 +339,7 @@ public class Mc_SignerCGS : MonoBehaviour
 		if(InfoMC.retourServer == "modifie")
 		{
 			FonctionDebug.Log("etablissement modifie");
-			(mailAenvoyer as InputField).gameObject.SetActive(true);
+			mailAenvoyer.gameObject.SetActive(true);
 			// The text is put in a field to be copied. It includes the password held by the user
 			// returned from the server.
 			mailAenvoyer.text = "Bonjour "+ Utilisateur.utilisateurActuel.contact.prenom + " "+ Utilisateur.utilisateurActuel.contact.nom+ ",\n"
