@@ -1006,11 +1006,11 @@ public class OM_ChoixEtablissement : MonoBehaviour
             {
                 for (int u = 0; u < listAfficheurEtablissement[i].localEtablissement.listIdUtilisateur.Count; u++)
                 {
-                    Utilisateur utilisationEtablisement = Utilisateur.recupUtilisateurAvecId(listAfficheurEtablissement[i].localEtablissement.listIdUtilisateur[u], Utilisateur.listPreCharge);
+                    Utilisateur utilisateurEtablissement = Utilisateur.recupUtilisateurAvecId(listAfficheurEtablissement[i].localEtablissement.listIdUtilisateur[u], Utilisateur.listPreCharge);
 
-                    if (utilisationEtablisement != null)
+                    if (utilisateurEtablissement != null)
                     {
-                        email = utilisationEtablisement.contact.email;
+                        email = utilisateurEtablissement.contact.email;
                         if (!inFiltrerTestEtPelradex || (!emailPresent.Contains(email) && email.Contains("@") && !email.Contains("pelradex") && !email.Contains("test@")))
                         {
                             emailPresent.Add(email);
@@ -1025,12 +1025,12 @@ public class OM_ChoixEtablissement : MonoBehaviour
                                 FonctionTexte.filtreMauvaisCharPourExportCSV(listAfficheurEtablissement[i].localEtablissement.adresse),
                                 FonctionTexte.filtreMauvaisCharPourExportCSV(listAfficheurEtablissement[i].localEtablissement.codePostal.ToString()),
                                 FonctionTexte.filtreMauvaisCharPourExportCSV(listAfficheurEtablissement[i].localEtablissement.ville),
-                                FonctionTexte.filtreMauvaisCharPourExportCSV(utilisationEtablisement.contact.telephone),
+                                FonctionTexte.filtreMauvaisCharPourExportCSV(utilisateurEtablissement.contact.telephone),
                                 "-",
                                 "-",
                                 "-",
                                 FonctionTexte.filtreMauvaisCharPourExportCSV(listAfficheurEtablissement[i].localEtablissement.nomRegion),
-                                FonctionTexte.filtreMauvaisCharPourExportCSV(utilisationEtablisement.contact.email),
+                                FonctionTexte.filtreMauvaisCharPourExportCSV(utilisateurEtablissement.contact.email),
                                 "-",
                                 "-"
                            };
