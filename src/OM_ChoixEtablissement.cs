@@ -620,7 +620,7 @@ public class OM_ChoixEtablissement : MonoBehaviour
         }
         if (choixEtablissementNiveauUtilisateur == ABONNEMENT_NIVEAU_MODERATEUR)
         {
-            if (inEtablissement.niveauUtilisateur() < 10001) return false;
+            if (inEtablissement.niveauUtilisateur() < AccesAppli.NIVEAU_EQUIPE_PELRADEX) return false;
         }
         if (choixEtablissementNiveauUtilisateur == ABONNEMENT_NIVEAU_ANCIEN_CLIENT)
         {
