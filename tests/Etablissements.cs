@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Area 2: establishments, accounts, terms of sale, e-mails, through their scenes on the server stand-in.</summary>
+/// <summary>Establishments, accounts, terms of sale, e-mails, through their scenes on the server stand-in.</summary>
 public class Etablissements : IDisposable
 {
     static DateFiltre Date(int j, int m, int a) => new DateFiltre { jour = j, mois = m, annee = a };
