@@ -16,7 +16,7 @@ public class Mc_AdminEtablissement : MonoBehaviour
 
     private List<Utilisateur> listUtilisateurEtablissement = new List<Utilisateur>();
 
-    private LectureListVsIdEtablissementBDD lectureListUtilisateurEnAttenteBDD;
+    private LectureListVsIdEtablissementBDD lectureListUtilisateurEtablissementBDD;
 
     public DialogueModaleLauncher dialog;
     public PopupChargement popupChargement;
@@ -54,7 +54,7 @@ public class Mc_AdminEtablissement : MonoBehaviour
 
         // Added at runtime rather than wired in the inspector, so each scene load gets fresh
         // instances.
-        lectureListUtilisateurEnAttenteBDD = gameObject.AddComponent<LectureListVsIdEtablissementBDD>();
+        lectureListUtilisateurEtablissementBDD = gameObject.AddComponent<LectureListVsIdEtablissementBDD>();
         recupUtilisateurAvecMail = gameObject.AddComponent<Mc_RecupUtilisateurVsEmail>();
         modifierUtilisateur = gameObject.AddComponent<Mc_ModifierUtilisateurBDD>();
         ajoutModifEtablissementBDD = gameObject.AddComponent<Mc_AjoutModifEtablissementBDD>();
@@ -87,11 +87,11 @@ public class Mc_AdminEtablissement : MonoBehaviour
 
         bool erreurLectureUtilisateur = false;
 
-        yield return StartCoroutine(lectureListUtilisateurEnAttenteBDD.lancerLecture("utilisateur", Etablissement.etablissementActuel.ID));
+        yield return StartCoroutine(lectureListUtilisateurEtablissementBDD.lancerLecture("utilisateur", Etablissement.etablissementActuel.ID));
 
         try
         {
-            listUtilisateurEtablissement = FonctionGeneral.recupListObjetApartirJson<Utilisateur>(lectureListUtilisateurEnAttenteBDD.recupTableauJson());
+            listUtilisateurEtablissement = FonctionGeneral.recupListObjetApartirJson<Utilisateur>(lectureListUtilisateurEtablissementBDD.recupTableauJson());
             // Reading element 0 throws on an empty list, which sends an empty result into the
             // catch and the "no user" dialog.
             FonctionDebug.Log(listUtilisateurEtablissement[0].contact.nom);
