@@ -37,7 +37,7 @@ public class AfficheurEquipe : MonoBehaviour
         {
             affichageNomEquipe.text = "ID : " + QuestionEnLigne.questionActuel.ID;
         }
-        else if(AnimationAutomate.animationActuellementUtilisee != null && (AnimationAutomate.animationActuellementUtilisee.idFormulaire == 15 || AnimationAutomate.animationActuellementUtilisee.idFormulaire == 57) )
+        else if(AnimationAutomate.animationActuellementUtilisee != null && (AnimationAutomate.animationActuellementUtilisee.idFormulaire == FormulaireJeu.ID_FORMULAIRE_CONFERENCE_ATELIER || AnimationAutomate.animationActuellementUtilisee.idFormulaire == FormulaireJeu.ID_FORMULAIRE_CONFERENCE_ATELIER_MIX) )
         {
             affichageNomEquipe.gameObject.SetActive(false);
         }
