@@ -194,7 +194,7 @@ public class FonctionGeneral : MonoBehaviour
 		{
 			UnityEngine.SceneManagement.SceneManager.LoadScene ("RM_Accueil");
 		}
-		else if(ModeApplication.isNavigation(2))
+		else if(ModeApplication.isNavigation(ModeNavigationApplication.jukebox))
 		{
 			UnityEngine.SceneManagement.SceneManager.LoadScene ("JB_Accueil");
 		}

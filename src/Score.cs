@@ -47,7 +47,7 @@ public class Score : MonoBehaviour
     public static bool isScoreActif()
     {
         return (ModeApplication.isNavigation(3) 
-                    || (ModeApplication.isNavigation(1) && scorePossible && modeScoreSelectionne && (TypeUsage.typeUsageActuel == null || TypeUsage.typeUsageActuel.avecScore)));
+                    || (ModeApplication.isNavigation(ModeNavigationApplication.animation) && scorePossible && modeScoreSelectionne && (TypeUsage.typeUsageActuel == null || TypeUsage.typeUsageActuel.avecScore)));
     }
 
     /// <summary>
