@@ -217,7 +217,7 @@ public class AfficheurBlocImageSon : MonoBehaviour {
                     }
                     if (tempBloc.pointerCouleurFondBlocEntier != -1)
                     {
-                        this.changerCouleurFondBloEG(tempBloc.pointerCouleurFondBlocEntier);
+                        this.changerCouleurFondBlocEG(tempBloc.pointerCouleurFondBlocEntier);
                     }
 
 
@@ -342,7 +342,7 @@ public class AfficheurBlocImageSon : MonoBehaviour {
     /// <summary>
     /// Returns false when no background exists yet or the index is past the end of the colour list.
     /// </summary>
-    public bool changerCouleurFondBloEG(int inPointerCouleur)
+    public bool changerCouleurFondBlocEG(int inPointerCouleur)
     {
         FonctionDebug.Log("Essai change couleur fond bloc");
 
