@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Area 4: playing a loto animation (sequences, question blocks, draw, history, score, end of game) on the server stand-in.</summary>
+/// <summary>Playing a loto animation (sequences, question blocks, draw, history, score, end of game) on the server stand-in.</summary>
 public class Jeu
 {
     static DataBlock Bloc(string texte, string image = "", int idImage = -1, int son = -1, int video = -1) =>
