@@ -156,7 +156,7 @@ public class EditeurCommentaireNote : MonoBehaviour
         if(inAnimation.idAnimationCultureGeneralAleatoire != -1)
         {
             //animation culture gene aleatoire, on recupere l'id exact
-            LectureAnimationCatalogueBDD lectureAnimCatalogueBDD = gameObject.AddComponent<LectureAnimationCatalogueBDD>() as LectureAnimationCatalogueBDD;
+            LectureAnimationCatalogueBDD lectureAnimCatalogueBDD = gameObject.AddComponent<LectureAnimationCatalogueBDD>();
             yield return StartCoroutine(lectureAnimCatalogueBDD.lancerLecture(
                                                         "anim_automate",
                                                         false,//identifiant
@@ -212,7 +212,7 @@ public class EditeurCommentaireNote : MonoBehaviour
 
         if (lectureListCommentaireVsListIdUser == null)
         {
-            lectureListCommentaireVsListIdUser = gameObject.AddComponent<LectureListCommentaireVsListIdUserBDD>() as LectureListCommentaireVsListIdUserBDD;
+            lectureListCommentaireVsListIdUser = gameObject.AddComponent<LectureListCommentaireVsListIdUserBDD>();
         }
         yield return null;
         // Reads all comments of the current user, then filters by activity locally.
@@ -252,7 +252,7 @@ public class EditeurCommentaireNote : MonoBehaviour
         yield return null;
         if (ajoutModifCommentaireBDD == null)
         {
-            ajoutModifCommentaireBDD = gameObject.AddComponent<AjoutModifierCommentaireNoteBDD>() as AjoutModifierCommentaireNoteBDD;
+            ajoutModifCommentaireBDD = gameObject.AddComponent<AjoutModifierCommentaireNoteBDD>();
         }
         yield return StartCoroutine(ajoutModifCommentaireBDD.ecrireDansBDD("note_commentaire", localNoteCommentaire.ID, JsonUtility.ToJson(localNoteCommentaire), localNoteCommentaire.idEditeur, localNoteCommentaire.note, localNoteCommentaire.idAnimation, localNoteCommentaire.versionAnimation, localNoteCommentaire.actif));
         try
@@ -277,7 +277,7 @@ public class EditeurCommentaireNote : MonoBehaviour
         {
             if (modifierNoteAnimation == null)
             {
-                modifierNoteAnimation = gameObject.AddComponent<ModifierNoteAnimationBDD>() as ModifierNoteAnimationBDD;
+                modifierNoteAnimation = gameObject.AddComponent<ModifierNoteAnimationBDD>();
             }
             yield return StartCoroutine(modifierNoteAnimation.modifierDansBDD("anim_automate", localNoteCommentaire.idAnimation, inAncienneNote, localNoteCommentaire.note));
             FonctionDebug.Log("Ancienne note : " + inAncienneNote + "\nNouvelle note : " + localNoteCommentaire.note);

@@ -40,7 +40,7 @@ public class Eu_RechargerAssetBundle : MonoBehaviour
         repertoireExe = inCheminEnregistrement;
 
         //recup infomation animation correspondante
-        LectureListBDD lectureAnimationBDD = gameObject.AddComponent<LectureListBDD>() as LectureListBDD;
+        LectureListBDD lectureAnimationBDD = gameObject.AddComponent<LectureListBDD>();
         yield return null;
         yield return StartCoroutine(lectureAnimationBDD.lancerLecture(
                                                         "anim_automate",
