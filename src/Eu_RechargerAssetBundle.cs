@@ -120,7 +120,6 @@ public class Eu_RechargerAssetBundle : MonoBehaviour
         yield return localWWW;
         if (localWWW.isDone && localWWW.error == null)
         {
-            byte[] localDataNouvelAssetBundle = localWWW.bytes;
             try
             {
                 System.IO.File.WriteAllBytes(repertoireExe + "/" + inFileName, localWWW.bytes);
@@ -154,14 +153,12 @@ public class Eu_RechargerAssetBundle : MonoBehaviour
         nbProblemeDetecte = 0;
 
         inDialog.Open("Rechargement de la partie animation");
-        EspaceUtilisateurHorsLigne actuelEU = InfoEU.espaceUtilisateur;
         yield break;
     }
 
     private IEnumerator rechargerTousLesAssetBundleAvecListLiensHL(string inPartie, List<string> inListListLiensHL, DialogueModaleLauncher inDialog, string inRepertoireEnregistrement)
     {
-        List<AnimationHorsLigne> localListAnimation = new List<AnimationHorsLigne>();
-        localListAnimation.Clear();
+        List<AnimationHorsLigne> localListAnimation;
         // Paths without a readable fichierQuestion.txt are skipped, so the count shown can be
         // lower than the number of paths.
         localListAnimation = EspaceUtilisateurHorsLigne.recupListAnimationHorsLigneStocke(inListListLiensHL);
