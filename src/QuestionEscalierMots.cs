@@ -69,9 +69,7 @@ public class QuestionEscalierMots : MonoBehaviour
         if (dictionnaireDejaCharge == false)
         {
             scriptLectureDico = gameObject.AddComponent<LectureDicoAvecCongugaison>();
-            // The 2 and 7 passed here should match nbLettresMotLePlusPetit and
-            // nbLettresMotLePlusGrand, since words are indexed by list position below.
-            yield return StartCoroutine(scriptLectureDico.remplirListQuestionAvecFichier(2, 7));
+            yield return StartCoroutine(scriptLectureDico.remplirListQuestionAvecFichier(nbLettresMotLePlusPetit, nbLettresMotLePlusGrand));
             dictionnaireDejaCharge = true;
         }
 
