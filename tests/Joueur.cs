@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Area 5: the menu bar, the word staircase, ratings, asset bundles and the jukebox link, on the server stand-in.</summary>
+/// <summary>The menu bar, the word staircase, ratings, asset bundles and the jukebox link, on the server stand-in.</summary>
 public class Joueur : IDisposable
 {
     static T[] Tous<T>() => Moteur.Racines.SelectMany(r => r.GetComponentsInChildren<T>(true)).ToArray();
