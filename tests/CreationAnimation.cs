@@ -8,7 +8,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Area 6: creating an activity (form tile, sequences and questions, the AI tools, spell-check, semantic search, video library).</summary>
+/// <summary>Creating an activity (form tile, sequences and questions, the AI tools, spell-check, semantic search, video library).</summary>
 public class CreationAnimation : IDisposable
 {
     static T[] Tous<T>() => Moteur.Racines.SelectMany(r => r.GetComponentsInChildren<T>()).ToArray();
@@ -214,7 +214,7 @@ public class CreationAnimation : IDisposable
         Assert.Equal(new[] { (true, "PAS DE SOUS THEME"), (true, "MAUVAIS FORMAT URL") }, lignes.Select(l => (l.isError(), l.texteFlagErreur.text)));
     }
 
-    // The question editor as the moderation's problem list (area 7) opens it: the question, its usage type (videos allowed in the question).
+    // The question editor as the moderation's problem list opens it: the question, its usage type (videos allowed in the question).
     static void EditerQuestion(QuestionEnLigne question)
     {
         Hote.Connecter("marie@pelradex.example");

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Area 6, the AI plumbing: an assistant run's rate-limit and failure branches, and the ranking by embeddings.</summary>
+/// <summary>The AI plumbing: an assistant run's rate-limit and failure branches, and the ranking by embeddings.</summary>
 public class IA
 {
     // As its callers do: a component, the prompt, the assistant id; the reply is left in outMessageReponse.
