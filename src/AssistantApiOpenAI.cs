@@ -379,7 +379,7 @@ public class AssistantApiOpenAI : MonoBehaviour
 			{
 				if (www != null)
 				{
-					((System.IDisposable)www).Dispose();
+					www.Dispose();
 				}
 			}
 		}
@@ -503,7 +503,7 @@ public class AssistantApiOpenAI : MonoBehaviour
 		{
 			if (www != null)
 			{
-				((System.IDisposable)www).Dispose();
+				www.Dispose();
 			}
 		}
 	}
@@ -583,7 +583,7 @@ public class AssistantApiOpenAI : MonoBehaviour
 		{
 			if (www != null)
 			{
-				((System.IDisposable)www).Dispose();
+				www.Dispose();
 			}
 		}
 	}
