@@ -32,7 +32,7 @@ public class PCA_AjoutQuestionSimplifieAvecChatGPT : MonoBehaviour
     /// because removals take the same index from both lists.
     /// </summary>
     public PCA_AffichageAnimationEnCreation scriptAnimationEnCreation;
-    private AjoutModifQuestionBDD scriptionAjoutModifQuestion;
+    private AjoutModifQuestionBDD scriptAjoutModifQuestion;
     private LectureListBDD lectureListQuestionBDD;
 
     private void Awake()
@@ -281,21 +281,21 @@ public class PCA_AjoutQuestionSimplifieAvecChatGPT : MonoBehaviour
         var tempVraiQuestionPelradex = QuestionSimplifiePourChatGPT.creationVraiQuestionPelradex(inQuestionAajouter, typeQuestionAnimationCreer);
 
         // The database writer is added to this GameObject once, then reused.
-        if (scriptionAjoutModifQuestion == null)
+        if (scriptAjoutModifQuestion == null)
         {
-            scriptionAjoutModifQuestion = gameObject.AddComponent<AjoutModifQuestionBDD>();
+            scriptAjoutModifQuestion = gameObject.AddComponent<AjoutModifQuestionBDD>();
         }
 
         yield return null;
 
-        yield return StartCoroutine(scriptionAjoutModifQuestion.ecrireQuestionDansBDD(tempVraiQuestionPelradex));
+        yield return StartCoroutine(scriptAjoutModifQuestion.ecrireQuestionDansBDD(tempVraiQuestionPelradex));
 
         // An idRetourne of -1 means the write failed; any other value becomes the question's ID.
-        if (scriptionAjoutModifQuestion.idRetourne != -1)
+        if (scriptAjoutModifQuestion.idRetourne != -1)
         {
-            tempVraiQuestionPelradex.ID = scriptionAjoutModifQuestion.idRetourne;
+            tempVraiQuestionPelradex.ID = scriptAjoutModifQuestion.idRetourne;
 
-            InfoPCA.listIDQuestionsPrivees.Add(scriptionAjoutModifQuestion.idRetourne);
+            InfoPCA.listIDQuestionsPrivees.Add(scriptAjoutModifQuestion.idRetourne);
             InfoPCA.listQuestionPrivee.Add(tempVraiQuestionPelradex);
 
             // The new ID is added to the sequence being edited and to the shared question list
