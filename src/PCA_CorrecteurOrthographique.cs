@@ -531,13 +531,13 @@ public class PCA_CorrecteurOrthographique : MonoBehaviour
 					// Example: if a difference starts at word 7 and the two texts realign at word
 					// 9, the wrong excerpt covers words 4 to 11. The start is clamped at 0 and the
 					// end at the word count.
-					int debutZoneTexteAruncherMauvais = debutMauvaiseZoneEntreeTxte-3;
-					if(debutZoneTexteAruncherMauvais < 0) 
+					int debutZoneTexteAextraireMauvais = debutMauvaiseZoneEntreeTxte-3;
+					if(debutZoneTexteAextraireMauvais < 0) 
 					{
-						debutZoneTexteAruncherMauvais = 0;
+						debutZoneTexteAextraireMauvais = 0;
 					}
 
-					for(int i = debutZoneTexteAruncherMauvais ; i < finMauvaiseZoneEntreeTxte+3 && i < listMotPossiblementAvecErreur.Count ; i ++) 
+					for(int i = debutZoneTexteAextraireMauvais ; i < finMauvaiseZoneEntreeTxte+3 && i < listMotPossiblementAvecErreur.Count ; i ++) 
 					{
 						texteMauvaisComplet += listMotPossiblementAvecErreur[i];
 
@@ -551,13 +551,13 @@ public class PCA_CorrecteurOrthographique : MonoBehaviour
 
 					string texteCorrigerComplet = "";
 
-					int debutZoneTexteAruncherCorrigee = debutMauvaiseZoneSortieTxte-3;
-					if(debutZoneTexteAruncherCorrigee < 0) 
+					int debutZoneTexteAextraireCorrigee = debutMauvaiseZoneSortieTxte-3;
+					if(debutZoneTexteAextraireCorrigee < 0) 
 					{
-						debutZoneTexteAruncherCorrigee = 0;
+						debutZoneTexteAextraireCorrigee = 0;
 					}
 
-					for(int i = debutZoneTexteAruncherCorrigee ; i < finMauvaiseZoneSortieTxte+3 && i < listMotSansErreur.Count ; i ++) 
+					for(int i = debutZoneTexteAextraireCorrigee ; i < finMauvaiseZoneSortieTxte+3 && i < listMotSansErreur.Count ; i ++) 
 					{
 						texteCorrigerComplet += listMotSansErreur[i];
 
