@@ -26,7 +26,7 @@ public class EmbeddingAvecId
 
         /*on compare une liste de valeur Float avec plusieurs listes de valeur Float
          */
-        List<float> listeDebug = new List<float>();
+        List<float> listeScores = new List<float>();
         // Returns IDs in descending cosine score, at most inLimitNbEmbeddings. A null query gives
         // an empty list.
         if (inEmbeddingAcomparer != null) {
@@ -34,8 +34,8 @@ public class EmbeddingAvecId
             //pour chaque liste, on obtient un score, entre 0 et 1, qui indique la correspondance
             for (int i = 0; i < inListEmbedding.Count; i++)
             {
-                // Scores keep the list's order, so listeDebug[i] belongs to inListEmbedding[i].
-                listeDebug.Add(fonctionOAI.CompareEmbeddings(inEmbeddingAcomparer, inListEmbedding[i].embedding));
+                // Scores keep the list's order, so listeScores[i] belongs to inListEmbedding[i].
+                listeScores.Add(fonctionOAI.CompareEmbeddings(inEmbeddingAcomparer, inListEmbedding[i].embedding));
             }
 
             //on recrée une liste d'id des embeddings, mais cette fois dans l'ordre décroissant de correspondance
@@ -49,13 +49,13 @@ public class EmbeddingAvecId
             {
                 float scoreTemp = 0.0f;
                 int idEmbeddingTemp = -1;
-                for (int i = 0; i < listeDebug.Count; i++)
+                for (int i = 0; i < listeScores.Count; i++)
                 {
                     // Only scores strictly above 0 qualify, so zero, negative and failed
                     // comparisons are never returned. A repeated ID is taken once.
-                    if (listeDebug[i] > scoreTemp && !listInt.Contains(inListEmbedding[i].ID))
+                    if (listeScores[i] > scoreTemp && !listInt.Contains(inListEmbedding[i].ID))
                     {
-                        scoreTemp = listeDebug[i];
+                        scoreTemp = listeScores[i];
                         idEmbeddingTemp = inListEmbedding[i].ID;
                     }
                 }
