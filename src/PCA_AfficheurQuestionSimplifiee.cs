@@ -96,8 +96,8 @@ public class PCA_AfficheurQuestionSimplifiee : MonoBehaviour
         // A new component is added on each round, and none of them is removed here.
         AssistantApiOpenAI dialogAvecAssistantOpenAI = gameObject.AddComponent<AssistantApiOpenAI>();
 
-        QuestionSimplifiePourChatGPT inQuestionSimplifieePourChatGPT = new QuestionSimplifiePourChatGPT(localQuestion);
-        string requetePelradexChatGPT = JsonUtility.ToJson(new RequeteAssistantFactCheckingQuestion(inQuestionSimplifieePourChatGPT ,
+        QuestionSimplifiePourChatGPT questionSimplifieePourChatGPT = new QuestionSimplifiePourChatGPT(localQuestion);
+        string requetePelradexChatGPT = JsonUtility.ToJson(new RequeteAssistantFactCheckingQuestion(questionSimplifieePourChatGPT ,
                                                                                                 InfoPCA.animationEnCoursDeCreation.nom));
         yield return StartCoroutine(dialogAvecAssistantOpenAI.lancerRequeteAssistant(requetePelradexChatGPT, "ASSISTANT_ID_PLACEHOLDER", false));
 
@@ -107,7 +107,7 @@ public class PCA_AfficheurQuestionSimplifiee : MonoBehaviour
             reponseObject = JsonUtility.FromJson<ReponseAssistantFactCheckingQuestion>(dialogAvecAssistantOpenAI.outMessageReponse);
             // Reading url makes a null result go to the catch block as well, so both cases count
             // as a failed check.
-            string urlFactCheching = reponseObject.url;
+            string urlFactCheck = reponseObject.url;
         }
         catch (System.Exception)
         {
