@@ -86,7 +86,7 @@ public class GPT_EditionQuestionSimplifie : MonoBehaviour
     public void clicVerifieVeracite()
     {
         // This exact text marks modules without fact checking. Any other value is opened as a URL.
-        if (localUrlFactCheck != "PAS_DE_FACTCHECKING")
+        if (localUrlFactCheck != PCA_AfficheurQuestionSimplifiee.URL_PAS_DE_FACTCHECKING)
         {
             Application.OpenURL(localUrlFactCheck);
         }

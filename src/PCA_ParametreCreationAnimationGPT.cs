@@ -79,7 +79,7 @@ public class PCA_ParametreCreationAnimationGPT : MonoBehaviour
         gridLayoutGroup.cellSize = FonctionGraphique.recupRedimensionnementCelluleDansScrollViewVsNbElement(rectTransformScroll, gridLayoutGroup, 12);
     }
 
-    void ajoutAfficheurSousThematique(string inNomSousThematique,int inNBQuestionAchercher = 10)
+    void ajoutAfficheurSousThematique(string inNomSousThematique,int inNBQuestionAchercher = PCA_AfficheurSousThemeParametreGPT.NB_QUESTION_A_GENERER_PAR_DEFAUT)
     {
         GameObject localObjet = Instantiate(afficheurSousTheme, supportAfficheurSousTheme.transform);
         localObjet.SetActive(true);
@@ -210,7 +210,7 @@ public class PCA_ParametreCreationAnimationGPT : MonoBehaviour
             // non-zero type stay locked but get no request.
             inAfficheurSousTheme.choixTexteSousTheme.interactable = false;
             inAfficheurSousTheme.boutonSupprimer.SetActive(false);
-            if (inAfficheurSousTheme.choixType.value == 0)
+            if (inAfficheurSousTheme.choixType.value == PCA_AfficheurSousThemeParametreGPT.TYPE_SOUS_THEME)
             {
                 // int.Parse throws on a non-numeric question count, which ends this coroutine and
                 // the run that awaits it.

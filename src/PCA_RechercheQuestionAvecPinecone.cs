@@ -26,7 +26,7 @@ public class PCA_RechercheQuestionAvecPinecone : MonoBehaviour
         // form ID 1.
         if (AccesAppli.membreEquipePelradex() || InfoGeneral.enModeration)
         {
-            if (InfoPCA.formulaireChoisi.ID == 1)
+            if (InfoPCA.formulaireChoisi.ID == FormulaireJeu.ID_FORMULAIRE_QUIZZ_EQUIPE_PELRADEX)
             {
                 boutonRechercheAvecIA.SetActive(true);
             }
