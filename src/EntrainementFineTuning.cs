@@ -55,13 +55,13 @@ public class EntrainementFineTuning : MonoBehaviour
                     // The system line is the same for every example. The user part gives the
                     // options and the right answer. The assistant part is the first hint with
                     // newlines removed.
-                    DonneeTrainingChatGPT temp = new DonneeTrainingChatGPT(
+                    DonneeTrainingChatGPT exempleEntrainement = new DonneeTrainingChatGPT(
                         "Donne un indice pour aider à trouver la bonne réponse parmi les options données.",
                         " -Options : "+ QuestionEnLigne.listToutesLesQuestionsBDD[i].recupPossibiliteReponse() +" -Bonne réponse : "+ QuestionEnLigne.listToutesLesQuestionsBDD[i].retourneBonneReponseTexte(),
                         "Indice: " + QuestionEnLigne.listToutesLesQuestionsBDD[i].indices[0].texte.Replace("\n", ""));
                         // Each example ends with a newline, and WriteLine adds another, so the
                         // file ends with a blank line.
-                        texteAenregistrer = texteAenregistrer + JsonUtility.ToJson(temp) + "\n";
+                        texteAenregistrer = texteAenregistrer + JsonUtility.ToJson(exempleEntrainement) + "\n";
                 }
             }
 

@@ -75,9 +75,9 @@ public class PCA_AjoutQuestionSimplifieAvecChatGPT : MonoBehaviour
                     // A copy is taken and the static list is cleared before the coroutine starts,
                     // because the coroutine adds every displayed question back to the static list.
                     // Iterating the static list directly would keep growing it while looping.
-                    var listQuestionÀafficher = FonctionGeneral.copieList(listQuestionSimplifieEnAttenteDeSelection);
+                    var listQuestionAafficher = FonctionGeneral.copieList(listQuestionSimplifieEnAttenteDeSelection);
                     listQuestionSimplifieEnAttenteDeSelection.Clear();
-                    StartCoroutine(affichageDeToutesLesQuestionsChatGPT(listQuestionÀafficher));
+                    StartCoroutine(affichageDeToutesLesQuestionsChatGPT(listQuestionAafficher));
 
                 }
 

@@ -126,7 +126,7 @@ public class PCA_ParametreCreationAnimationGPT : MonoBehaviour
             reponseFormat = JsonUtility.FromJson<ReponseAssistantRechercheSousThematique>(dialogAssistantApiOpenAI.outMessageReponse);
             // Reading the first element forces an exception when the list is null or empty, so the
             // catch treats both as an unusable answer.
-            var test = reponseFormat.listeSujets[0];
+            var premierSujet = reponseFormat.listeSujets[0];
         }
         catch(Exception)
         {
