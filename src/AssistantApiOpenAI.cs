@@ -521,9 +521,8 @@ public class AssistantApiOpenAI : MonoBehaviour
         if (startIndex != -1 && endIndex != -1)
         {
             int extractStartIndex = startIndex + startMarker.Length;
-            int extractEndIndex = endIndex;
 
-            string waitTimeStr = errorMessage.Substring(extractStartIndex, extractEndIndex - extractStartIndex);
+            string waitTimeStr = errorMessage.Substring(extractStartIndex, endIndex - extractStartIndex);
             // A wait under a second is stated in milliseconds ("20ms.").
             float unite = waitTimeStr.EndsWith("m") ? 1000f : 1f;
             // Invariant culture keeps "." as the decimal separator on devices with a comma locale.

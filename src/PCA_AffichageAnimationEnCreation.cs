@@ -459,8 +459,7 @@ public class PCA_AffichageAnimationEnCreation : MonoBehaviour
             {
                 for (int q = 0; q < InfoPCA.animationEnCoursDeCreation.listSequences[i].listQuestions.Count; q++)
                 {
-                    int tmpIDquestion = InfoPCA.animationEnCoursDeCreation.listSequences[i].listQuestions[q];
-                    if (tmpIDquestion == inIdQuestion)
+                    if (InfoPCA.animationEnCoursDeCreation.listSequences[i].listQuestions[q] == inIdQuestion)
                     {
                         return true;
                     }
