@@ -13,6 +13,11 @@ public class PCA_AjoutQuestionSimplifieAvecChatGPT : MonoBehaviour
     public GridLayoutGroup gridLayoutGroupQuestionCree;
     public PCA_ParametreCreationAnimationGPT scriptChoixParametre;
 
+    /// <summary>
+    /// Index-aligned pairing: the widget at index i in listQuestionsCreesParChatGPT is expected to
+    /// match the pending question at the same index in listQuestionSimplifieEnAttenteDeSelection,
+    /// because removals take the same index from both lists.
+    /// </summary>
     private List<PCA_AfficheurQuestionSimplifiee> listQuestionsCreesParChatGPT = new List<PCA_AfficheurQuestionSimplifiee>();
 
     /// <summary>
@@ -26,11 +31,6 @@ public class PCA_AjoutQuestionSimplifieAvecChatGPT : MonoBehaviour
 
     public DialogueModaleLauncher dialog;
     public PopupChargement popupChargement;
-    /// <summary>
-    /// Index-aligned pairing: the widget at index i in listQuestionsCreesParChatGPT is expected to
-    /// match the pending question at the same index in listQuestionSimplifieEnAttenteDeSelection,
-    /// because removals take the same index from both lists.
-    /// </summary>
     public PCA_AffichageAnimationEnCreation scriptAnimationEnCreation;
     private AjoutModifQuestionBDD scriptAjoutModifQuestion;
     private LectureListBDD lectureListQuestionBDD;
