@@ -13,6 +13,11 @@ public class PCA_AjoutQuestionSimplifieAvecChatGPT : MonoBehaviour
     public GridLayoutGroup gridLayoutGroupQuestionCree;
     public PCA_ParametreCreationAnimationGPT scriptChoixParametre;
 
+    /// <summary>
+    /// Index-aligned pairing: the widget at index i in listQuestionsCreesParChatGPT is expected to
+    /// match the pending question at the same index in listQuestionSimplifieEnAttenteDeSelection,
+    /// because removals take the same index from both lists.
+    /// </summary>
     private List<PCA_AfficheurQuestionSimplifiee> listQuestionsCreesParChatGPT = new List<PCA_AfficheurQuestionSimplifiee>();
 
     /// <summary>
@@ -26,13 +31,8 @@ public class PCA_AjoutQuestionSimplifieAvecChatGPT : MonoBehaviour
 
     public DialogueModaleLauncher dialog;
     public PopupChargement popupChargement;
-    /// <summary>
-    /// Index-aligned pairing: the widget at index i in listQuestionsCreesParChatGPT is expected to
-    /// match the pending question at the same index in listQuestionSimplifieEnAttenteDeSelection,
-    /// because removals take the same index from both lists.
-    /// </summary>
     public PCA_AffichageAnimationEnCreation scriptAnimationEnCreation;
-    private AjoutModifQuestionBDD scriptionAjoutModifQuestion;
+    private AjoutModifQuestionBDD scriptAjoutModifQuestion;
     private LectureListBDD lectureListQuestionBDD;
 
     private void Awake()
@@ -75,9 +75,9 @@ public class PCA_AjoutQuestionSimplifieAvecChatGPT : MonoBehaviour
                     // A copy is taken and the static list is cleared before the coroutine starts,
                     // because the coroutine adds every displayed question back to the static list.
                     // Iterating the static list directly would keep growing it while looping.
-                    var listQuestionÀafficher = FonctionGeneral.copieList(listQuestionSimplifieEnAttenteDeSelection);
+                    var listQuestionAafficher = FonctionGeneral.copieList(listQuestionSimplifieEnAttenteDeSelection);
                     listQuestionSimplifieEnAttenteDeSelection.Clear();
-                    StartCoroutine(affichageDeToutesLesQuestionsChatGPT(listQuestionÀafficher));
+                    StartCoroutine(affichageDeToutesLesQuestionsChatGPT(listQuestionAafficher));
 
                 }
 
@@ -281,21 +281,21 @@ public class PCA_AjoutQuestionSimplifieAvecChatGPT : MonoBehaviour
         var tempVraiQuestionPelradex = QuestionSimplifiePourChatGPT.creationVraiQuestionPelradex(inQuestionAajouter, typeQuestionAnimationCreer);
 
         // The database writer is added to this GameObject once, then reused.
-        if (scriptionAjoutModifQuestion == null)
+        if (scriptAjoutModifQuestion == null)
         {
-            scriptionAjoutModifQuestion = gameObject.AddComponent<AjoutModifQuestionBDD>();
+            scriptAjoutModifQuestion = gameObject.AddComponent<AjoutModifQuestionBDD>();
         }
 
         yield return null;
 
-        yield return StartCoroutine(scriptionAjoutModifQuestion.ecrireQuestionDansBDD(tempVraiQuestionPelradex));
+        yield return StartCoroutine(scriptAjoutModifQuestion.ecrireQuestionDansBDD(tempVraiQuestionPelradex));
 
         // An idRetourne of -1 means the write failed; any other value becomes the question's ID.
-        if (scriptionAjoutModifQuestion.idRetourne != -1)
+        if (scriptAjoutModifQuestion.idRetourne != -1)
         {
-            tempVraiQuestionPelradex.ID = scriptionAjoutModifQuestion.idRetourne;
+            tempVraiQuestionPelradex.ID = scriptAjoutModifQuestion.idRetourne;
 
-            InfoPCA.listIDQuestionsPrivees.Add(scriptionAjoutModifQuestion.idRetourne);
+            InfoPCA.listIDQuestionsPrivees.Add(scriptAjoutModifQuestion.idRetourne);
             InfoPCA.listQuestionPrivee.Add(tempVraiQuestionPelradex);
 
             // The new ID is added to the sequence being edited and to the shared question list
