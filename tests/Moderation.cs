@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Area 7: question rework (usage types, questions to sort or moderate) and problem reports, on the server stand-in.</summary>
+/// <summary>Question rework (usage types, questions to sort or moderate) and problem reports, on the server stand-in.</summary>
 public class Moderation : System.IDisposable
 {
     public void Dispose()

@@ -7,7 +7,7 @@ using PdfSharp.Pdf.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Area 7: the server and file utilities, called as their callers call them, on the server and FTP stand-ins.</summary>
+/// <summary>The server and file utilities, called as their callers call them, on the server and FTP stand-ins.</summary>
 public class Utilitaires
 {
     static readonly string adresse = Serveur.Adresse;
