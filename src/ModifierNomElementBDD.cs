@@ -23,9 +23,9 @@ public class ModifierNomElementBDD : MonoBehaviour {
 		return retourPhp;
 	}
 
-	public IEnumerator modifierDansBDD(string inTableAlire, int inIdElementAModifier, string inNouveauNom){
+	public IEnumerator modifierDansBDD(string inNomTable, int inIdElementAModifier, string inNouveauNom){
 
-		localNomTable = inTableAlire;
+		localNomTable = inNomTable;
 
 		WWWForm formData = new WWWForm();
 		formData.AddField("IDaModifier", inIdElementAModifier.ToString());
@@ -36,7 +36,7 @@ public class ModifierNomElementBDD : MonoBehaviour {
 		formData.AddField("motDePasse", InfoGeneral.mdpBdd);
 		formData.AddField("nomBdd", InfoGeneral.nomBdd);
 
-		formData.AddField ("nomTable", inTableAlire);
+		formData.AddField ("nomTable", inNomTable);
 
 		WWW w = new WWW(InfoGeneral.adresseServer + "scriptCommun/scriptModifierNomElementBDD.php", formData);
 		yield return StartCoroutine(envoiObjetBDD(w));
