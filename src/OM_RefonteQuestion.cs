@@ -24,7 +24,7 @@ public class OM_RefonteQuestion : MonoBehaviour
     public RectTransform rectTransformScroll;
     public GridLayoutGroup gridLayoutGroup;
     List<int> listIdTypeUsageArefondre = new List<int>() { 1, 2,9};
-    List<int> listIdTypeUsageEclusion = new List<int>() { 52, 53,55};
+    List<int> listIdTypeUsageExclusion = new List<int>() { 52, 53,55};
 
     public static TypeUsage typeUsageChoisi = null;
     public static TypeUsage typeUsageHorsCulutureG = null;
@@ -67,7 +67,7 @@ public class OM_RefonteQuestion : MonoBehaviour
         {
             if (TypeUsage.listPrecharge[i] != null&&listIdTypeUsageArefondre.Contains(TypeUsage.listPrecharge[i].ID))
             {
-                affichageTypeUsage(TypeUsage.listPrecharge[i], TypeUsage.recupTypeUsageAvecId(listIdTypeUsageEclusion[listIdTypeUsageArefondre.IndexOf(TypeUsage.listPrecharge[i].ID)], TypeUsage.listPrecharge));
+                affichageTypeUsage(TypeUsage.listPrecharge[i], TypeUsage.recupTypeUsageAvecId(listIdTypeUsageExclusion[listIdTypeUsageArefondre.IndexOf(TypeUsage.listPrecharge[i].ID)], TypeUsage.listPrecharge));
             }
         }
         gridLayoutGroup.cellSize = FonctionGraphique.recupRedimensionnementCelluleDansScrollViewVsNbElement(rectTransformScroll, gridLayoutGroup, listIdTypeUsageArefondre.Count,false);
