@@ -59,7 +59,7 @@ public class OM_AfficheurTypeUsageRefonteQuestion : MonoBehaviour
     public void clicSurTypeUsage()
     {
         OM_RefonteQuestion.typeUsageChoisi = typeUsageArefondre;
-        OM_RefonteQuestion.typeUsageHorsCulutureG = typeUsageExclus;
+        OM_RefonteQuestion.typeUsageHorsCultureG = typeUsageExclus;
         scriptRefonteQuestion.afficherTypeUsageChoisi(this);
     }
 }

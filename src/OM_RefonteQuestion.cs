@@ -27,7 +27,7 @@ public class OM_RefonteQuestion : MonoBehaviour
     List<int> listIdTypeUsageExclusion = new List<int>() { 52, 53,55};
 
     public static TypeUsage typeUsageChoisi = null;
-    public static TypeUsage typeUsageHorsCulutureG = null;
+    public static TypeUsage typeUsageHorsCultureG = null;
 
     public DialogueModaleLauncher dialog;
     public PopupChargement popupChargement;

@@ -49,7 +49,7 @@ public class Moderation : System.IDisposable
             + "  affichageNombreQuestionDejaDansCultureG: 1\n  affichageNombreQuestionExclus: 2\n  affichageNomTypeUsage: Musique", Hote.Ecran());
         Hote.Agir("clicSurTypeUsage");
         Assert.Equal(1, OM_RefonteQuestion.typeUsageChoisi.ID);
-        Assert.Equal(52, OM_RefonteQuestion.typeUsageHorsCulutureG.ID);
+        Assert.Equal(52, OM_RefonteQuestion.typeUsageHorsCultureG.ID);
         Assert.Contains("affichageStatsTypeUsageChoisi: 1 questions en attente de vérification / tri.\n    1 questions sont déjà dans culture générale.\n"
             + "    1 questions sont en attente de moderation.\n    1 sont mises de coté pour le moment car chiantes.\n    2 questions ont été exclus de ce type d'usage.", Hote.Ecran());
     }
