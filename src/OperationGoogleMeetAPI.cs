@@ -46,16 +46,16 @@ public class OperationGoogleMeetAPI : MonoBehaviour {
     public IEnumerator creationSalleVisio() {
         
 
-        RequeteGoogleMeet config = new RequeteGoogleMeet();        
+        RequeteGoogleMeet requete = new RequeteGoogleMeet();        
 
         // JsonUtility serializes only public fields of [Serializable] types, so name, meetingUri
         // and meetingCode go out as empty strings.
-        string senData = JsonUtility.ToJson(config);
+        string sendData = JsonUtility.ToJson(requete);
         
 
         // The using block disposes the request even when the coroutine stops after the response.
         using (UnityWebRequest webRequest = new UnityWebRequest("https://meet.googleapis.com/v2/spaces", "POST")) {
-            byte[] bodyRaw = new UTF8Encoding().GetBytes(senData);
+            byte[] bodyRaw = new UTF8Encoding().GetBytes(sendData);
 
             webRequest.uploadHandler = new UploadHandlerRaw(bodyRaw);
             webRequest.downloadHandler = new DownloadHandlerBuffer();
