@@ -34,7 +34,6 @@ public class FonctionServeur : MonoBehaviour {
             yield return webRequest.SendWebRequest();
             
 
-            string[] pages = inCheminFichierServeur.Split('/');
 
 			if (webRequest.result != UnityWebRequest.Result.Success)
 			{
