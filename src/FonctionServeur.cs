@@ -144,7 +144,7 @@ public class FonctionServeur : MonoBehaviour {
 		long length=0;
 		try{
 			response = (HttpWebResponse) request.GetResponse();
-			if((int)response.StatusCode != 404)
+			if(response.StatusCode != HttpStatusCode.NotFound)
 				length = response.ContentLength;
 			else
 				length  = 0;
