@@ -197,7 +197,7 @@ public class FonctionServeur : MonoBehaviour {
         string nomFichier = System.DateTime.Now.ToString("ddMMyyyy");
         for (int i = 0; i < 5; i++)
         {
-            nomFichier = nomFichier + Math.Floor((double)UnityEngine.Random.Range(0, 9));
+            nomFichier = nomFichier + UnityEngine.Random.Range(0, 9);
         }
 
         nomFichier = "PJ_" + nomFichier + extensionImageSon;
