@@ -34,7 +34,6 @@ public class FonctionServeur : MonoBehaviour {
             yield return webRequest.SendWebRequest();
             
 
-            string[] pages = inCheminFichierServeur.Split('/');
 
 			if (webRequest.result != UnityWebRequest.Result.Success)
 			{
@@ -145,7 +144,7 @@ public class FonctionServeur : MonoBehaviour {
 		long length=0;
 		try{
 			response = (HttpWebResponse) request.GetResponse();
-			if((int)response.StatusCode != 404)
+			if(response.StatusCode != HttpStatusCode.NotFound)
 				length = response.ContentLength;
 			else
 				length  = 0;
@@ -198,7 +197,7 @@ public class FonctionServeur : MonoBehaviour {
         string nomFichier = System.DateTime.Now.ToString("ddMMyyyy");
         for (int i = 0; i < 5; i++)
         {
-            nomFichier = nomFichier + Math.Floor((double)UnityEngine.Random.Range(0, 9));
+            nomFichier = nomFichier + UnityEngine.Random.Range(0, 9);
         }
 
         nomFichier = "PJ_" + nomFichier + extensionImageSon;
