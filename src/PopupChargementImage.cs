@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>
-/// Holds only the popup text. The class name differs from the file name.
+/// Holds only the popup text.
 /// </summary>
 public class PopupChargementImage : MonoBehaviour
 {
