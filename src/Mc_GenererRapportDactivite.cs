@@ -581,7 +581,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
                     }
                 }
               
-                if (tempAnimationAutomate.idFormulaire == 51)// quizz actu
+                if (tempAnimationAutomate.idFormulaire == FormulaireJeu.ID_FORMULAIRE_QUIZZ_ACTU)// quizz actu
                 {
                     if (listToggleModule[ModuleJeu.listPreCharge.Count + 4].isOn)
                     {
@@ -592,7 +592,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
                         return false;
                     }
                 }
-                else if (tempAnimationAutomate.idFormulaire == 29)// jukebox
+                else if (tempAnimationAutomate.idFormulaire == FormulaireJeu.ID_FORMULAIRE_JUKEBOX)// jukebox
                 {
                     if (listToggleModule[ModuleJeu.listPreCharge.Count + 1].isOn)
                     {
@@ -1255,9 +1255,9 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
             }
         }
         // These extra ids are counted as remue meninge in module totals and in per-game stats.
-        listIdAnimationRemueMeninge.Add(-2);// on rajoute task meninge
+        listIdAnimationRemueMeninge.Add(RemueMeninge.ID_ANIMATION_TASK_MENINGE);// on rajoute task meninge
         listIdAnimationRemueMeninge.Add(353);// on rajoute quel est mon maître
-        listIdAnimationRemueMeninge.Add(-3);// on rajoute tache meninge
+        listIdAnimationRemueMeninge.Add(RemueMeninge.ID_ANIMATION_TACHE_MENINGE);// on rajoute tache meninge
 
         listIdAnimationRemueMeninge.Add(390);
 
@@ -1457,7 +1457,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
                                 // The module checks run in a fixed order: quizz actu first, then
                                 // the remue meninge ids, then the jukebox, then the first real
                                 // module containing the formulaire.
-                                if (anim.idFormulaire == 51)// recup des quizz actu
+                                if (anim.idFormulaire == FormulaireJeu.ID_FORMULAIRE_QUIZZ_ACTU)// recup des quizz actu
                                 {
                                     listTripleStatParModule[indexModuleQuizzActu].ajoutMinuteEtablissement(tempMinute, listIndexEtablissementAafficher[k]);
                                 }
@@ -1465,7 +1465,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
                                 {
                                     listTripleStatParModule[indexModuleRemueMeninge].ajoutMinuteEtablissement(tempMinute, listIndexEtablissementAafficher[k]);
                                 }
-                                else if (anim.idFormulaire == 29) // on est dans un jukebox;
+                                else if (anim.idFormulaire == FormulaireJeu.ID_FORMULAIRE_JUKEBOX) // on est dans un jukebox;
                                 {
                                     listTripleStatParModule[indexModuleJukebox].ajoutMinuteEtablissement(tempMinute, listIndexEtablissementAafficher[k]);
                                 }
@@ -1899,7 +1899,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
             {
                 gameObjetQuizzActu = Instantiate(afficheurModule, supportStatParModule.transform);
                 gameObjetQuizzActu.SetActive(true);
-                gameObjetQuizzActu.GetComponent<Mc_afficheurModuleRapport>().init("Quizz actu", listTripleStatParModule[indexModuleQuizzActu], 0, NoteCommentaire.recupNoteMoyenneFormulaire(51, dateDebutStat, dateFinStat), true);
+                gameObjetQuizzActu.GetComponent<Mc_afficheurModuleRapport>().init("Quizz actu", listTripleStatParModule[indexModuleQuizzActu], 0, NoteCommentaire.recupNoteMoyenneFormulaire(FormulaireJeu.ID_FORMULAIRE_QUIZZ_ACTU, dateDebutStat, dateFinStat), true);
 
                 listObjetAreset.Add(gameObjetQuizzActu);
             }
@@ -1938,7 +1938,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
             {
                 GameObject tempGameObject = Instantiate(afficheurModule, supportStatParModule.transform);
                 tempGameObject.SetActive(true);
-                tempGameObject.GetComponent<Mc_afficheurModuleRapport>().init("JukeBox", listTripleStatParModule[indexModuleJukebox], 0, NoteCommentaire.recupNoteMoyenneFormulaire(29, dateDebutStat, dateFinStat), true);
+                tempGameObject.GetComponent<Mc_afficheurModuleRapport>().init("JukeBox", listTripleStatParModule[indexModuleJukebox], 0, NoteCommentaire.recupNoteMoyenneFormulaire(FormulaireJeu.ID_FORMULAIRE_JUKEBOX, dateDebutStat, dateFinStat), true);
 
                 listObjetAreset.Add(tempGameObject);
             }
