@@ -541,7 +541,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
             // five fixed ones in initFiltre order: +0 remue meninge, +1 jukebox, +2 gazette, +3
             // culture G, +4 quizz actu. Changing that order in initFiltre changes the meaning of
             // every offset used here.
-            if (listToggleModule[ModuleJeu.listPreCharge.Count+3].isOn)
+            if (listToggleModule[ModuleJeu.listPreCharge.Count + MODULE_CULTURE_G].isOn)
             {
                 return true;
             }
@@ -554,7 +554,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
         // Normal (-3) and editable (-5) gazettes share the single gazette toggle.
         if (inAncienneUtilisation.idUtilisateur == -3 || inAncienneUtilisation.idUtilisateur == -5)// gazette normal ou editable
         {
-            if (listToggleModule[ModuleJeu.listPreCharge.Count+2].isOn)
+            if (listToggleModule[ModuleJeu.listPreCharge.Count + MODULE_GAZETTE].isOn)
             {
                 return true;
             }
@@ -583,7 +583,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
               
                 if (tempAnimationAutomate.idFormulaire == FormulaireJeu.ID_FORMULAIRE_QUIZZ_ACTU)// quizz actu
                 {
-                    if (listToggleModule[ModuleJeu.listPreCharge.Count + 4].isOn)
+                    if (listToggleModule[ModuleJeu.listPreCharge.Count + MODULE_QUIZZ_ACTU].isOn)
                     {
                         return true;
                     }
@@ -594,7 +594,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
                 }
                 else if (tempAnimationAutomate.idFormulaire == FormulaireJeu.ID_FORMULAIRE_JUKEBOX)// jukebox
                 {
-                    if (listToggleModule[ModuleJeu.listPreCharge.Count + 1].isOn)
+                    if (listToggleModule[ModuleJeu.listPreCharge.Count + MODULE_JUKEBOX].isOn)
                     {
                         return true;
                     }
@@ -1954,7 +1954,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
             // totaux
             afficherStatModule("Total", tripleStatTotal, siNbTotallAnimationSortie, NoteCommentaire.recupNoteTotalMoyenne(dateDebutStat, dateFinStat));
         }
-        else if (listToggleModule[ModuleJeu.listPreCharge.Count + 3].isOn)// si on ne veut que des activitées culture G
+        else if (listToggleModule[ModuleJeu.listPreCharge.Count + MODULE_CULTURE_G].isOn)// si on ne veut que des activitées culture G
         {
             afficherStatModule("Quizz CG", listTripleStatParFormulaire[indexFormulaireCultureGquizz], 0, NoteCommentaire.recupNoteMoyenneAnimation(5584, dateDebutStat, dateFinStat));
             afficherStatModule("BAM CG", listTripleStatParFormulaire[indexFormulaireCultureGbam], 0, NoteCommentaire.recupNoteMoyenneAnimation(5691, dateDebutStat, dateFinStat));
