@@ -89,7 +89,7 @@ public class NoteCommentaire{
 	public static float recupNotationAnimationCultureG(DateFiltre inDateDebut, DateFiltre inDateFin){
 		List<int> tempList = new List<int> ();
 		for (int i = 0; i < AnimationAutomate.listPreCharge.Count; i++) {
-			if(AnimationAutomate.listPreCharge[i] != null && AnimationAutomate.listPreCharge[i].ID!=-1 && AnimationAutomate.listPreCharge[i].recupEtat()== 12 ){
+			if(AnimationAutomate.listPreCharge[i] != null && AnimationAutomate.listPreCharge[i].ID!=-1 && AnimationAutomate.listPreCharge[i].recupEtat()== (int)AnimationAutomate.Etat.CULTURE_G ){
 				tempList.Add(AnimationAutomate.listPreCharge[i].ID);
 			}
 		}
