@@ -74,11 +74,11 @@ public class NoteCommentaire{
 		return recupNoteMoyenneListAnimation (tempList, inDateDebut,  inDateFin);
 	}
 
-	public static float recupNoteMoyenneTheme(int inListIdTheme, DateFiltre inDateDebut, DateFiltre inDateFin){
+	public static float recupNoteMoyenneTheme(int inIdTheme, DateFiltre inDateDebut, DateFiltre inDateFin){
 		List<int> tempList = new List<int> ();
 		for (int i = 0; i < AnimationAutomate.listPreCharge.Count; i++) {
 			if(AnimationAutomate.listPreCharge[i] != null && AnimationAutomate.listPreCharge[i].ID!=-1 
-				&& AnimationAutomate.listPreCharge[i].listThemes.Contains(inListIdTheme)){
+				&& AnimationAutomate.listPreCharge[i].listThemes.Contains(inIdTheme)){
 				tempList.Add(AnimationAutomate.listPreCharge[i].ID);
 			}
 		}
