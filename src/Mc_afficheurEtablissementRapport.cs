@@ -34,9 +34,9 @@ public class Mc_afficheurEtablissementRapport : MonoBehaviour
         
     }
 
-    public void init(Etablissement inNomEtablissement, int inNbCreationAnimation, int inNbCreationQuestion, TripleStatRapport inTripleStatWeekend, TripleStatRapport inTripleStat)
+    public void init(Etablissement inEtablissement, int inNbCreationAnimation, int inNbCreationQuestion, TripleStatRapport inTripleStatWeekend, TripleStatRapport inTripleStat)
     {
-        nomEtablissement.text = inNomEtablissement.ville + " / " + inNomEtablissement.raisonSocial + " / "+ inNomEtablissement.secteur;
+        nomEtablissement.text = inEtablissement.ville + " / " + inEtablissement.raisonSocial + " / "+ inEtablissement.secteur;
         nombreCreationAnimation.text = inNbCreationAnimation.ToString();
         nombreCreationQuestion.text = inNbCreationQuestion.ToString();
         // Minutes shown as hours with one decimal, for example 95 minutes gives 1.6.
@@ -44,7 +44,7 @@ public class Mc_afficheurEtablissementRapport : MonoBehaviour
         nombreHeureUtilisation.text = ((float)inTripleStat.nbMinuteUtilisation / 60f).ToString("F1");
 
         // Kept so Mc_classementEtablissementRapport can rebuild an identical row after sorting.
-        localEtablissement = inNomEtablissement;
+        localEtablissement = inEtablissement;
         localNbCreationAnimation = inNbCreationAnimation;
         localNbCreationQuestion = inNbCreationQuestion;
         localTripleStatRapportWeekend = inTripleStatWeekend;
