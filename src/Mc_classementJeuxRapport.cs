@@ -41,7 +41,7 @@ public class Mc_classementJeuxRapport : MonoBehaviour
     /// <summary>
     /// Only active children are collected, which leaves out the inactive template row.
     /// </summary>
-    void recuperationAfficheurEtablissement()
+    void recuperationAfficheurJeux()
     {
         listAfficheurJeux.Clear();
         foreach (Transform child in supportAfficheurJeux.transform)
@@ -55,42 +55,42 @@ public class Mc_classementJeuxRapport : MonoBehaviour
 
     public void clicOrdreNomJeu()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurJeux();
         filtreUtilise = filtreNomJeu;
         reorganiserDansBonneOrdre();
     }
 
     public void clicOrdreNbHeure()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurJeux();
         filtreUtilise = filtreNbHeure;
         reorganiserDansBonneOrdre();
     }
 
     public void clicOrdreNbUtilisation()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurJeux();
         filtreUtilise = filtreNbUtilisation;
         reorganiserDansBonneOrdre();
     }
 
     public void clicOrdreTauxParticipation()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurJeux();
         filtreUtilise = filtreTauxParticipation;
         reorganiserDansBonneOrdre();
     }
 
     public void clicOrdreNomModule()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurJeux();
         filtreUtilise = filtreTypeJeu;
         reorganiserDansBonneOrdre();
     }
 
     public void clicOrdreNote()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurJeux();
         filtreUtilise = filtreNote;
         reorganiserDansBonneOrdre();
     }

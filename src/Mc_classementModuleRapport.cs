@@ -36,7 +36,7 @@ public class Mc_classementModuleRapport : MonoBehaviour
     }
 
     //Ordre par module
-    void recuperationAfficheurEtablissement()
+    void recuperationAfficheurModule()
     {
         // Cleared first so rows from an earlier sort are never counted twice.
         listAfficheurModule.Clear();
@@ -54,38 +54,38 @@ public class Mc_classementModuleRapport : MonoBehaviour
 
     public void clicOrdreNomModule()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurModule();
         // The filter must be set before the sort, because the comparison reads it.
         filtreUtilise = filtreNomModule; reorganiserDansBonneOrdre();
     }
 
     public void clicOrdreNbHeure()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurModule();
         filtreUtilise = filtreNbHeure; reorganiserDansBonneOrdre();
     }
 
     public void clicOrdreNbUtilisation()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurModule();
         filtreUtilise = filtreNbUtilisation; reorganiserDansBonneOrdre();
     }
 
     public void clicOrdreTauxParticipation()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurModule();
         filtreUtilise = filtreTauxParticipation; reorganiserDansBonneOrdre();
     }
 
     public void clicOrdreNbCatalogue()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurModule();
         filtreUtilise = filtreNbCatalogue; reorganiserDansBonneOrdre();
     }
 
     public void clicOrdreNote()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurModule();
         filtreUtilise = filtreNote; reorganiserDansBonneOrdre();
     }
 

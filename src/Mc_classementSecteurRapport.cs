@@ -33,7 +33,7 @@ public class Mc_classementSecteurRapport : MonoBehaviour
 
     }
 
-    void recuperationAfficheurEtablissement()
+    void recuperationAfficheurSecteur()
     {
         // Cleared so a repeated sort does not keep the rows from the previous one.
         listAfficheurSecteur.Clear();
@@ -50,44 +50,44 @@ public class Mc_classementSecteurRapport : MonoBehaviour
 
     public void clicOrdreNomSecteur()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurSecteur();
         // The filter is set before sorting because the comparison in the while loop reads it.
         filtreUtilise = filtreNomSecteur; reorganiserDansBonneOrdre();
     }
 
     public void clicOrdreNbHeure()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurSecteur();
         filtreUtilise = filtreNbHeure; reorganiserDansBonneOrdre();
     }
 
     public void clicOrdreNbHeureWeekend()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurSecteur();
         filtreUtilise = filtreNbHeureWeekend; reorganiserDansBonneOrdre();
     }
 
     public void clicOrdreNbUtilisation()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurSecteur();
         filtreUtilise = filtreNbUtilisation; reorganiserDansBonneOrdre();
     }
 
     public void clicOrdreNbUtilisationWeekend()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurSecteur();
         filtreUtilise = filtreNbUtilisationWeekend; reorganiserDansBonneOrdre();
     }
 
     public void clicOrdreParticipation()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurSecteur();
         filtreUtilise = filtreParticipation; reorganiserDansBonneOrdre();
     }
 
     public void clicOrdreParticipationWeekend()
     {
-        recuperationAfficheurEtablissement();
+        recuperationAfficheurSecteur();
         filtreUtilise = filtreParticipationWeekend; reorganiserDansBonneOrdre();
     }
 
