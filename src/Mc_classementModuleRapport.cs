@@ -153,16 +153,16 @@ public class Mc_classementModuleRapport : MonoBehaviour
         {
             // New copies are made instead of moving the old rows, and they go after the old rows
             // under the same parent. They stay in sorted order once the old rows are gone.
-            GameObject poldeFinaliser = Instantiate(afficheurModule, supportAfficheurModules.transform);
-            poldeFinaliser.SetActive(true);
-            poldeFinaliser.GetComponent<Mc_afficheurModuleRapport>().init(
+            GameObject tempGameObject = Instantiate(afficheurModule, supportAfficheurModules.transform);
+            tempGameObject.SetActive(true);
+            tempGameObject.GetComponent<Mc_afficheurModuleRapport>().init(
                 listAfficheurTrie[k].nomDuModule.text, 
                 listAfficheurTrie[k].tripleStat, 
                 listAfficheurTrie[k].nbAnimationSortie,
                 listAfficheurTrie[k].note,
                 true);
             // Each copy is registered so the report can remove it later.
-            Mc_GenererRapportDactivite.listObjetAreset.Add(poldeFinaliser);            
+            Mc_GenererRapportDactivite.listObjetAreset.Add(tempGameObject);            
         }
 
         //A la fin on supprime pour terminer...

@@ -153,14 +153,14 @@ public class Mc_classementSecteurRapport : MonoBehaviour
         {
             // Copies are appended under the same parent after the old rows. Once the old rows are
             // destroyed, only the sorted copies remain, in sorted order.
-            GameObject poldeFinaliser = Instantiate(afficheurSecteur, supportAfficheurSecteur.transform);
-            poldeFinaliser.SetActive(true);
-            poldeFinaliser.GetComponent<Mc_afficheurSecteurRapport>().init(
+            GameObject tempGameObject = Instantiate(afficheurSecteur, supportAfficheurSecteur.transform);
+            tempGameObject.SetActive(true);
+            tempGameObject.GetComponent<Mc_afficheurSecteurRapport>().init(
                 listAfficheurTrie[k].affichageNomDuSecteur.text,
                 listAfficheurTrie[k].tripleStat,
                 listAfficheurTrie[k].tripleStatWE);
             // Registered so the report can clear these copies later.
-            Mc_GenererRapportDactivite.listObjetAreset.Add(poldeFinaliser);            
+            Mc_GenererRapportDactivite.listObjetAreset.Add(tempGameObject);            
         }
 
         //A la fin on supprime pour terminer...

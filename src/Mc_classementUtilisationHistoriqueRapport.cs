@@ -122,12 +122,12 @@ public class Mc_classementUtilisationHistoriqueRapport : MonoBehaviour
         {
             // Copies are appended after the old rows under the same parent, so the order is right
             // once the old rows are destroyed.
-            GameObject poldeFinaliser = Instantiate(afficheurUtilisation, supportAfficheurUtilisation.transform);
-            poldeFinaliser.SetActive(true);
+            GameObject tempGameObject = Instantiate(afficheurUtilisation, supportAfficheurUtilisation.transform);
+            tempGameObject.SetActive(true);
             // Each copy is rebuilt from the stored usage record, not from the text shown in the
             // old row.
-            poldeFinaliser.GetComponent<Mc_afficheurUtilisationHistorique>().affichageUtilisationComplete(listAfficheurTrie[k].localUtilisationAnimation);
-            Mc_GenererRapportDactivite.listObjetAreset.Add(poldeFinaliser);            
+            tempGameObject.GetComponent<Mc_afficheurUtilisationHistorique>().affichageUtilisationComplete(listAfficheurTrie[k].localUtilisationAnimation);
+            Mc_GenererRapportDactivite.listObjetAreset.Add(tempGameObject);            
         }
 
         //A la fin on supprime pour terminer...
