@@ -1341,7 +1341,6 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
                             else if (siNumMois > nbMoisRapport-1)
                             {
                                 siNumMois = nbMoisRapport-1;
-                                siNumMois = nbMoisRapport-1;
                             }
 
                             tripleStatParEtablissementParMois[tripleStatParEtablissementParMois.Count - 1][siNumMois].nbMinuteUtilisation += tempMinute;
