@@ -1266,7 +1266,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
         FonctionDebug.Log(listIndexEtablissementAafficher.Count + " etablissements dans traitement");
         for (int k = 0; k < listIndexEtablissementAafficher.Count; k++)
         {
-            popupChargement.Open("Traitement des données filtrées " + FonctionTexte.afficherTextePourcentage((float)(k) / (float)(listIndexEtablissementAafficher.Count) * 100f));
+            popupChargement.Open("Traitement des données filtrées " + FonctionTexte.afficherTextePourcentage((float)k / listIndexEtablissementAafficher.Count * 100f));
             yield return null;
             tripleStatParEtablissementTotal.Add(new TripleStatRapport());
             tripleStatParEtablissementWeekend.Add(new TripleStatRapport());

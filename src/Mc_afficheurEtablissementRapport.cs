@@ -40,8 +40,8 @@ public class Mc_afficheurEtablissementRapport : MonoBehaviour
         nombreCreationAnimation.text = inNbCreationAnimation.ToString();
         nombreCreationQuestion.text = inNbCreationQuestion.ToString();
         // Minutes shown as hours with one decimal, for example 95 minutes gives 1.6.
-        nombreHeureWeekend.text = ((float)inTripleStatWeekend.nbMinuteUtilisation / 60f).ToString("F1");
-        nombreHeureUtilisation.text = ((float)inTripleStat.nbMinuteUtilisation / 60f).ToString("F1");
+        nombreHeureWeekend.text = (inTripleStatWeekend.nbMinuteUtilisation / 60f).ToString("F1");
+        nombreHeureUtilisation.text = (inTripleStat.nbMinuteUtilisation / 60f).ToString("F1");
 
         // Kept so Mc_classementEtablissementRapport can rebuild an identical row after sorting.
         localEtablissement = inEtablissement;
