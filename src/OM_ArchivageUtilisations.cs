@@ -314,11 +314,9 @@ public class OM_ArchivageUtilisations : MonoBehaviour
     }
 
     int recupIndexUtilisationPlusAncienne(List<UtilisationAnimation> inListUtilisation){
-        DateFiltre dateMin = inListUtilisation[0].dateAnimation;
         int pointMin = 0;
         for(int i=1; i<inListUtilisation.Count; i++){
             if(inListUtilisation[i]!= null && inListUtilisation[i].dateAnimation != null && DateFiltre.date1StrictementPlusAncienne(inListUtilisation[i].dateAnimation,inListUtilisation[pointMin].dateAnimation)){
-                dateMin = inListUtilisation[i].dateAnimation;
                 pointMin = i;
             }
         }
