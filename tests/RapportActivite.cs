@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Area 3: the activity report over establishments and usages of our own, and the usage archive.</summary>
+/// <summary>The activity report over establishments and usages of our own, and the usage archive.</summary>
 public class RapportActivite : IDisposable
 {
     static DateFiltre Date(int j, int m, int a) => new DateFiltre { jour = j, mois = m, annee = a };
