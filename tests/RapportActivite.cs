@@ -57,13 +57,13 @@ public class RapportActivite : IDisposable
 
     public void Dispose() { InfoGeneral.enModeration = false; Etablissement.etablissementActuel = null; InfoEU.espaceUtilisateur = new EspaceUtilisateurHorsLigne(); }
 
-    /// <summary>Opens the report as the moderator does from the start: the client establishments searched (the search filters are kept across
-    /// visits: blanked first), the report chosen, the five establishment types ticked, the period (then the given actions), launch.</summary>
     /// <summary>The report's five establishment types ticked and the period 1/1/2025-31/3/2025 typed.</summary>
     internal static readonly string[] TypesEtPremierTrimestre2025 = { "choixEhpad=1", "choixResidenceService=1", "choixBraroRel=1", "choixBravivel=1", "choixIndependant=1",
         "choixDateDebutFiltre/saisiJour=1", "choixDateDebutFiltre/saisiMois=1", "choixDateDebutFiltre/saisiAnnee=2025",
         "choixDateFin/saisiJour=31", "choixDateFin/saisiMois=3", "choixDateFin/saisiAnnee=2025" };
 
+    /// <summary>Opens the report as the moderator does from the start: the client establishments searched (the search filters are kept across
+    /// visits: blanked first), the report chosen, the five establishment types ticked, the period (then the given actions), launch.</summary>
     static Mc_GenererRapportDactivite Rapport(bool donnees = true, params string[] saisies)
     {
         if (donnees) Donnees();
