@@ -541,7 +541,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
             // five fixed ones in initFiltre order: +0 remue meninge, +1 jukebox, +2 gazette, +3
             // culture G, +4 quizz actu. Changing that order in initFiltre changes the meaning of
             // every offset used here.
-            if (listToggleModule[ModuleJeu.listPreCharge.Count+3].isOn)
+            if (listToggleModule[ModuleJeu.listPreCharge.Count + MODULE_CULTURE_G].isOn)
             {
                 return true;
             }
@@ -554,7 +554,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
         // Normal (-3) and editable (-5) gazettes share the single gazette toggle.
         if (inAncienneUtilisation.idUtilisateur == -3 || inAncienneUtilisation.idUtilisateur == -5)// gazette normal ou editable
         {
-            if (listToggleModule[ModuleJeu.listPreCharge.Count+2].isOn)
+            if (listToggleModule[ModuleJeu.listPreCharge.Count + MODULE_GAZETTE].isOn)
             {
                 return true;
             }
@@ -581,9 +581,9 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
                     }
                 }
               
-                if (tempAnimationAutomate.idFormulaire == 51)// quizz actu
+                if (tempAnimationAutomate.idFormulaire == FormulaireJeu.ID_FORMULAIRE_QUIZZ_ACTU)// quizz actu
                 {
-                    if (listToggleModule[ModuleJeu.listPreCharge.Count + 4].isOn)
+                    if (listToggleModule[ModuleJeu.listPreCharge.Count + MODULE_QUIZZ_ACTU].isOn)
                     {
                         return true;
                     }
@@ -592,9 +592,9 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
                         return false;
                     }
                 }
-                else if (tempAnimationAutomate.idFormulaire == 29)// jukebox
+                else if (tempAnimationAutomate.idFormulaire == FormulaireJeu.ID_FORMULAIRE_JUKEBOX)// jukebox
                 {
-                    if (listToggleModule[ModuleJeu.listPreCharge.Count + 1].isOn)
+                    if (listToggleModule[ModuleJeu.listPreCharge.Count + MODULE_JUKEBOX].isOn)
                     {
                         return true;
                     }
@@ -1255,9 +1255,9 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
             }
         }
         // These extra ids are counted as remue meninge in module totals and in per-game stats.
-        listIdAnimationRemueMeninge.Add(-2);// on rajoute task meninge
+        listIdAnimationRemueMeninge.Add(RemueMeninge.ID_ANIMATION_TASK_MENINGE);// on rajoute task meninge
         listIdAnimationRemueMeninge.Add(353);// on rajoute quel est mon maître
-        listIdAnimationRemueMeninge.Add(-3);// on rajoute tache meninge
+        listIdAnimationRemueMeninge.Add(RemueMeninge.ID_ANIMATION_TACHE_MENINGE);// on rajoute tache meninge
 
         listIdAnimationRemueMeninge.Add(390);
 
@@ -1266,7 +1266,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
         FonctionDebug.Log(listIndexEtablissementAafficher.Count + " etablissements dans traitement");
         for (int k = 0; k < listIndexEtablissementAafficher.Count; k++)
         {
-            popupChargement.Open("Traitement des données filtrées " + FonctionTexte.afficherTextePourcentage((float)(k) / (float)(listIndexEtablissementAafficher.Count) * 100f));
+            popupChargement.Open("Traitement des données filtrées " + FonctionTexte.afficherTextePourcentage((float)k / listIndexEtablissementAafficher.Count * 100f));
             yield return null;
             tripleStatParEtablissementTotal.Add(new TripleStatRapport());
             tripleStatParEtablissementWeekend.Add(new TripleStatRapport());
@@ -1340,7 +1340,6 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
                             }
                             else if (siNumMois > nbMoisRapport-1)
                             {
-                                siNumMois = nbMoisRapport-1;
                                 siNumMois = nbMoisRapport-1;
                             }
 
@@ -1457,7 +1456,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
                                 // The module checks run in a fixed order: quizz actu first, then
                                 // the remue meninge ids, then the jukebox, then the first real
                                 // module containing the formulaire.
-                                if (anim.idFormulaire == 51)// recup des quizz actu
+                                if (anim.idFormulaire == FormulaireJeu.ID_FORMULAIRE_QUIZZ_ACTU)// recup des quizz actu
                                 {
                                     listTripleStatParModule[indexModuleQuizzActu].ajoutMinuteEtablissement(tempMinute, listIndexEtablissementAafficher[k]);
                                 }
@@ -1465,7 +1464,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
                                 {
                                     listTripleStatParModule[indexModuleRemueMeninge].ajoutMinuteEtablissement(tempMinute, listIndexEtablissementAafficher[k]);
                                 }
-                                else if (anim.idFormulaire == 29) // on est dans un jukebox;
+                                else if (anim.idFormulaire == FormulaireJeu.ID_FORMULAIRE_JUKEBOX) // on est dans un jukebox;
                                 {
                                     listTripleStatParModule[indexModuleJukebox].ajoutMinuteEtablissement(tempMinute, listIndexEtablissementAafficher[k]);
                                 }
@@ -1899,7 +1898,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
             {
                 gameObjetQuizzActu = Instantiate(afficheurModule, supportStatParModule.transform);
                 gameObjetQuizzActu.SetActive(true);
-                gameObjetQuizzActu.GetComponent<Mc_afficheurModuleRapport>().init("Quizz actu", listTripleStatParModule[indexModuleQuizzActu], 0, NoteCommentaire.recupNoteMoyenneFormulaire(51, dateDebutStat, dateFinStat), true);
+                gameObjetQuizzActu.GetComponent<Mc_afficheurModuleRapport>().init("Quizz actu", listTripleStatParModule[indexModuleQuizzActu], 0, NoteCommentaire.recupNoteMoyenneFormulaire(FormulaireJeu.ID_FORMULAIRE_QUIZZ_ACTU, dateDebutStat, dateFinStat), true);
 
                 listObjetAreset.Add(gameObjetQuizzActu);
             }
@@ -1938,7 +1937,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
             {
                 GameObject tempGameObject = Instantiate(afficheurModule, supportStatParModule.transform);
                 tempGameObject.SetActive(true);
-                tempGameObject.GetComponent<Mc_afficheurModuleRapport>().init("JukeBox", listTripleStatParModule[indexModuleJukebox], 0, NoteCommentaire.recupNoteMoyenneFormulaire(29, dateDebutStat, dateFinStat), true);
+                tempGameObject.GetComponent<Mc_afficheurModuleRapport>().init("JukeBox", listTripleStatParModule[indexModuleJukebox], 0, NoteCommentaire.recupNoteMoyenneFormulaire(FormulaireJeu.ID_FORMULAIRE_JUKEBOX, dateDebutStat, dateFinStat), true);
 
                 listObjetAreset.Add(tempGameObject);
             }
@@ -1954,7 +1953,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
             // totaux
             afficherStatModule("Total", tripleStatTotal, siNbTotallAnimationSortie, NoteCommentaire.recupNoteTotalMoyenne(dateDebutStat, dateFinStat));
         }
-        else if (listToggleModule[ModuleJeu.listPreCharge.Count + 3].isOn)// si on ne veut que des activitées culture G
+        else if (listToggleModule[ModuleJeu.listPreCharge.Count + MODULE_CULTURE_G].isOn)// si on ne veut que des activitées culture G
         {
             afficherStatModule("Quizz CG", listTripleStatParFormulaire[indexFormulaireCultureGquizz], 0, NoteCommentaire.recupNoteMoyenneAnimation(5584, dateDebutStat, dateFinStat));
             afficherStatModule("BAM CG", listTripleStatParFormulaire[indexFormulaireCultureGbam], 0, NoteCommentaire.recupNoteMoyenneAnimation(5691, dateDebutStat, dateFinStat));
