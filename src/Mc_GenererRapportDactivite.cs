@@ -626,7 +626,7 @@ public class Mc_GenererRapportDactivite : MonoBehaviour
             }
         }
         // Anything not classified above counts as remue meninge, at offset +0 after the modules.
-        if (listToggleModule[ModuleJeu.listPreCharge.Count].isOn)// sinon c'est remue meninge;
+        if (listToggleModule[ModuleJeu.listPreCharge.Count + MODULE_REMUE_MENINGE].isOn)// sinon c'est remue meninge;
         {
             return true;
         }
